@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+using Utility.Debug;
+
+namespace WaveTorberiaService
+{
+    /// <summary>
+    /// XML file layout that XmlSerializer reads and writes. The keys and server credentials are
+    /// stored as Base64 text in the form "user:password".
+    /// </summary>
+    public class TORBERIAServiceConfig
+    {
+        public TORBERIAServiceConfig()
+        {
+            Servers = new List<VideoServerConfig>();
+            // Default port, used when the file does not set one.
+            ServicePort = 3010;
+            ConfigKey = "";
+            ActionKey = "";
+            Recording = new RecordingOption();
+            Netboxs = new List<NetboxServer>();
+        }
+
+        public int ServicePort { get; set; }
+        public string ConfigKey { get; set; }
+        public string ActionKey { get; set; }
+        public List<VideoServerConfig> Servers { get; set; }
+
+        public List<NetboxServer> Netboxs { get; set; }
+
+        public RecordingOption Recording { get; set; }
+    }
+
+    public class VideoServerConfig
+    {
+        public string hostname { get; set; }
+
+        public string Credential { get; set; }
+
+        public int port { get; set; }
+    }
+
+    /// <summary>
+    /// Not referenced by the config load or save code.
+    /// </summary>
+    public class VideoServerSubAccess
+    {
+        public string Credential { get; set; }
+        public int port { get; set; }
+  
+        public int triggerPort { get; set; }
+        public VideoServerSubAccess() { }
+    }
+
+    public class NetboxServer
+    {
+        public string EventServiceAddress { get; set; }
+        public string VideoAccessAddress { get; set; }
+        public string RemoteAddress { get; set; }
+    }
+
+    /// <summary>
+    /// 웹서비스 계정
+    /// </summary>
+    public class UserAccount
+    {
+        public string Username { get; set; }
+        public string Password { get; set; }
+    }
+
+    public class VideoServerConfigData
+    {
+        public string hostname { get; set; }
+        public string username { get; set; }
+        public string password { get; set; }
+        public int port { get; set; }
+    }
+    /// <summary>
+    /// Defaults: recording control is on, generic events are on, and bookmarks are off. StartEvent
+    /// and StopEvent hold the default event names.
+    /// </summary>
+    public class RecordingOption
+    {
+        public RecordingOption()
+        {
+            RecordOnOff = true;
+            GenericEvent = true;
+            Bookmark = false;
+            StartEvent = "start record";
+            StopEvent = "stop record";
+        }
+
+        public bool RecordOnOff { get; set; }
+
+        public bool GenericEvent { get; set; }
+
+        public string StartEvent { get; set; }
+
+        public string StopEvent { get; set; }
+
+        public bool Bookmark { get; set; }
+
+        public string NamePrefix { get; set; }
+
+        public string NameSuffix { get; set; }
+    }
+
+
+
+
+    /// <summary>
+    /// 서비스 초기화 및 종료
+    /// </summary>
+    /// 
+    class TORBERIAServiceConfigFile
+    {
+        /// <summary>
+        /// 서비스용 Port
+        /// 웹서비스 api용 Port
+        /// </summary>
+        public int ServicePort { get; set; }
+
+        /// <summary>
+        /// 설정용 <- 일단 Live서비스와 Record는 하나의 키로 공유한다
+        /// </summary>
+        public UserAccount ConfigKey { get; set; }
+
+
+        /// <summary>
+        /// 동작 <- 일단 Live서비스와 Record는 하나의 키로 공유한다
+        /// </summary>
+        public UserAccount ActionKey { get; set; }
+
+        private string filepath = "";
+
+        /// <summary>
+        /// Serializes Read and Save within this instance only. Instance() itself takes no lock, so
+        /// two threads calling it at the same time could each build their own copy.
+        /// </summary>
+        object objLock = new object();
+
+        public List<NetboxServer> NetBoxs
+        {
+            get;
+            private set;
+        } = new List<NetboxServer>();
+        /*
+         * File APIs:
+         * 
+         * Instance() = Global variable instance to access.
+         * Read() = load from file system.
+         * Save() = save at file system.
+         */
+
+        /// <summary>
+        /// 비디오서버 access token array
+        /// </summary>
+        public VideoSererAccessCollection VideoAccessTokens
+        {
+            get;
+            private set;
+        } = new VideoSererAccessCollection();
+
+        static TORBERIAServiceConfigFile instance;
+        const string filename = "ovidserviceconfig.xml";
+
+        private TORBERIAServiceConfigFile()
+        {
+            // The config folder sits under ProgramData and is created if it does not exist yet.
+            // Creating it can throw, and Instance() would then fail.
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Elmebex\\GalbeZo");
+            if (!Directory.Exists(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            filepath = Path.Combine(folder, filename);
+
+            System.Diagnostics.Trace.WriteLine(filepath);
+
+            // Built-in defaults stay in effect when the file is missing or fails to parse.
+            ServicePort = 3010;
+            ConfigKey = new UserAccount() { Username = "s2v1adm", Password = "CONFIG_PASSWORD_PLACEHOLDER" };
+            ActionKey = new UserAccount() { Username = "s2v1user", Password = "ACTION_PASSWORD_PLACEHOLDER" };
+        }
+
+        /// <summary>
+        /// Lazily creates the singleton and reads the file exactly once. Changes made later on disk
+        /// are not re-read.
+        /// </summary>
+        public static TORBERIAServiceConfigFile Instance()
+        {
+            if (instance == null)
+            {
+                instance = new TORBERIAServiceConfigFile();
+                instance.Read();
+            }
+
+            return instance;
+        }
+
+        public RecordingOption Recording { get; set; }
+        
+        /// <summary>
+        /// load from system file
+        /// </summary>
+        private void Read()
+        {
+            lock (objLock)
+            {
+                if (File.Exists(filepath))
+                {
+                    // A missing file is not an error. Every value then keeps its constructor
+                    // default.
+                    StreamReader reader = new StreamReader(filepath);
+                    try
+                    {
+                        XmlSerializer xmlSerializer = new XmlSerializer(typeof(TORBERIAServiceConfig));
+                        var store = (TORBERIAServiceConfig)xmlSerializer.Deserialize(reader);
+
+                        // A missing ServicePort element deserializes to the TORBERIAServiceConfig
+                        // default of 3010.
+                        ServicePort = store.ServicePort;
+
+                        if (!string.IsNullOrWhiteSpace(store.ConfigKey))
+                        {
+                            // The account is cleared before decoding. A value that does not split
+                            // into exactly two parts on ':' leaves both fields empty. For example,
+                            // "a:b:c" gives three parts and is rejected. A password that contains
+                            // ':' therefore never loads.
+                            ConfigKey.Username = "";
+                            ConfigKey.Password = "";
+                            // Invalid Base64 throws FormatException. The catch below then stops
+                            // the rest of the load, so the servers, Netboxs and Recording keep
+                            // their earlier values.
+                            byte[] b = System.Convert.FromBase64String(store.ConfigKey);
+                            string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                            if (strs.Length == 2)
+                            {
+                                ConfigKey.Username = strs[0];
+                                ConfigKey.Password = strs[1];
+                            }
+                        }
+                        if (!string.IsNullOrWhiteSpace(store.ActionKey))
+                        {
+                            ActionKey.Username = "";
+                            ActionKey.Password = "";
+                            byte[] b = System.Convert.FromBase64String(store.ActionKey);
+                            string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                            if (strs.Length == 2)
+                            {
+                                ActionKey.Username = strs[0];
+                                ActionKey.Password = strs[1];
+                            }
+                        }
+
+                        // The token list is replaced completely from the file, so any runtime-only
+                        // state on the old entries, such as a Controller, is dropped.
+                        VideoAccessTokens.Clear();
+
+                        foreach (VideoServerConfig vs in store.Servers)
+                        {
+                            //CommunicationController 로 전달하여 TokenInfo 에 기재
+                            var atoken = new VideoServerAccess();
+                            atoken.hostname = vs.hostname;
+                            if (!string.IsNullOrWhiteSpace(vs.Credential))
+                            {
+                                byte[] b = System.Convert.FromBase64String(vs.Credential);
+                                string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                                if (strs.Length == 2)
+                                {
+                                    atoken.username = strs[0];
+                                    atoken.password = strs[1];
+                                }
+                            }
+                            atoken.port = vs.port;
+
+                            VideoAccessTokens.Add(atoken);
+                            Log.TraceLog(string.Format("Video Recorder={0}:{1}", atoken.hostname, atoken.port));
+                        }
+
+                        NetBoxs.Clear();
+                        NetBoxs.AddRange(store.Netboxs);
+                        // A file without Recording leaves the property unchanged. On a first load
+                        // it stays null, because the constructor never sets it.
+                        if(store.Recording != null) Recording = store.Recording;
+                    }
+                    catch (Exception e)
+                    {
+                        Log.TraceLog(e);
+                    }
+                    finally
+                    {
+                        reader.Close();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        ///  save to system file
+        /// </summary>
+        public void Save()
+        {
+            lock (objLock)
+            {
+                TORBERIAServiceConfig store = new TORBERIAServiceConfig();
+
+                store.ServicePort = this.ServicePort;
+
+                // An account with a blank username is not written at all. The next Read then falls
+                // back to the built-in default account.
+                if (!string.IsNullOrWhiteSpace(ConfigKey.Username))
+                {
+                    var key = ConfigKey.Username + ":" + ConfigKey.Password;
+                    var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
+                    store.ConfigKey = value;
+
+                }
+                if (!string.IsNullOrWhiteSpace(ActionKey.Username))
+                {
+                    var key = ActionKey.Username + ":" + ActionKey.Password;
+                    var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
+                    store.ActionKey = value;
+                }
+
+                foreach (VideoServerAccess videoServer in this.VideoAccessTokens)
+                {
+                    // Entries with a blank hostname are dropped when the file is saved.
+                    if (!string.IsNullOrWhiteSpace(videoServer.hostname))
+                    {
+                        VideoServerConfig vs = new VideoServerConfig();
+                        vs.hostname = videoServer.hostname;
+                        if (!string.IsNullOrWhiteSpace(videoServer.username))
+                        {
+                            var key = videoServer.username + ":" + videoServer.password;
+                            var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
+                            vs.Credential = value;
+                        }
+                        vs.port = videoServer.port;
+                        store.Servers.Add(vs);
+                    }
+                }
+
+                store.Netboxs.AddRange(NetBoxs);
+                // Recording may be null, in which case the element is left out. Read then ignores
+                // it.
+                store.Recording = Recording;
+                WriteXML(typeof(TORBERIAServiceConfig), store);
+            }
+        }
+
+        private void WriteXML(Type type, object data)
+        {
+            // File.Create truncates the existing file before serializing. If serialization fails,
+            // the file is left empty or partly written, and the next load falls back to the
+            // defaults.
+            FileStream fs = File.Create(filepath);
+            try
+            {
+                XmlSerializer xmlSerializer = new XmlSerializer(type);
+                xmlSerializer.Serialize(fs, data);
+            }
+            catch (Exception e)
+            {
+                Log.TraceLog(e);
+            }
+            finally
+            {
+                fs.Close();
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace WaveVMSApi
+{
+    /// <summary>
+    /// Has flags and support state; a missing support key reads as false.
+    /// </summary>
+    public class NxElmebexQueue1LevelMedium
+    {
+        public string flags { get; set; }
+        public bool hasEverBeenSupported { get; set; }
+        public string id { get; set; }
+        public string name { get; set; }
+        public Scope47[] scopes { get; set; }
+    }
+
+    /// <summary>
+    /// Engine plus group; groupId is null when the scope has no group.
+    /// </summary>
+    public class Scope47
+    {
+        public string engineId { get; set; }
+        public string groupId { get; set; }
+    }
+}

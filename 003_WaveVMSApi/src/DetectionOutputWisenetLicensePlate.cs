@@ -1,0 +1,22 @@
+namespace WaveVMSApi
+{
+    /// <summary>
+    /// No flags here; a missing support key reads as false.
+    /// </summary>
+    public class NxElmebexTrackingeventLicenseplate
+    {
+        public bool hasEverBeenSupported { get; set; }
+        public string id { get; set; }
+        public string name { get; set; }
+        public Scope66[] scopes { get; set; }
+    }
+
+    /// <summary>
+    /// Engine plus group; groupId is null when the scope has no group.
+    /// </summary>
+    public class Scope66
+    {
+        public string engineId { get; set; }
+        public string groupId { get; set; }
+    }
+}
