@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 namespace WaveVMSApi
 {
     using static Utility;
-    public class WaveRESTClient : WaveClient
+    public partial class WaveRESTClient : WaveClient
     {
         public async Task<GetServerRecordsResult> getServerRecordsAsync()
         {
@@ -55,7 +55,7 @@ namespace WaveVMSApi
                     .EnsureSuccessStatusCode();
 
                 // The Server Header sometimes contains the software revision, a security issue.
-                ProductInfoHeaderValueCollection serverString = response.Headers.Server;
+                var serverString = response.Headers.Server;
                 if (serverString != null)
                 {
                     result.Server = serverString.ToString();
@@ -331,7 +331,7 @@ namespace WaveVMSApi
                         .EnsureSuccessStatusCode();
 
                     // The Server Header sometimes contains the software revision, a security issue.
-                    ProductInfoHeaderValueCollection serverString = response.Headers.Server;
+                    var serverString = response.Headers.Server;
                     if (serverString != null)
                     {
                         result.Server = serverString.ToString();
@@ -455,7 +455,7 @@ namespace WaveVMSApi
                     .EnsureSuccessStatusCode();
 
                 // The Server Header sometimes contains the software revision, a security issue.
-                ProductInfoHeaderValueCollection serverString = response.Headers.Server;
+                var serverString = response.Headers.Server;
                 if (serverString != null)
                 {
                     result.Server = serverString.ToString();
@@ -686,7 +686,7 @@ namespace WaveVMSApi
                     .EnsureSuccessStatusCode();
 
                 // The Server Header sometimes contains the software revision, a security issue.
-                ProductInfoHeaderValueCollection serverString = response.Headers.Server;
+                var serverString = response.Headers.Server;
                 if (serverString != null)
                 {
                     result.Server = serverString.ToString();

@@ -12,7 +12,7 @@ using System.Net.Http.Headers;
 
 namespace WaveVMSApi
 {
-    public class WaveRESTClient : WaveClient
+    public partial class WaveRESTClient : WaveClient
     {
 
         /// <summary>
