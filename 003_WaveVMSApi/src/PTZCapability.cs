@@ -47,5 +47,21 @@ namespace WaveVMSApi
         VirtualPtzCapability=0x400000,
         AuxiliaryPtzCapability=0x1000000,
         NativePresetsPtzCapability = 0x8000000,
+        /// <summary>
+        /// The names the service reads: each equals the member of the same meaning above; iris and
+        /// brightness have none, so they take bits of their own.
+        /// </summary>
+        ptzContinuousPanCapability = ContinuousPanCapability,
+        ptzContinuousTiltCapability = ContinuousTiltCapability,
+        ptzContinuousZoomCapability = ContinuousZoomCapability,
+        ptzContinuousFocusCapability = ContinuousFocusCapability,
+        ptzContinuousIrisCapability = 0x2000000,
+        ptzContinuousBrightnessCapability = 0x4000000,
+        ptzAbsolutePanCapability = AbsolutePanCapability,
+        ptzAbsoluteTiltCapability = AbsoluteTiltCapability,
+        ptzAbsoluteZoomCapability = AbsoluteZoomCapability,
+        ptzGotoPresetCapability = PresetsPtzCapability,
+        ptzRelativeMoveCapabilities = RelativePanCapability | RelativeTiltCapability | RelativeZoomCapability,
+        ptzVirtualPtzCapability = VirtualPtzCapability,
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -526,6 +529,91 @@ namespace WaveVMSApi
             // Unlike the other overload, this always ends with "/" + cmd, even for versions other
             // than 5 or 6.
             return uripath + "/" + cmd + srest;
+        }
+        /// <summary>
+        /// "?name=value&amp;..." of name and value pairs, each value URL-escaped; a pair whose value
+        /// is null or empty is left out.
+        /// </summary>
+        protected static string MakeQuery(params string[] namesAndValues)
+        {
+            var parts = new List<string>();
+            for (int i = 0; i + 1 < namesAndValues.Length; i += 2)
+            {
+                if (!string.IsNullOrEmpty(namesAndValues[i + 1]))
+                    parts.Add(namesAndValues[i] + "=" + Uri.EscapeDataString(namesAndValues[i + 1]));
+            }
+            return parts.Count > 0 ? "?" + string.Join("&", parts) : "";
+        }
+
+        /// <summary>
+        /// Keeps the raw reply as the result's Response.
+        /// </summary>
+        protected static void ReadString(WaveStringResult result, string json)
+        {
+            result.Response = json;
+        }
+
+        /// <summary>
+        /// Sends one request with HttpClient, the body (if any) as JSON, and fills the result as the
+        /// "...Async" calls do: the Server header, the reply through read, a non-2xx status as
+        /// Error, a timeout as Timeout.
+        /// </summary>
+        protected async Task<T> SendAsync<T>(HttpMethod method, string pathAndQuery, object body, Action<T, string> read, bool authorize = true) where T : IWaveResult, new()
+        {
+            var result = new T();
+            var handler = new HttpClientHandler();
+            handler.UseDefaultCredentials = true;
+            handler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
+            var client = new HttpClient(handler);
+            try
+            {
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
+                if (authorize)
+                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
+                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                var request = new HttpRequestMessage(method, new Uri(new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress)), pathAndQuery));
+                if (body != null)
+                    request.Content = new StringContent(Utility.ToJson(body), Encoding.UTF8, "application/json");
+                var response = (await client.SendAsync(request).ConfigureAwait(false)).EnsureSuccessStatusCode();
+                if (response.Headers.Server != null)
+                    result.Server = response.Headers.Server.ToString();
+                var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                if (read != null)
+                    read(result, json);
+            }
+            catch (HttpRequestException ex)
+            {
+                Trace.WriteLine(ex);
+                result.Error = ex.HResult;
+                result.ErrorMessage = ex.Message;
+                if (ex.InnerException != null)
+                {
+                    result.ErrorMessage += Environment.NewLine + ex.InnerException.Message;
+                    if (ex.InnerException.HResult == -2146233029) result.Error = (int)WaveApiResultError.Timeout;
+                }
+                foreach (WaveApiResultError error in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => (int)x >= 200 && (int)x <= 505))
+                {
+                    if (result.ErrorMessage.Contains(((int)error).ToString()))
+                    {
+                        result.Error = (int)error;
+                        break;
+                    }
+                }
+            }
+            catch (TaskCanceledException ex)
+            {
+                Trace.WriteLine(ex);
+                result.Error = (int)WaveApiResultError.Timeout;
+                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex);
+                result.Error = (int)WaveApiResultError.Other;
+                result.ErrorMessage = ex.Message;
+            }
+            client.Dispose();
+            return result;
         }
         private static int _ConnectionTimeout = 5000;
     }
