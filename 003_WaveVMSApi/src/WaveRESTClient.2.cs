@@ -137,7 +137,7 @@ namespace WaveVMSApi
                 {
                     foreach (string d in reqQuery.deviceId)
                         if (!String.IsNullOrWhiteSpace(d))
-                            queryParts.Add("deviceId", d);
+                            queryParts["deviceId"] = queryParts.ContainsKey("deviceId") ? queryParts["deviceId"] + "&deviceId=" + d : d;
                 }
                 if (reqQuery.startTimeMs > 0)
                     queryParts.Add("startTimeMs", reqQuery.startTimeMs.ToString());
@@ -283,7 +283,7 @@ namespace WaveVMSApi
                 {
                     foreach (string d in reqQuery.deviceId)
                         if (!String.IsNullOrWhiteSpace(d))
-                            queryParts.Add("deviceId", d);
+                            queryParts["deviceId"] = queryParts.ContainsKey("deviceId") ? queryParts["deviceId"] + "&deviceId=" + d : d;
                 }
                 if (reqQuery.startTimeMs > 0)
                     queryParts.Add("startTimeMs", reqQuery.startTimeMs.ToString());
@@ -407,7 +407,7 @@ namespace WaveVMSApi
                 {
                     foreach (string d in reqQuery.deviceId)
                         if (!String.IsNullOrWhiteSpace(d))
-                            queryParts.Add("deviceId", d);
+                            queryParts["deviceId"] = queryParts.ContainsKey("deviceId") ? queryParts["deviceId"] + "&deviceId=" + d : d;
                 }
                 if (reqQuery.startTimeMs > 0)
                     queryParts.Add("startTimeMs", reqQuery.startTimeMs.ToString());

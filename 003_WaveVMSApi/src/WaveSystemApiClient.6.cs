@@ -48,6 +48,8 @@ namespace WaveVMSApi
             // form request
             for (int nErrorCount = 0; nErrorCount < 3; nErrorCount++)
             {
+                result.Error = 0;
+                result.ErrorMessage = "OK";
                 // A fresh request is needed on each pass, because an HttpWebRequest cannot be sent
                 // twice.
                 var request = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
@@ -253,6 +255,8 @@ namespace WaveVMSApi
             // form request
             for (int nErrorCount = 0; nErrorCount < 3; nErrorCount++)
             {
+                result.Error = 0;
+                result.ErrorMessage = "OK";
                 // A new request is created on each pass.
                 var request = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
                 request.Method = method;
@@ -411,6 +415,8 @@ namespace WaveVMSApi
             // form request
             for (int nErrorCount = 0; nErrorCount < 3; nErrorCount++)
             {
+                result.Error = 0;
+                result.ErrorMessage = "OK";
                 // A new handler and client are made on each pass and disposed at its end.
                 HttpClientHandler httpClientHandler = new HttpClientHandler();
                 httpClientHandler.UseDefaultCredentials = true;
@@ -574,6 +580,8 @@ namespace WaveVMSApi
             // nErrorCount is raised at the bottom of the loop; the early breaks skip that step.
             while (nErrorCount < 3)     // must be 0 to 2
             {
+                result.Error = 0;
+                result.ErrorMessage = "OK";
                 // A new handler and client are made for each pass.
                 HttpClientHandler httpClientHandler = new HttpClientHandler();
                 httpClientHandler.UseDefaultCredentials = true;

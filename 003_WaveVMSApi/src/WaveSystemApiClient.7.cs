@@ -14,7 +14,7 @@ namespace WaveVMSApi
     public partial class WaveSystemApiClient
     {
         /// <summary>
-        /// Prepares a transaction bus request with Basic authorization
+        /// Reads the transaction bus with Basic authorization
         /// </summary>
         /// <returns>Transaction bus result</returns>
         public getTransactionBusResult getTransactionBus()
@@ -58,15 +58,27 @@ namespace WaveVMSApi
             // This is where the username and password is used
             request.Headers.Add("Authorization", "Basic " + authInfo);
 
-            var allDone = new ManualResetEvent(false);
-            allDone.WaitOne();
+            try
+            {
+                using (var response = (HttpWebResponse)request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                {
+                    result.Server = response.Headers["Server"];
+                    result.Response = reader.ReadToEnd();
+                }
+            }
+            catch (WebException ex)
+            {
+                result.Error = ex.Response is HttpWebResponse response ? (int)response.StatusCode : (int)ex.Status;
+                result.ErrorMessage = ex.Message;
+            }
 
             return result;
 
         }
 
         /// <summary>
-        /// Prepares a transaction bus client with Basic authorization Asynchronously
+        /// Reads the transaction bus with Basic authorization Asynchronously
         /// </summary>
         /// <returns>Transaction bus result or error status</returns>
         public async Task<getTransactionBusResult> getTransactionBusAsync()
@@ -110,7 +122,9 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", authInfo);
                 // Whole seconds of ConnectionTimeout.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
-
+                var response = (await client.GetAsync(uriBuilder.ToString()).ConfigureAwait(false)).EnsureSuccessStatusCode();
+                result.Server = response.Headers.Server?.ToString();
+                result.Response = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
             catch (TaskCanceledException ex)
             {

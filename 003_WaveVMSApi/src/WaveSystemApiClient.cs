@@ -177,11 +177,8 @@ namespace WaveVMSApi
                                         my_req.Abort();
                                     }
 
-                                    // This method reports a timeout as 1 with a fixed message,
-                                    // unlike the other calls, which use
-                                    // WaveApiResultError.Timeout.
-                                    result.Error = 1;
-                                    result.ErrorMessage = "Unable to connect to the remote server";
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
