@@ -32,7 +32,7 @@ static class VideoServer
             }
             Console.WriteLine($"video: {context.Request.Method} {context.Request.Path}{context.Request.QueryString} -> {context.Response.StatusCode}");
         });
-        app.MapGet("/", () => Results.Content($"<html><body>{state.ServerName}</body></html>", "text/html"));
+        app.MapMethods("/", new[] { "GET", "HEAD" }, () => Results.Content($"<html><body>{state.ServerName}</body></html>", "text/html"));
         MapRest(app.MapGroup("/rest/{v}"), state);
         MapSystem(app, state);
         MapControl(app, state);
