@@ -168,7 +168,7 @@ namespace WaveVMSApi
     }
 
     /// <summary>
-    /// Result of ec2/transactionBus; Response is the reply's text.
+    /// Result of ec2/transactionBus.
     /// </summary>
     public class getTransactionBusResult : IWaveResult
     {
@@ -181,7 +181,6 @@ namespace WaveVMSApi
         public Int32 Error { get; set; }
         public String ErrorMessage { get; set; }
         public String Server { get; set; }
-        public String Response { get; set; }
     }
 
     /// <summary>

@@ -61,11 +61,7 @@ namespace WaveVMSApi
             try
             {
                 using (var response = (HttpWebResponse)request.GetResponse())
-                using (var reader = new StreamReader(response.GetResponseStream()))
-                {
                     result.Server = response.Headers["Server"];
-                    result.Response = reader.ReadToEnd();
-                }
             }
             catch (WebException ex)
             {
@@ -124,7 +120,6 @@ namespace WaveVMSApi
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
                 var response = (await client.GetAsync(uriBuilder.ToString()).ConfigureAwait(false)).EnsureSuccessStatusCode();
                 result.Server = response.Headers.Server?.ToString();
-                result.Response = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
             catch (TaskCanceledException ex)
             {

@@ -51,7 +51,7 @@ namespace BackEnd.Tests
             Assert.Equal((string)standIns.Seed["serverId"], new WaveSystemApiClient(standIns.Wave42.Host, standIns.User, standIns.Password, "Basic").getFullInfo().Response.servers[0].id);
             foreach (var settings in new[] { system.getSettings(), system.getSettingsRequest(), system.getSettingsClient(), system.getSettingsAsync().Result })
                 Assert.Contains(settings.Response, x => x.name == settingName);
-            Assert.All(new[] { system.getTransactionBus(), system.getTransactionBusAsync().Result }, x => Assert.StartsWith("[", x.Response));
+            Assert.All(new[] { system.getTransactionBus(), system.getTransactionBusAsync().Result }, x => Assert.StartsWith("VideoServer/", x.Server));
         }
 
         [Fact]
