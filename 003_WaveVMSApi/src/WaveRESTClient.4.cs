@@ -1,15 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Net;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Diagnostics;
-using System.Net.Http.Headers;
 
 namespace WaveVMSApi
 {
@@ -175,77 +171,10 @@ namespace WaveVMSApi
         /// <summary>
         /// Asynchronous form of postCreateSession.
         /// </summary>
-        public async Task<CreateSessionResult> postCreateSessionAsync(bool setCookie)
+        public Task<CreateSessionResult> postCreateSessionAsync(bool setCookie)
         {
-            var result = new CreateSessionResult();
-
-            string urlpath = MakeUriPath("login/sessions", "", "", "", "");
-            string reqBody = Utility.ToJson(new CreateSessionRequestDto() { username = Username, password = Password, setCookie = setCookie });
-
-            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri relativeUri = new Uri(urlpath, UriKind.Relative);
-            var baseUriBuilder = new UriBuilder(new Uri(baseUri, relativeUri));
-
-            var httpClientHandler = new HttpClientHandler();
-            httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
-            var client = new HttpClient(httpClientHandler);
-
-            try
-            {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
-                var content = new StringContent(reqBody, Encoding.UTF8, "application/json");
-                var response = (await client.PostAsync(baseUriBuilder.ToString(), content).ConfigureAwait(false)).EnsureSuccessStatusCode();
-
-                var serverResult = response.Headers.Server;
-                if (serverResult != null)
-                {
-                    result.Server = serverResult.ToString();
-                }
-
-                var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                result.Response = Utility.FromJson<UserSessionDto>(json);
-            }
-            catch (HttpRequestException ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = ex.HResult;
-                result.ErrorMessage = ex.Message;
-                if (ex.InnerException != null)
-                {
-                    result.ErrorMessage = result.ErrorMessage + Environment.NewLine + ex.InnerException.Message;
-                    if (ex.InnerException.HResult == -2146233029)
-                    {
-                        result.Error = (int)WaveApiResultError.Timeout;
-                    }
-                }
-                var codeList = Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => (int)x >= 200 && (int)x <= 505).ToList();
-                for (int i = 0; i < codeList.Count; i++)
-                {
-                    var errorString = ((int)codeList[i]).ToString();
-                    if (result.ErrorMessage.Contains(errorString))
-                    {
-                        result.Error = (int)codeList[i];
-                        break;
-                    }
-                }
-            }
-            catch (TaskCanceledException ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = (int)WaveApiResultError.Timeout;
-                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = (int)WaveApiResultError.Exception;
-                result.ErrorMessage = ex.Message;
-            }
-
-            client.Dispose();
-            return result;
+            return SendAsync<CreateSessionResult>(HttpMethod.Post, MakeUriPath("login/sessions"), new CreateSessionRequestDto() { username = Username, password = Password, setCookie = setCookie },
+                (result, json) => result.Response = Utility.FromJson<UserSessionDto>(json), false);
         }
 
         /// <summary>
@@ -259,82 +188,10 @@ namespace WaveVMSApi
         /// <summary>
         /// Asynchronous form of getSession.
         /// </summary>
-        public async Task<getSessionResult> getSessionAsync(string token)
+        public Task<getSessionResult> getSessionAsync(string token)
         {
-            var result = new getSessionResult();
-
-            string urlpath = MakeUriPath("login/sessions", token, "", "", "");
-            var parameter = "";
-            var dictParam = new Dictionary<string, string>();
-            dictParam.Add("_format", "JSON");
-            if (dictParam.Count() > 0)
-            {
-                parameter = parameter + "?" + string.Join("&", dictParam.Select(x => x.Key + "=" + x.Value));
-            }
-
-            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri relativeUri = new Uri(urlpath + parameter, UriKind.Relative);
-            var baseUriBuilder = new UriBuilder(new Uri(baseUri, relativeUri));
-
-            var httpClientHandler = new HttpClientHandler();
-            httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
-            var client = new HttpClient(httpClientHandler);
-
-            try
-            {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
-                var response = (await client.GetAsync(baseUriBuilder.ToString()).ConfigureAwait(false)).EnsureSuccessStatusCode();
-
-                var serverResult = response.Headers.Server;
-                if (serverResult != null)
-                {
-                    result.Server = serverResult.ToString();
-                }
-
-                var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                result.Response = Utility.FromJson<UserSessionDto>(json);
-            }
-            catch (HttpRequestException ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = ex.HResult;
-                result.ErrorMessage = ex.Message;
-                if (ex.InnerException != null)
-                {
-                    result.ErrorMessage = result.ErrorMessage + Environment.NewLine + ex.InnerException.Message;
-                    if (ex.InnerException.HResult == -2146233029)
-                    {
-                        result.Error = (int)WaveApiResultError.Timeout;
-                    }
-                }
-                var codeList = Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => (int)x >= 200 && (int)x <= 505).ToList();
-                for (int i = 0; i < codeList.Count; i++)
-                {
-                    var errorString = ((int)codeList[i]).ToString();
-                    if (result.ErrorMessage.Contains(errorString))
-                    {
-                        result.Error = (int)codeList[i];
-                        break;
-                    }
-                }
-            }
-            catch (TaskCanceledException ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = (int)WaveApiResultError.Timeout;
-                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex);
-                result.Error = (int)WaveApiResultError.Exception;
-                result.ErrorMessage = ex.Message;
-            }
-
-            client.Dispose();
-            return result;
+            return SendAsync<getSessionResult>(HttpMethod.Get, MakeUriPath("login/sessions", token) + MakeQuery("_format", "JSON"), null,
+                (result, json) => result.Response = Utility.FromJson<UserSessionDto>(json), false);
         }
     }
 }

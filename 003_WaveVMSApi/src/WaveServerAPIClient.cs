@@ -1,10 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Net;
-using System.Threading;
-using System.IO;
-using System.Diagnostics;
 using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -27,96 +21,8 @@ namespace WaveVMSApi
         /// </summary>
         public getNonceResult getNonce()
         {
-            var result = new getNonceResult();
-
-            string method = "GET";
-            string urlpath = "api/getNonce";
-
-            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-            Uri relativeUri = new Uri(urlpath, UriKind.Relative);
-
-            var request = (HttpWebRequest)WebRequest.Create(new UriBuilder(new Uri(baseUri, relativeUri)).ToString());
-            request.Method = method;
-            request.Credentials = CredentialCache.DefaultCredentials;
-            request.ServerCertificateValidationCallback += Utility.RemoteCertificateValidationCallback;
-            request.Timeout = ConnectionTimeout;
-            request.ContinueTimeout = ConnectionTimeout;
-            request.ReadWriteTimeout = ConnectionTimeout;
-            request.ContentType = "application/json";
-            request.KeepAlive = true;
-            request.UserAgent = "Mozilla/5.0 (Windows NT 10.0; Win64; x64)";
-
-            ManualResetEvent allDone = new ManualResetEvent(false);
-
-            ThreadPool.RegisterWaitForSingleObject(request.BeginGetResponse(asyncResult =>
-            {
-                var tmprequest = (HttpWebRequest)asyncResult.AsyncState;
-                try
-                {
-                    var response = (HttpWebResponse)tmprequest.EndGetResponse(asyncResult);
-                    using (var stream = response.GetResponseStream())
-                    {
-                        result.Server = response.Headers["Server"];
-                        using (StreamReader reader = new StreamReader(stream))
-                        {
-                            result.Response = Utility.FromJson<getNonceResponse>(reader.ReadToEnd());
-                        }
-                    }
-                    response.Close();
-                }
-                catch (WebException ex)
-                {
-                    Trace.WriteLine(ex);
-                    if (ex.Status == WebExceptionStatus.ProtocolError)
-                    {
-                        result.Error = (int)ex.Status;
-                        result.ErrorMessage = ex.Message;
-
-                        if (ex.Response != null)
-                        {
-                            var response = ex.Response as HttpWebResponse;
-                            result.Error = (int)response.StatusCode;
-                        }
-                    }
-                    else
-                    {
-                        if (ex.Status != WebExceptionStatus.RequestCanceled)
-                        {
-                            result.Error = (int)ex.Status;
-                            result.ErrorMessage = ex.Message;
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    Trace.WriteLine(ex);
-                    result.Error = (int)WaveApiResultError.UndefinedError;
-                    result.ErrorMessage = ex.Message;
-                }
-
-                allDone.Set();
-
-            }, request).AsyncWaitHandle, (state, timedOut) =>
-            {
-                if (timedOut)
-                {
-                    var timedOutRequest = state as HttpWebRequest;
-                    if (timedOutRequest != null)
-                    {
-                        timedOutRequest.Abort();
-                    }
-                    result.Error = (int)WaveApiResultError.Timeout;
-                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
-                    allDone.Set();
-                }
-            }, request, ConnectionTimeout, true);
-
-            //This blocks this method from exiting until allDone is set.
-            allDone.WaitOne();
-
-            request = null;
-
-            return result;
+            return SendAsync<getNonceResult>(HttpMethod.Get, "api/getNonce", null,
+                (result, json) => result.Response = Utility.FromJson<getNonceResponse>(json), false).Result;
         }
 
         /// <summary>
