@@ -7,19 +7,6 @@ namespace LicensingManager
 {
 
     /// <summary>
-    /// XmlSerializer shape of the settings file; the public parameterless constructor and the
-    /// settable Hosts list are what let it round-trip.
-    /// </summary>
-    public class ManageServerConfigure
-    {
-        public ManageServerConfigure()
-        {
-            Hosts = new List<string>();
-        }
-        public List<string> Hosts { get; set; }
-    }
-
-    /// <summary>
     /// Host list backed by a single XML file under CommonApplicationData, shared by every user of
     /// the machine; every member takes objLock.
     /// </summary>

@@ -2,6 +2,10 @@ using System.Collections.Generic;
 
 namespace LicensingManager
 {
+    /// <summary>
+    /// XmlSerializer shape of the settings file; the public parameterless constructor and the
+    /// settable Hosts list are what let it round-trip.
+    /// </summary>
     public class ManageServerConfigure
     {
         public ManageServerConfigure()

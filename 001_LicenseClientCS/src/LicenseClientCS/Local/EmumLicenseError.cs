@@ -9,6 +9,12 @@ namespace LicenseClientCS.Local
     /// </summary>
     public enum EmumLicenseError
     {
+        /// <summary>
+        /// Any failure that is neither a WebException nor a timeout; negative, so it matches none
+        /// of the codes below.
+        /// </summary>
+        UnknownServerError = -1,
+
         Success = 0,
         NameResolutionFailure = 1,
         ConnectFailure = 2,
