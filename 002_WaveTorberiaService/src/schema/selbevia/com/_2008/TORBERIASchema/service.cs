@@ -9,7 +9,7 @@ using System.Web.Services;
 using System.Xml;
 using System.Xml.Serialization;
 using schema.selbevia.com._2008.TORBERIASchema;
-using WaveVMS;
+using WaveVMSApi;
 
 namespace schema.selbevia.com._2008.TORBERIASchema
 {
