@@ -171,7 +171,7 @@ namespace WaveTorberiaService
         {
             // The config folder sits under ProgramData and is created if it does not exist yet.
             // Creating it can throw, and Instance() would then fail.
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Elmebex\\GalbeZo");
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Elmebex\\S2Netbox");
             if (!Directory.Exists(folder))
             {
                 Directory.CreateDirectory(folder);
@@ -184,6 +184,7 @@ namespace WaveTorberiaService
             ServicePort = 3010;
             ConfigKey = new UserAccount() { Username = "s2v1adm", Password = "CONFIG_PASSWORD_PLACEHOLDER" };
             ActionKey = new UserAccount() { Username = "s2v1user", Password = "ACTION_PASSWORD_PLACEHOLDER" };
+            Recording = new RecordingOption();
         }
 
         /// <summary>
@@ -283,8 +284,8 @@ namespace WaveTorberiaService
 
                         NetBoxs.Clear();
                         NetBoxs.AddRange(store.Netboxs);
-                        // A file without Recording leaves the property unchanged. On a first load
-                        // it stays null, because the constructor never sets it.
+                        // A file without Recording leaves the property unchanged, at the
+                        // constructor's default on a first load.
                         if(store.Recording != null) Recording = store.Recording;
                     }
                     catch (Exception e)
@@ -345,8 +346,6 @@ namespace WaveTorberiaService
                 }
 
                 store.Netboxs.AddRange(NetBoxs);
-                // Recording may be null, in which case the element is left out. Read then ignores
-                // it.
                 store.Recording = Recording;
                 WriteXML(typeof(TORBERIAServiceConfig), store);
             }
