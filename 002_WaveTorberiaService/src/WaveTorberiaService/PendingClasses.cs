@@ -8,17 +8,6 @@ using System.Threading.Tasks;
 
 namespace WaveTorberiaService
 {
-    class TORBERIAManageProcess
-    {
-        static TORBERIAManageProcess instance = new TORBERIAManageProcess();
-
-        public static TORBERIAManageProcess Instnace() { return instance; }
-
-        public static Task<IDisposable> Start() { return Task.FromResult<IDisposable>(null); }
-
-        public void Add(HttpListenerContext context) { }
-    }
-
     class VideoServerEventHandler
     {
         static VideoServerEventHandler instance = new VideoServerEventHandler();

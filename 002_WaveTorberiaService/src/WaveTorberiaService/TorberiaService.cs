@@ -167,7 +167,7 @@ namespace WaveTorberiaService
             }
         }
 
-        private static void VideoServerStart()
+        internal static void VideoServerStart()
         {
             var store = TORBERIAServiceConfigFile.Instance();
 
@@ -210,7 +210,7 @@ namespace WaveTorberiaService
             }
         }
 
-        private static void VideoServerStop()
+        internal static void VideoServerStop()
         {
             // Looks up the same single entry that VideoServerStart used. The controller is set to
             // null after disposal, so calling this again does nothing.

@@ -43,10 +43,10 @@ namespace WaveTorberiaService
             
         }
 
-        static XNamespace soap = "http://www.w3.org/2003/05/soap-envelope";
+        internal static XNamespace soap = "http://www.w3.org/2003/05/soap-envelope";
         static XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
         static XNamespace xsd = "http://www.w3.org/2001/XMLSchema";
-        static XNamespace wsa = "http://schemas.xmlsoap.org/ws/2004/08/addressing";
+        internal static XNamespace wsa = "http://schemas.xmlsoap.org/ws/2004/08/addressing";
         static XNamespace wsse = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
         static XNamespace wsu = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
         static XNamespace env = "http://www.w3.org/2003/05/soap-envelope";
@@ -594,10 +594,11 @@ namespace WaveTorberiaService
             return await ReportMotionEventAsync(request);
         }
         /// <summary>
-        /// Wraps the serialized request in a SOAP 1.2 envelope with WS-Addressing Action, ReplyTo
-        /// and To/Address headers. body must have a root element.
+        /// Wraps the serialized request, or TORBERIAManageProcess's reply, in a SOAP 1.2 envelope
+        /// with WS-Addressing Action, ReplyTo and To/Address headers. A body without a root
+        /// element gives an empty Body.
         /// </summary>
-        private string CreateRequestXMLString(string action, string replyTo, string to, XDocument body)
+        internal static string CreateRequestXMLString(string action, string replyTo, string to, XDocument body)
         {
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
             XDeclaration declaration = new XDeclaration("1.0", "utf-8", null);
