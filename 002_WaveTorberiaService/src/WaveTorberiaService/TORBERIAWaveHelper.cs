@@ -672,9 +672,10 @@ namespace WaveTorberiaService
                         // The property value goes through ToString and long.Parse, so a value that
                         // is not an integer throws and stops the whole conversion.
                         flags = (PTZCapability)long.Parse(ptzCapabilities.value.ToString());
-                        // Unlike the REST path, only one continuous flag is checked per axis
-                        // before the absolute flag, and virtual PTZ is not considered.
-                        if ((flags & PTZCapability.ptzContinuousFocusCapability) == PTZCapability.ptzContinuousFocusCapability)
+                        // As on the REST path, the axis's continuous flag or the second flag the REST
+                        // path checks gives relative, else the absolute flag gives absolute; virtual
+                        // PTZ is not considered.
+                        if ((flags & PTZCapability.ptzContinuousPanCapability) == PTZCapability.ptzContinuousPanCapability || (flags & PTZCapability.ptzContinuousFocusCapability) == PTZCapability.ptzContinuousFocusCapability)
                         {
                             ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
@@ -682,7 +683,7 @@ namespace WaveTorberiaService
                         {
                             ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
-                        if ((flags & PTZCapability.ptzContinuousIrisCapability) == PTZCapability.ptzContinuousIrisCapability)
+                        if ((flags & PTZCapability.ptzContinuousTiltCapability) == PTZCapability.ptzContinuousTiltCapability || (flags & PTZCapability.ptzContinuousIrisCapability) == PTZCapability.ptzContinuousIrisCapability)
                         {
                             ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
@@ -690,7 +691,7 @@ namespace WaveTorberiaService
                         {
                             ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
-                        if ((flags & PTZCapability.ptzContinuousBrightnessCapability) == PTZCapability.ptzContinuousBrightnessCapability)
+                        if ((flags & PTZCapability.ptzContinuousZoomCapability) == PTZCapability.ptzContinuousZoomCapability || (flags & PTZCapability.ptzContinuousBrightnessCapability) == PTZCapability.ptzContinuousBrightnessCapability)
                         {
                             ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }

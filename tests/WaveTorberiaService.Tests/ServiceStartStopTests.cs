@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BackEnd.Tests;
+using schema.selbevia.com._2008.TORBERIASchema;
+using Xunit;
+
+namespace WaveTorberiaService.Tests
+{
+    /// <summary>
+    /// The service's start and stop in console mode, and the discovery of a video server that the
+    /// start and NetBox's GetConfig rest on, against the stand-in.
+    /// </summary>
+    public class ServiceStartStopTests
+    {
+        [Fact]
+        public void ServiceStartUp_starts_the_video_servers_controller_and_the_listener_and_ServiceStop_ends_them()
+        {
+            VideoServerAccess server;
+            using (var service = new RunningService(17320, 17330))
+            {
+                server = TORBERIAServiceConfigFile.Instance().VideoAccessTokens.Single();
+                Assert.Equal("StandIn Video Server", server.systemname);
+                Assert.Equal("5.1.0.1", server.Version);
+                Assert.Equal(6, server.Cameras.Count);
+                Assert.NotNull(server.Controller);
+                Assert.Equal(HttpStatusCode.OK, service.Config("GetConfig").StatusCode);
+            }
+
+            Assert.Null(server.Controller);
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 17330));
+        }
+
+        [Theory]
+        [InlineData("4.2.0.1", 17340)]
+        [InlineData("5.1.0.1", 17350)]
+        public void VideoServerGet_reports_the_cameras_states_PTZ_and_presets(string version, int port)
+        {
+            using (new StandInProcess(version, port))
+            {
+                tVideoServer server = TORBERIAWaveHelper.VideoServerGet("127.0.0.1", port, "admin", "standin-secret");
+
+                Assert.Equal(version, server.serverversion);
+                Assert.Equal("StandIn Video Server", server.systemname);
+                var cameras = server.cameras.ToDictionary(x => x.cameraname);
+                Assert.Equal("Online Enabled Online Disabled", string.Join(" ", new[] { "Entrance", "Parking", "Lobby", "Storage" }.Select(x => cameras[x].state)));
+                Assert.Equal("no yes", string.Join(" ", new[] { "Entrance", "Lobby" }.Select(x => cameras[x].record.startstop)));
+                ptzCapDesc ptz = cameras["Gate PTZ"].ptz;
+                Assert.Equal("relative relative relative yes", string.Join(" ", ptz.pan, ptz.tilt, ptz.zoom, ptz.ptzcenter));
+                Assert.Equal(PTZRepositionTypeCode.none, cameras["Entrance"].ptz.pan);
+                Assert.Equal(new[] { "1 Gate", "2 Road" }, cameras["Gate PTZ"].presets.Select(x => x.presetid + " " + x.presetname));
+            }
+        }
+    }
+}
