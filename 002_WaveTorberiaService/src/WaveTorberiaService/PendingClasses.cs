@@ -18,28 +18,4 @@ namespace WaveTorberiaService
 
         public void Add(HttpListenerContext context) { }
     }
-
-    class VideoServerEventHandler
-    {
-        static VideoServerEventHandler instance = new VideoServerEventHandler();
-
-        public static VideoServerEventHandler Instance() { return instance; }
-
-        public Task<IDisposable> Start() { return Task.FromResult<IDisposable>(null); }
-
-        public void VideoServerEventRaise(object sender, EventArgs e) { }
-    }
-
-    public class WaveServerController : IDisposable
-    {
-        public WaveServerController(VideoServerAccess server) { }
-
-        public event EventHandler VideoServerEvent;
-
-        public void Start() { }
-
-        public void Stop() { }
-
-        public void Dispose() { }
-    }
 }
