@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+using BackEnd.Tests;
+using Xunit;
+
+namespace TORBERIAConfigApp.Tests
+{
+    /// <summary>
+    /// What the settings form saves is what the service reads: the file is read back with the
+    /// tool's TORBERIAServiceConfig, the XML layout that the service's class of the same name shares.
+    /// The machine-wide files are put back afterwards.
+    /// </summary>
+    public class ManageFormTests
+    {
+        static readonly string LicenceServers = Path.Combine(SharedFiles.Folder, "S2Netbox", "licserver.cfg");
+
+        static string Decode(string credential)
+        {
+            return credential == null ? null : Encoding.UTF8.GetString(Convert.FromBase64String(credential));
+        }
+
+        [Theory]
+        [InlineData("admin", "admin:standin-secret")]
+        [InlineData("", null)]
+        public void Values_saved_in_the_form_come_back_from_the_settings_file(string videoUser, string credential)
+        {
+            TORBERIAServiceConfig saved;
+            using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, LicenceServers))
+            using (TORBERIAManageForm form = new TORBERIAManageForm())
+            {
+                form.Show();
+                form.configUser.Text = "netbox-config";
+                form.configPassword.Text = "config-secret";
+                form.actionUser.Text = "netbox-action";
+                form.actionPassword.Text = "action-secret";
+                form.videoHostname.Text = "127.0.0.1";
+                form.videoPort.Value = 7001;
+                form.videoUser.Text = videoUser;
+                form.videoPassword.Text = "standin-secret";
+                form.netBoxGrid.Rows.Clear();
+                form.netBoxGrid.Rows.Add("127.0.0.1:8088", "127.0.0.2", "127.0.0.3");
+                form.recordOnOff.Checked = false;
+                form.genericEvent.Checked = false;
+                form.bookmark.Checked = true;
+                form.startEvent.Text = "go";
+                form.stopEvent.Text = "halt";
+                form.namePrefix.Text = "door ";
+                form.nameSuffix.Text = " opened";
+                form.saveButton.PerformClick();
+
+                using (StreamReader reader = new StreamReader(SharedFiles.Settings))
+                {
+                    saved = (TORBERIAServiceConfig)new XmlSerializer(typeof(TORBERIAServiceConfig)).Deserialize(reader);
+                }
+            }
+
+            Assert.Equal("netbox-config:config-secret", Decode(saved.ConfigKey));
+            Assert.Equal("netbox-action:action-secret", Decode(saved.ActionKey));
+            VideoServerConfig server = Assert.Single(saved.Servers);
+            Assert.Equal(("127.0.0.1", 7001, credential), (server.hostname, server.port, Decode(server.Credential)));
+            NetboxServer netBox = Assert.Single(saved.Netboxs);
+            Assert.Equal(("127.0.0.1:8088", "127.0.0.2", "127.0.0.3"), (netBox.EventServiceAddress, netBox.VideoAccessAddress, netBox.RemoteAddress));
+            RecordingOption recording = saved.Recording;
+            Assert.Equal((false, false, true, "go", "halt", "door ", " opened"), (recording.RecordOnOff, recording.GenericEvent, recording.Bookmark, recording.StartEvent, recording.StopEvent, recording.NamePrefix, recording.NameSuffix));
+        }
+    }
+}
