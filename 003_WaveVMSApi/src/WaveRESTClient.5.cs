@@ -7,11 +7,15 @@ namespace WaveVMSApi
     {
         /// <summary>
         /// Reads the server's web home page without authorization; its Server header tells the
-        /// server's version.
+        /// server's version, which the connection repository then holds for this host (a version-4
+        /// server has no login that would record it).
         /// </summary>
         public WaveStringResult getWebHome()
         {
-            return SendAsync<WaveStringResult>(HttpMethod.Get, "", null, ReadString, false).Result;
+            var result = SendAsync<WaveStringResult>(HttpMethod.Get, "", null, ReadString, false).Result;
+            if (result.Error == 0)
+                WaveConnectionRespository.Instance().SetConnection(HostAddress, AuthType, result.Server);
+            return result;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using BackEnd.Tests;
 using schema.selbevia.com._2008.TORBERIASchema;
@@ -34,9 +35,9 @@ namespace WaveTorberiaService.Tests
         [Theory]
         [InlineData("4.2.0.1", 17340)]
         [InlineData("5.1.0.1", 17350)]
-        public void VideoServerGet_reports_the_cameras_states_PTZ_and_presets(string version, int port)
+        public void VideoServerGet_reports_the_cameras_states_PTZ_and_presets_and_a_preset_then_activates(string version, int port)
         {
-            using (new StandInProcess(version, port))
+            using (var standIn = new StandInProcess(version, port))
             {
                 tVideoServer server = TORBERIAWaveHelper.VideoServerGet("127.0.0.1", port, "admin", "standin-secret");
 
@@ -49,6 +50,11 @@ namespace WaveTorberiaService.Tests
                 Assert.Equal("relative relative relative yes", string.Join(" ", ptz.pan, ptz.tilt, ptz.zoom, ptz.ptzcenter));
                 Assert.Equal(PTZRepositionTypeCode.none, cameras["Entrance"].ptz.pan);
                 Assert.Equal(new[] { "1 Gate", "2 Road" }, cameras["Gate PTZ"].presets.Select(x => x.presetid + " " + x.presetname));
+
+                // The trigger helpers route by the version that discovery recorded for the host.
+                var access = new VideoServerAccess() { hostname = "127.0.0.1", port = port, username = "admin", password = "standin-secret", Version = version };
+                access.ActivatePresetPtz(cameras["Gate PTZ"].cameraid, "2", 1f);
+                Assert.Contains("\"activePresetId\":\"2\"", standIn.Send(HttpMethod.Get, "/standin/state"));
             }
         }
     }
