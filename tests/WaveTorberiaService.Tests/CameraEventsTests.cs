@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using BackEnd.Tests;
@@ -22,8 +21,8 @@ namespace WaveTorberiaService.Tests
     public class CameraEventsTests : IDisposable
     {
         const string Entrance = "f0e8b9ca-d290-47c4-a352-0fb82bd45ed4";
-        static readonly XNamespace Soap = "http://www.w3.org/2003/05/soap-envelope";
-        static readonly XNamespace Torberia = "http://schema.selbevia.com/2008/TORBERIASchema";
+        static readonly XNamespace Soap = RunningService.Soap;
+        static readonly XNamespace Torberia = RunningService.Torberia;
 
         readonly StandInProcess standIn = new StandInProcess("5.1.0.1", 17400);
         readonly SharedFiles sharedFiles = new SharedFiles();
@@ -48,7 +47,7 @@ namespace WaveTorberiaService.Tests
         {
             try
             {
-                Service("VideoServerStop");
+                TorberiaService.VideoServerStop();
                 handler.Dispose();
             }
             finally
@@ -67,7 +66,7 @@ namespace WaveTorberiaService.Tests
         public void A_status_change_and_a_motion_event_reach_NetBox_once_each_and_nothing_else_does()
         {
             settings.VideoAccessTokens.Add(new VideoServerAccess { hostname = "127.0.0.1", port = standIn.VideoPort, username = "admin", password = "standin-secret" });
-            Service("VideoServerStart");
+            TorberiaService.VideoServerStart();
             Thread.Sleep(3 * WaveServerController.PollInterval);
             Assert.Empty(Received());
 
@@ -108,11 +107,6 @@ namespace WaveTorberiaService.Tests
                 s2ncEventProxy.ConnectionTimeout = 10000;
                 silent.Stop();
             }
-        }
-
-        static void Service(string method)
-        {
-            typeof(TorberiaService).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         }
 
         /// <summary>The Body of each report the NetBox stand-in has received, once it holds count of them (30 s at most).</summary>
