@@ -6,7 +6,7 @@ namespace WaveVMSApi.Example
 {
     /// <summary>
     /// The library's example: logs in to a video server and runs one call of each job (sessions,
-    /// the server, devices and layouts, bookmarks, events), printing what comes back.
+    /// the server, devices, bookmarks, events), printing what comes back.
     /// </summary>
     static class Program
     {
