@@ -114,7 +114,6 @@ static class VideoServer
                 return NoCamera();
             if (Flag((await ReadBody(request))?["schedule"]?["isEnabled"]) is bool recording)
                 state.SetRecording(camera, recording);
-            state.Changed("saveCamera", camera.Id);
             return Results.Json(DeviceJson(state, camera));
         });
 
@@ -161,7 +160,6 @@ static class VideoServer
                 int.TryParse(Text(body, "durationMs"), out int duration) ? duration : 0,
                 body?["tags"] is JsonArray tags ? tags.Select(t => t?.ToString() ?? "").ToArray() : Array.Empty<string>());
             state.Bookmarks.Add(bookmark);
-            state.Changed("saveBookmark", bookmark.Id);
             return Results.Json(bookmark);
         });
     }
@@ -172,7 +170,7 @@ static class VideoServer
             Results.Json(new { reply = new { realm = "VideoServer", nonce = (VideoServerState.NowMs() * 1000).ToString("x") } }));
         app.MapGet("/ec2/getlicenses", () => Results.Json(state.Licenses));
         app.MapGet("/ec2/getSettings", () => Results.Json(state.Settings));
-        app.MapGet("/ec2/transactionBus", () => Results.Json(state.Transactions));
+        app.MapGet("/ec2/transactionBus", () => Results.Json(Array.Empty<object>()));
         app.MapGet("/ec2/getFullInfo", () => Results.Json(new
         {
             servers = new[] { new { id = state.ServerId, name = state.ServerName, version = state.Version, status = "Online" } },
@@ -212,7 +210,6 @@ static class VideoServer
             if (int.TryParse(Text(body, "recordBeforeMotionSec"), out int before))
                 camera.RecordBeforeMotionSec = before;
             camera.Name = Text(body, "cameraName") ?? camera.Name;
-            state.Changed("saveCameraUserAttributes", camera.Id);
             return Results.Json(new { });
         });
         app.MapGet("/ec2/recordedTimePeriods", (HttpRequest request) =>
@@ -264,7 +261,6 @@ static class VideoServer
             rule["id"] = id;
             state.EventRules.RemoveAll(r => VideoServerState.SameId((string?)r["id"], id));
             state.EventRules.Add(rule);
-            state.Changed("saveEventRule", id);
             return Results.Json(new { id });
         });
         app.MapPost("/ec2/removeEventRule", async (HttpRequest request) =>
@@ -272,7 +268,6 @@ static class VideoServer
             string? id = Text(await ReadBody(request), "id");
             if (state.EventRules.RemoveAll(r => VideoServerState.SameId((string?)r["id"], id)) == 0)
                 return Fail(404, "No such event rule");
-            state.Changed("removeEventRule", id!);
             return Results.Json(new { id });
         });
         app.MapPost("/ec2/removeResource", async (HttpRequest request) =>

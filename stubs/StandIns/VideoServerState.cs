@@ -22,7 +22,6 @@ class VideoServerState
     public List<GenericEvent> GenericEvents { get; } = new();
     public List<VmsEvent> Events { get; } = new();
     public List<JsonObject> EventRules { get; } = new();
-    public List<object> Transactions { get; } = new();
     public long StartedMs { get; } = NowMs();
 
     static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web);
@@ -76,14 +75,6 @@ class VideoServerState
 
     public Camera? FindPtzCamera(string? id) => FindCamera(id) is { PtzCapabilities: not 0 } camera ? camera : null;
 
-    /// <summary>Keeps the last 100 changes for ec2/transactionBus.</summary>
-    public void Changed(string command, string resourceId)
-    {
-        Transactions.Add(new { command, resourceId, timestampMs = NowMs() });
-        if (Transactions.Count > 100)
-            Transactions.RemoveAt(0);
-    }
-
     public Session Login(string user)
     {
         var session = new Session(user, Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16)), NowMs());
@@ -109,7 +100,6 @@ class VideoServerState
         if (status == "Offline" && camera.Status != "Offline")
             AddEvent("cameraDisconnectEvent", camera, "Camera disconnected", $"{camera.Name} went offline");
         camera.Status = status;
-        Changed("setResourceStatus", camera.Id);
     }
 
     public void SetRecording(Camera camera, bool on)
@@ -133,7 +123,6 @@ class VideoServerState
             camera.Presets.Add(preset);
         }
         preset.Name = name ?? preset.Name;
-        Changed("savePtzPreset", camera.Id);
         return preset;
     }
 
@@ -142,7 +131,6 @@ class VideoServerState
         if (!camera.Presets.Any(p => p.Id == id))
             return false;
         camera.ActivePresetId = id;
-        Changed("activatePtzPreset", camera.Id);
         return true;
     }
 
@@ -169,8 +157,6 @@ class VideoServerState
             + Layouts.RemoveAll(l => SameId((string?)l["id"], id))
             + EventRules.RemoveAll(r => SameId((string?)r["id"], id))
             + Bookmarks.RemoveAll(b => SameId(b.Id, id));
-        if (removed > 0)
-            Changed("removeResource", id!);
         return removed > 0;
     }
 }

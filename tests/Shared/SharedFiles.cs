@@ -15,6 +15,7 @@ namespace BackEnd.Tests
         public static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Elmebex");
         public static readonly string Settings = Path.Combine(Folder, "S2Netbox", "ovidserviceconfig.xml");
         public static readonly string LicenceStore = Path.Combine(Folder, "licclientinfo.lic");
+        public static readonly string LicenceServers = Path.Combine(Folder, "S2Netbox", "licserver.cfg");
 
         static readonly SemaphoreSlim inProcess = new SemaphoreSlim(1, 1);
         readonly FileStream lockFile;

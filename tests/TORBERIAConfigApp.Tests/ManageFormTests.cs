@@ -14,7 +14,6 @@ namespace TORBERIAConfigApp.Tests
     /// </summary>
     public class ManageFormTests
     {
-        static readonly string LicenceServers = Path.Combine(SharedFiles.Folder, "S2Netbox", "licserver.cfg");
 
         static string Decode(string credential)
         {
@@ -27,7 +26,7 @@ namespace TORBERIAConfigApp.Tests
         public void Values_saved_in_the_form_come_back_from_the_settings_file(string videoUser, string credential)
         {
             TORBERIAServiceConfig saved;
-            using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, LicenceServers))
+            using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, SharedFiles.LicenceServers))
             using (TORBERIAManageForm form = new TORBERIAManageForm())
             {
                 form.Show();

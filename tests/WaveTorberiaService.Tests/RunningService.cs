@@ -17,7 +17,7 @@ namespace WaveTorberiaService.Tests
     /// <summary>
     /// The service as NetBox meets it: a video server stand-in (5.1) on its own ports, the settings
     /// pointing at it, and TorberiaService.ServiceStartUp's listener on ServicePort; Dispose runs
-    /// ServiceStop. Holds the shared settings file and licence store meanwhile.
+    /// ServiceStop. Holds the shared settings file, licence store and licence server list meanwhile.
     /// </summary>
     public sealed class RunningService : IDisposable
     {
@@ -26,7 +26,7 @@ namespace WaveTorberiaService.Tests
         public static readonly XNamespace Torberia = "http://schema.selbevia.com/2008/TORBERIASchema";
         static readonly string Stubs = Path.GetDirectoryName(StandInProcess.ProjectDirectory);
 
-        readonly SharedFiles sharedFiles = new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore);
+        readonly SharedFiles sharedFiles = new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, SharedFiles.LicenceServers);
 
         static RunningService()
         {

@@ -2,15 +2,18 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Threading;
 using BackEnd.Tests;
+using LicenseClientCS;
+using LicensingManager;
 using schema.selbevia.com._2008.TORBERIASchema;
 using Xunit;
 
 namespace WaveTorberiaService.Tests
 {
     /// <summary>
-    /// The service's start and stop in console mode, and the discovery of a video server that the
-    /// start and NetBox's GetConfig rest on, against the stand-in.
+    /// The service's start and stop in console mode, the licence poll it starts, and the discovery
+    /// of a video server that the start and NetBox's GetConfig rest on, against the stand-in.
     /// </summary>
     public class ServiceStartStopTests
     {
@@ -30,6 +33,24 @@ namespace WaveTorberiaService.Tests
 
             Assert.Null(server.Controller);
             Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 17330));
+        }
+
+        [Fact]
+        public void The_started_licence_client_polls_the_licence_server_of_licserver_cfg_and_counts_its_refusal()
+        {
+            using (var service = new RunningService(17360, 17370))
+            {
+                var hosts = new ManageServerConfigFile();
+                hosts.Add("127.0.0.1:" + (service.StandIn.VideoPort + 1));
+                hosts.Save();
+                int failCount = LicenseClientHandler.Instnace().FailCount;
+
+                // The first poll follows 10 s after the start.
+                for (int waited = 0; LicenseClientHandler.Instnace().FailCount == failCount && waited < 30000; waited += 500)
+                    Thread.Sleep(500);
+
+                Assert.Equal(failCount + 1, LicenseClientHandler.Instnace().FailCount);
+            }
         }
 
         [Theory]

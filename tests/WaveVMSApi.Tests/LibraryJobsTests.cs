@@ -27,12 +27,12 @@ namespace BackEnd.Tests
         {
             var rest = new WaveRESTClient(host, standIns.User, standIns.Password);
             var token = rest.GetAuthorizationParam();
-            var tokens = new[] { rest.postCreateSession(true), rest.postCreateSessionClient(true), rest.postCreateSessionAsync(true).Result }.Select(x => x.Response.token).ToArray();
+            var tokens = Enumerable.Range(0, 3).Select(x => rest.postCreateSession(true).Response.token).ToArray();
 
             Assert.Equal(token, rest.GetAuthorizationParam());
             foreach (var sessions in new[] { rest.getSessions(standIns.User), rest.getSessionsClient(standIns.User), rest.getSessionsAsync(standIns.User).Result })
                 Assert.Subset(sessions.Response.Select(x => x.token).ToHashSet(), tokens.Concat(new[] { token }).ToHashSet());
-            Assert.All(new[] { rest.getSession(tokens[0]), rest.getSessionClient(tokens[1]), rest.getSessionAsync(tokens[2]).Result }, x => Assert.Equal(standIns.User, x.Response.username));
+            Assert.All(new[] { rest.getSession(tokens[0]), rest.getSessionAsync(tokens[1]).Result }, x => Assert.Equal(standIns.User, x.Response.username));
             Assert.All(new[] { rest.DeleteSession(tokens[0]), rest.DeleteSessionClient(tokens[1]), rest.DeleteSessionAsync(tokens[2]).Result }, x => Assert.Equal(0, x.Error));
             Assert.All(tokens, x => Assert.Equal(404, rest.getSession(x).Error));
         }

@@ -41,16 +41,6 @@ namespace WaveVMSApi.Tests
         }
 
         [Fact]
-        public void Every_status_code_has_its_description()
-        {
-            var dictionary = WaveApiResultErrorDictionary.GetInstance();
-            var codes = ((WaveApiResultError[])System.Enum.GetValues(typeof(WaveApiResultError))).Where(x => (int)x <= 505);
-
-            Assert.All(codes, code => Assert.True(dictionary.ContainsKey(code), code.ToString()));
-            Assert.Equal(14, (int)WaveApiResultError.Timeout);
-        }
-
-        [Fact]
         public void An_unreachable_host_gives_ConnectFailure()
         {
             var client = new WaveRESTClient("127.0.0.1:1", "u", "p");

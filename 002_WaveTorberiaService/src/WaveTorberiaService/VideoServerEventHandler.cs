@@ -21,7 +21,10 @@ namespace WaveTorberiaService
         CancellationTokenSource cancellation;
         Task worker;
 
-        public static VideoServerEventHandler Instance() { return instance; }
+        public static VideoServerEventHandler Instance()
+        {
+            return instance;
+        }
 
         /// <summary>
         /// Starts the worker and returns at once with this handler, whose Dispose stops it.

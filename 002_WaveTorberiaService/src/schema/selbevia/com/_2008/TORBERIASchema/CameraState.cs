@@ -1,4 +1,6 @@
-namespace schema.selbevia.com._2008.TORBERIASchema{
+namespace schema.selbevia.com._2008.TORBERIASchema {
+    
+    
     /// <remarks/>
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schema.selbevia.com/2008/TORBERIASchema")]
     [System.SerializableAttribute()]
