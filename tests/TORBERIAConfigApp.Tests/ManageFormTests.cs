@@ -14,7 +14,6 @@ namespace TORBERIAConfigApp.Tests
     /// </summary>
     public class ManageFormTests
     {
-
         static string Decode(string credential)
         {
             return credential == null ? null : Encoding.UTF8.GetString(Convert.FromBase64String(credential));
