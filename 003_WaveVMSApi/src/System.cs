@@ -110,10 +110,9 @@ namespace WaveVMSApi
         /// </summary>
         public int timezoneUtcOffset { get; set; }
         /// <summary>
-        /// An int holds at most 2,147,483,647. Deserializing a larger JSON number into it makes
-        /// Newtonsoft throw.
+        /// A long is used so that traffic above 2,147,483,647 bytes still fits.
         /// </summary>
-        public int udtInternetTraffic_bytes { get; set; }
+        public long udtInternetTraffic_bytes { get; set; }
     }
 
     /// <summary>

@@ -394,7 +394,12 @@ namespace WaveVMSApi
                 int.TryParse(_Version[1], out v);
             }
             // 5.0 maps to rest/v1, 5.1 to rest/v2, 6.0 to rest/v3 and 6.1 to rest/v4. Any other
-            // first element returns "/rest/v2" as it is, without cmd.
+            // first element takes the defaults, 5.1's rest/v2.
+            if (minor != 5 && minor != 6)
+            {
+                minor = 5;
+                v = 1;
+            }
             if (minor == 5)
             { 
                 if (v == 0)
@@ -526,8 +531,8 @@ namespace WaveVMSApi
             // adds nothing after cmd.
             if (paths != null && paths.Length > 0)
                 srest = "/" + String.Join("/", paths.Select(x => x).ToArray());
-            // Unlike the other overload, this always ends with "/" + cmd, even for versions other
-            // than 5 or 6.
+            // Versions other than 5 or 6 keep "/rest/v2" and, as in the other overload, end with
+            // "/" + cmd.
             return uripath + "/" + cmd + srest;
         }
         /// <summary>

@@ -45,7 +45,7 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("UserAgent",
+                client.DefaultRequestHeaders.Add("User-Agent",
                     "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
@@ -144,7 +144,7 @@ namespace WaveVMSApi
                 if (reqQuery.endTimeMs > 0)
                     queryParts.Add("endTimeMs", reqQuery.endTimeMs.ToString());
                 if (!String.IsNullOrWhiteSpace(reqQuery.Text))
-                    queryParts.Add("text", reqQuery.Text);
+                    queryParts.Add("text", Uri.EscapeDataString(reqQuery.Text));
                 if (reqQuery.limit > 0)
                     queryParts.Add("limit", reqQuery.limit.ToString());
             }
@@ -290,7 +290,7 @@ namespace WaveVMSApi
                 if (reqQuery.endTimeMs > 0)
                     queryParts.Add("endTimeMs", reqQuery.endTimeMs.ToString());
                 if (!String.IsNullOrWhiteSpace(reqQuery.Text))
-                    queryParts.Add("text", reqQuery.Text);
+                    queryParts.Add("text", Uri.EscapeDataString(reqQuery.Text));
                 if (reqQuery.limit > 0)
                     queryParts.Add("limit", reqQuery.limit.ToString());
             }
@@ -321,13 +321,13 @@ namespace WaveVMSApi
                 try
                 {
                     //make a http call
-                    client.DefaultRequestHeaders.Add("UserAgent",
+                    client.DefaultRequestHeaders.Add("User-Agent",
                         "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new
                         AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     client.Timeout =
                         new TimeSpan(0, 0, ConnectionTimeout / 1000);
-                    HttpResponseMessage response = client.GetAsync(fullUri.ToString()).Result
+                    HttpResponseMessage response = client.GetAsync(fullUri.ToString()).GetAwaiter().GetResult()
                         .EnsureSuccessStatusCode();
 
                     // The Server Header sometimes contains the software revision, a security issue.
@@ -414,7 +414,7 @@ namespace WaveVMSApi
                 if (reqQuery.endTimeMs > 0)
                     queryParts.Add("endTimeMs", reqQuery.endTimeMs.ToString());
                 if (!String.IsNullOrWhiteSpace(reqQuery.Text))
-                    queryParts.Add("text", reqQuery.Text);
+                    queryParts.Add("text", Uri.EscapeDataString(reqQuery.Text));
                 if (reqQuery.limit > 0)
                     queryParts.Add("limit", reqQuery.limit.ToString());
             }
@@ -445,7 +445,7 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("UserAgent",
+                client.DefaultRequestHeaders.Add("User-Agent",
                     "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
@@ -676,13 +676,13 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("UserAgent",
+                client.DefaultRequestHeaders.Add("User-Agent",
                     "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
                     new TimeSpan(0, 0, ConnectionTimeout / 1000);
-                HttpResponseMessage response = client.GetAsync(fullUri.ToString()).Result
+                HttpResponseMessage response = client.GetAsync(fullUri.ToString()).GetAwaiter().GetResult()
                     .EnsureSuccessStatusCode();
 
                 // The Server Header sometimes contains the software revision, a security issue.

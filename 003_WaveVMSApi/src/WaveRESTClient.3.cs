@@ -55,7 +55,7 @@ namespace WaveVMSApi
             try
             {
                 
-                    client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // ConnectionTimeout is in milliseconds and is truncated to whole seconds here.
                     // Example: 2500 gives 2 s, while the HttpWebRequest methods use the full 2500
@@ -257,7 +257,7 @@ namespace WaveVMSApi
 
         /// <summary>
         /// This is the blocking HttpClient variant of getDeviceRecords, and it waits on
-        /// Task.Result.
+        /// GetResult.
         /// </summary>
         public GetDeviceRecordsResult getDeviceRecordsClient(string _with = "")
         {
@@ -288,16 +288,15 @@ namespace WaveVMSApi
             try
             {
                 
-                    client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // The timeout is in whole seconds, the same as in getDeviceRecordAsync.
                     // Example: 2500 ms becomes 2 s.
                     client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
                     var task = client.GetAsync(uriBuilder.ToString());
-                    // Task.Result wraps failures in AggregateException. An HTTP error or a timeout
-                    // therefore skips the two specific handlers and is reported as Other, with the
-                    // full ToString text.
-                    var message = task.Result.EnsureSuccessStatusCode();
+                    // GetResult throws failures unwrapped, so an HTTP error or a timeout reaches
+                    // the two specific handlers below.
+                    var message = task.GetAwaiter().GetResult().EnsureSuccessStatusCode();
                     var headers = message.Headers.Server;
                     if (headers != null)
                     {
@@ -382,7 +381,7 @@ namespace WaveVMSApi
             
                 try
                 {
-                    client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // A ConnectionTimeout value under 1000 truncates to a zero TimeSpan, which
                     // HttpClient does not accept. The resulting exception is reported through the
@@ -550,8 +549,7 @@ namespace WaveVMSApi
         }
 
         /// <summary>
-        /// This is the blocking HttpClient variant of getLayoutRecord. Failures raised through
-        /// Task.Result arrive wrapped in AggregateException and are reported as Other.
+        /// This is the blocking HttpClient variant of getLayoutRecord.
         /// </summary>
         public GetLayoutRecordResult getLayoutRecordClient(string layoutId)
         {
@@ -578,14 +576,13 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
                 var task = client.GetAsync(uriBuilder.ToString());
-                // EnsureSuccessStatusCode throws on non-2xx, but the exception is wrapped by
-                // Result, so the HttpRequestException handler below does not receive it from this
-                // line.
-                var message = task.Result.EnsureSuccessStatusCode();
+                // EnsureSuccessStatusCode throws on non-2xx, and GetResult throws a transport
+                // failure unwrapped, so the handlers below receive both.
+                var message = task.GetAwaiter().GetResult().EnsureSuccessStatusCode();
                 var headers = message.Headers.Server;
                 if (headers != null)
                 {

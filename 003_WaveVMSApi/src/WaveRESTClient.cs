@@ -179,14 +179,14 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // HttpClient takes whole seconds here, so the millisecond value is truncated:
                 // 15000 gives 15 s, 2500 gives 2 s.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
                 // EnsureSuccessStatusCode throws HttpRequestException for any non-2xx status, so
                 // the catch blocks below handle server rejections as well as transport faults.
-                var response = client.DeleteAsync(baseUriBuilder.ToString()).Result.EnsureSuccessStatusCode();
+                var response = client.DeleteAsync(baseUriBuilder.ToString()).GetAwaiter().GetResult().EnsureSuccessStatusCode();
 
                 var serverResult = response.Headers.Server;
                 if (serverResult != null)
@@ -276,7 +276,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Truncated to whole seconds as in the synchronous variant.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
@@ -353,8 +353,8 @@ namespace WaveVMSApi
             dictParam.Add("_format", "JSON");
             if (!string.IsNullOrWhiteSpace(username))
             {
-                // The username is appended unescaped, in insertion order after _format.
-                dictParam.Add("username", username);
+                // The username is appended escaped, in insertion order after _format.
+                dictParam.Add("username", Uri.EscapeDataString(username));
             }
             if (dictParam.Count() > 0)
             {
@@ -477,7 +477,7 @@ namespace WaveVMSApi
             dictParam.Add("_format", "JSON");
             if (!string.IsNullOrWhiteSpace(username))
             {
-                dictParam.Add("username", username);
+                dictParam.Add("username", Uri.EscapeDataString(username));
             }
             if (dictParam.Count() > 0)
             {
@@ -495,12 +495,12 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Milliseconds truncated to whole seconds for HttpClient.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
                 // Non-2xx responses throw here and are mapped by the HttpRequestException handler.
-                var response = client.GetAsync(baseUriBuilder.ToString()).Result.EnsureSuccessStatusCode();
+                var response = client.GetAsync(baseUriBuilder.ToString()).GetAwaiter().GetResult().EnsureSuccessStatusCode();
 
                 var serverResult = response.Headers.Server;
                 if (serverResult != null)
@@ -571,7 +571,7 @@ namespace WaveVMSApi
             dictParam.Add("_format", "JSON");
             if (!string.IsNullOrWhiteSpace(username))
             {
-                dictParam.Add("username", username);
+                dictParam.Add("username", Uri.EscapeDataString(username));
             }
             if (dictParam.Count() > 0)
             {
@@ -590,7 +590,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Whole seconds only, as in the other HttpClient variants.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);

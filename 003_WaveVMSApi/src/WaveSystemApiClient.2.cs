@@ -322,7 +322,7 @@ namespace WaveVMSApi
             var client = new HttpClient(httpClientHandler);
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // ConnectionTimeout / 1000 keeps whole seconds. Values below 1000 give zero, which
                 // is rejected and reported through the generic catch.
@@ -712,7 +712,7 @@ namespace WaveVMSApi
             var client = new HttpClient(httpClientHandler);
             try
             {
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Whole seconds only. For example, 30000 ms gives 30 s.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);

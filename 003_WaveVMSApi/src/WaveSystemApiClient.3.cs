@@ -207,7 +207,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Truncates to whole seconds; under 1000 ms gives zero, which is rejected and
                 // reported as UndefinedError.

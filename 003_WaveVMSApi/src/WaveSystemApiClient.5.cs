@@ -54,8 +54,8 @@ namespace WaveVMSApi
 
                 if (!string.IsNullOrWhiteSpace(filter))
                 {
-                    // The regular expression is sent unescaped, so characters such as '&', '+' or
-                    // '#' change the query.
+                    // The regular expression is escaped with the other values below, so
+                    // characters such as '&', '+' or '#' stay in it.
                     dicQuery.Add("filter", filter);
                 }
 
@@ -65,7 +65,7 @@ namespace WaveVMSApi
 
                 if (dicQuery.Count() > 0)
                 {
-                    queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
+                    queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + Uri.EscapeDataString(x.Value ?? "")); }));
                 }
 
                 // form URL
@@ -249,7 +249,7 @@ namespace WaveVMSApi
 
             if (dicQuery.Count() > 0)
             {
-                queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
+                queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + Uri.EscapeDataString(x.Value ?? "")); }));
             }
 
             // form URL
@@ -268,7 +268,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Whole seconds of ConnectionTimeout.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);

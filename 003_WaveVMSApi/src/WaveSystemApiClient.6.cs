@@ -427,19 +427,18 @@ namespace WaveVMSApi
                 {
 
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType now, so the switched scheme is used on the retry.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // Whole seconds of ConnectionTimeout; under 1000 ms gives zero, which is
                     // rejected.
                     client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
 
-                    // Blocking on .Result wraps any failure in AggregateException. Such failures
-                    // reach the generic catch as UndefinedError, not the HttpRequestException or
-                    // TaskCanceledException branches.
+                    // GetResult throws a failure unwrapped, so it reaches the HttpRequestException
+                    // or TaskCanceledException branch.
                     Task<HttpResponseMessage> allDone = client.GetAsync(uriBuilder.ToString());
 
-                    HttpResponseMessage response = allDone.Result.EnsureSuccessStatusCode();
+                    HttpResponseMessage response = allDone.GetAwaiter().GetResult().EnsureSuccessStatusCode();
 
 
                     var server = response.Headers.Server;
@@ -592,7 +591,7 @@ namespace WaveVMSApi
                 {
 
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType afresh, so a retry uses the switched scheme.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // Whole seconds of ConnectionTimeout.

@@ -282,7 +282,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Whole seconds of ConnectionTimeout.
                 client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);

@@ -50,7 +50,7 @@ class VideoServerState
     /// <summary>Milliseconds since 1970 of a time given in ms or as text ('+' of an offset may arrive as ' ').</summary>
     public static long? TimeMs(string? text) =>
         long.TryParse(text, out long ms) ? ms
-        : DateTimeOffset.TryParse(text?.Replace(' ', '+'), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out var time) ? time.ToUnixTimeMilliseconds() : null;
+        : DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out var time) ? time.ToUnixTimeMilliseconds() : null;
 
     /// <summary>"{id}" and "id" name the same thing.</summary>
     public static bool SameId(string? a, string? b) =>

@@ -102,6 +102,9 @@ namespace BackEnd.Tests
             system.saveEventRule(rule);
             var removedResource = system.removeResource(rule.id);
             var periods = system.getRecordedTimePeriods(cameraId);
+            // A local time carries its offset's '+' or '-', which must reach the server as it is.
+            var yearAgo = DateTime.Now.AddYears(-1);
+            var periodsYearAgo = system.getRecordedTimePeriods(cameraId, yearAgo, yearAgo.AddMinutes(1));
 
             Assert.All(new[] { events, eventsByRequest }, x => Assert.Contains(x.Response.reply, e => e.eventParams.eventType == "cameraMotionEvent" && e.eventParams.eventResourceId == cameraId));
             Assert.Equal(rule.id, saved.Response.id);
@@ -110,6 +113,7 @@ namespace BackEnd.Tests
             Assert.Equal(0, removedResource.Error);
             Assert.Empty(system.getEventRules(rule.id).Response);
             Assert.NotEmpty(periods.Response.reply);
+            Assert.Empty(periodsYearAgo.Response.reply);
         }
 
         [Fact]

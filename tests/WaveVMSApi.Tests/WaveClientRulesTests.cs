@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using WaveVMSApi;
 using Xunit;
@@ -13,7 +15,7 @@ namespace WaveVMSApi.Tests
         [InlineData("5", "1", "rest/v2/devices/abc")]
         [InlineData("6", "0", "rest/v3/devices/abc")]
         [InlineData("6", "1", "rest/v4/devices/abc")]
-        [InlineData("4", "2", "/rest/v2")]
+        [InlineData("4", "2", "rest/v2/devices/abc")]
         public void MakeUriPath_maps_the_version_to_the_rest_prefix(string major, string minor, string expected)
         {
             var client = new WaveRESTClient("rules.example:1", "u", "p") { Version = new[] { major, minor, "0", "0" } };
@@ -38,6 +40,27 @@ namespace WaveVMSApi.Tests
 
             Assert.Equal(new[] { "6", "0", "1", "40000" }, client.Version);
             Assert.Equal("rest/v3/servers/this/info", client.MakeUriPath("servers", "this", "info"));
+        }
+
+        [Fact]
+        public void A_server_record_holds_internet_traffic_above_the_int_range()
+        {
+            var servers = Utility.FromJson<GetServerRecordResponse[]>("[{\"parameters\":{\"udtInternetTraffic_bytes\":3000000000}}]");
+
+            Assert.Equal(3000000000L, servers[0].parameters.udtInternetTraffic_bytes);
+        }
+
+        [Fact]
+        public void A_blocking_HttpClient_call_that_gets_no_answer_gives_Timeout()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 18432);
+            listener.Start();
+            var client = new WaveRESTClient("127.0.0.1:18432", "u", "p", "Basic", "http");
+
+            var results = new Func<IWaveResult>[] { () => client.DeleteSessionClient("token"), () => client.getSessionsClient("u") }.AsParallel().Select(x => x()).ToArray();
+
+            listener.Stop();
+            Assert.All(results, x => Assert.Equal((int)WaveApiResultError.Timeout, x.Error));
         }
 
         [Fact]
