@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
 using BackEnd.Tests;
@@ -63,5 +64,31 @@ namespace TORBERIAConfigApp.Tests
             RecordingOption recording = saved.Recording;
             Assert.Equal((false, false, true, "go", "halt", "door ", " opened"), (recording.RecordOnOff, recording.GenericEvent, recording.Bookmark, recording.StartEvent, recording.StopEvent, recording.NamePrefix, recording.NameSuffix));
         }
+
+        [Fact]
+        public void Passwords_with_a_colon_saved_in_the_form_come_back_when_the_tool_reads_the_file()
+        {
+            using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, SharedFiles.LicenceServers))
+            {
+                using (TORBERIAManageForm form = new TORBERIAManageForm())
+                {
+                    form.Show();
+                    form.configUser.Text = "netbox-config";
+                    form.configPassword.Text = "config:secret";
+                    form.actionUser.Text = "netbox-action";
+                    form.actionPassword.Text = "action:secret";
+                    form.videoUser.Text = "admin";
+                    form.videoPassword.Text = "standin:secret";
+                    form.saveButton.PerformClick();
+                }
+
+                var read = (TORBERIAServiceConfigFile)Activator.CreateInstance(typeof(TORBERIAServiceConfigFile), true);
+                typeof(TORBERIAServiceConfigFile).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(read, null);
+                Assert.Equal(("netbox-config", "config:secret"), (read.ConfigKey.Username, read.ConfigKey.Password));
+                Assert.Equal(("netbox-action", "action:secret"), (read.ActionKey.Username, read.ActionKey.Password));
+                Assert.Equal(("admin", "standin:secret"), (read.Servers[0].username, read.Servers[0].password));
+            }
+        }
+
     }
 }

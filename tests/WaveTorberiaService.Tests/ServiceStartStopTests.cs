@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using BackEnd.Tests;
 using LicenseClientCS;
@@ -12,8 +14,9 @@ using Xunit;
 namespace WaveTorberiaService.Tests
 {
     /// <summary>
-    /// The service's start and stop in console mode, the licence poll it starts, and the discovery
-    /// of a video server that the start and NetBox's GetConfig rest on, against the stand-in.
+    /// The service's start and stop in console mode, the settings file it reads, the licence poll
+    /// it starts, and the discovery of a video server that the start and NetBox's GetConfig rest
+    /// on, against the stand-in.
     /// </summary>
     public class ServiceStartStopTests
     {
@@ -33,6 +36,26 @@ namespace WaveTorberiaService.Tests
 
             Assert.Null(server.Controller);
             Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 17330));
+        }
+
+        [Fact]
+        public void Passwords_with_a_colon_come_back_from_the_settings_file()
+        {
+            using (new SharedFiles(SharedFiles.Settings))
+            {
+                var saved = (TORBERIAServiceConfigFile)Activator.CreateInstance(typeof(TORBERIAServiceConfigFile), true);
+                saved.ConfigKey.Password = "config:secret";
+                saved.ActionKey.Password = "action:secret";
+                saved.VideoAccessTokens.Add(new VideoServerAccess() { hostname = "127.0.0.1", port = 7001, username = "admin", password = "standin:secret" });
+                saved.Save();
+
+                var read = (TORBERIAServiceConfigFile)Activator.CreateInstance(typeof(TORBERIAServiceConfigFile), true);
+                typeof(TORBERIAServiceConfigFile).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(read, null);
+                Assert.Equal(("s2v1adm", "config:secret"), (read.ConfigKey.Username, read.ConfigKey.Password));
+                Assert.Equal(("s2v1user", "action:secret"), (read.ActionKey.Username, read.ActionKey.Password));
+                VideoServerAccess server = read.VideoAccessTokens.Single();
+                Assert.Equal(("admin", "standin:secret"), (server.username, server.password));
+            }
         }
 
         [Fact]

@@ -86,9 +86,8 @@ namespace TORBERIAConfigApp
                             ConfigKey.Password = "";
                             var encodedDataAsBytes = Convert.FromBase64String(serverconfig.ConfigKey);
                             var credential = Encoding.UTF8.GetString(encodedDataAsBytes);
-                            // A password containing ':' yields three parts and is dropped, so
-                            // neither name nor password is taken.
-                            var items = credential.Split(':');
+                            // Only the first ':' splits, so a password may contain ':'.
+                            var items = credential.Split(new[] { ':' }, 2);
                             if (items.Length == 2)
                             {
                                 ConfigKey.Username = items[0];
@@ -102,7 +101,7 @@ namespace TORBERIAConfigApp
                             ActionKey.Password = "";
                             var encodedDataAsBytes = Convert.FromBase64String(serverconfig.ActionKey);
                             var credential = Encoding.UTF8.GetString(encodedDataAsBytes);
-                            var items = credential.Split(':');
+                            var items = credential.Split(new[] { ':' }, 2);
                             if (items.Length == 2)
                             {
                                 ActionKey.Username = items[0];
@@ -121,7 +120,7 @@ namespace TORBERIAConfigApp
                             {
                                 var encodedDataAsBytes = Convert.FromBase64String(gateway.Credential);
                                 var credential = Encoding.UTF8.GetString(encodedDataAsBytes);
-                                var items = credential.Split(':');
+                                var items = credential.Split(new[] { ':' }, 2);
                                 if (items.Length == 2)
                                 {
                                     cfg.username = items[0];

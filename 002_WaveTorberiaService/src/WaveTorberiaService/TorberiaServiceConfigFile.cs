@@ -227,17 +227,16 @@ namespace WaveTorberiaService
 
                         if (!string.IsNullOrWhiteSpace(store.ConfigKey))
                         {
-                            // The account is cleared before decoding. A value that does not split
-                            // into exactly two parts on ':' leaves both fields empty. For example,
-                            // "a:b:c" gives three parts and is rejected. A password that contains
-                            // ':' therefore never loads.
+                            // The account is cleared before decoding. Only the first ':' splits
+                            // name from password, so a password may contain ':'; a value without
+                            // ':' leaves both fields empty.
                             ConfigKey.Username = "";
                             ConfigKey.Password = "";
                             // Invalid Base64 throws FormatException. The catch below then stops
                             // the rest of the load, so the servers, Netboxs and Recording keep
                             // their earlier values.
                             byte[] b = System.Convert.FromBase64String(store.ConfigKey);
-                            string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                            string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
                             if (strs.Length == 2)
                             {
                                 ConfigKey.Username = strs[0];
@@ -249,7 +248,7 @@ namespace WaveTorberiaService
                             ActionKey.Username = "";
                             ActionKey.Password = "";
                             byte[] b = System.Convert.FromBase64String(store.ActionKey);
-                            string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                            string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
                             if (strs.Length == 2)
                             {
                                 ActionKey.Username = strs[0];
@@ -269,7 +268,7 @@ namespace WaveTorberiaService
                             if (!string.IsNullOrWhiteSpace(vs.Credential))
                             {
                                 byte[] b = System.Convert.FromBase64String(vs.Credential);
-                                string[] strs = Encoding.UTF8.GetString(b).Split(':');
+                                string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
                                 if (strs.Length == 2)
                                 {
                                     atoken.username = strs[0];
