@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
 using BackEnd.Tests;
+using LicensingManager;
 using Xunit;
 
 namespace TORBERIAConfigApp.Tests
@@ -90,5 +91,22 @@ namespace TORBERIAConfigApp.Tests
             }
         }
 
+        [Fact]
+        public void Saving_a_licence_server_list_that_cannot_be_written_fails()
+        {
+            using (new SharedFiles(SharedFiles.LicenceServers))
+            {
+                File.Delete(SharedFiles.LicenceServers);
+                Directory.CreateDirectory(SharedFiles.LicenceServers);
+                try
+                {
+                    Assert.ThrowsAny<Exception>(() => ManageServerConfigFile.GetInstance().Save());
+                }
+                finally
+                {
+                    Directory.Delete(SharedFiles.LicenceServers);
+                }
+            }
+        }
     }
 }

@@ -148,7 +148,7 @@ namespace LicensingManager
             try
             {
                 // File.Create truncates the file; if Serialize then throws, the file can be left
-                // partial, and the error is only traced.
+                // partial, and the error is traced and passed on to the caller.
                 using (FileStream fs = File.Create(filepath))
                 {
                     var serializer = new XmlSerializer(type);
@@ -158,6 +158,7 @@ namespace LicensingManager
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine("ManageServerConfigFile WriteXML: " + e.ToString());
+                throw;
             }
         }
 
