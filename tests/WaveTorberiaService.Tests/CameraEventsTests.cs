@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using BackEnd.Tests;
 using schema.selbevia.com._2008.TORBERIASchema;
@@ -106,6 +107,29 @@ namespace WaveTorberiaService.Tests
             {
                 s2ncEventProxy.ConnectionTimeout = 10000;
                 silent.Stop();
+            }
+        }
+
+        [Fact]
+        public void A_proxy_built_with_an_account_sends_it_to_a_NetBox_that_asks_for_one()
+        {
+            var proxy = new s2ncEventProxy("127.0.0.1:17420", "netbox", "event:secret");
+            Func<Task>[] reports = { () => Task.Run(() => proxy.ReportEvent(new ReportEventRequest())), () => proxy.ReportEventAsync(new ReportEventRequest()),
+                () => Task.Run(() => proxy.ReportMotionEvent(new ReportMotionEventRequest())), () => proxy.ReportMotionEventAsync(new ReportMotionEventRequest()) };
+            using (var netBox = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic })
+            {
+                netBox.Prefixes.Add("http://127.0.0.1:17420/");
+                netBox.Start();
+                foreach (Func<Task> report in reports)
+                {
+                    Task sent = report();
+                    Task<HttpListenerContext> received = netBox.GetContextAsync();
+                    Assert.True(received.Wait(5000), "No report came with an account.");
+                    var identity = (HttpListenerBasicIdentity)received.Result.User.Identity;
+                    Assert.Equal(("netbox", "event:secret"), (identity.Name, identity.Password));
+                    received.Result.Response.Close();
+                    sent.Wait();
+                }
             }
         }
 

@@ -97,7 +97,7 @@ namespace WaveTorberiaService
             webRequest.Method = httpMethod;
 
 
-            webRequest.Credentials = CredentialCache.DefaultCredentials;
+            webRequest.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
 
             webRequest.ServerCertificateValidationCallback += (requestMessage, certificate, chain, sslErrors) =>
             {
@@ -275,7 +275,7 @@ namespace WaveTorberiaService
 
             // The handler is disposed along with the client below, because HttpClient owns a
             // handler passed to this constructor.
-            handler.UseDefaultCredentials = true;
+            handler.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
 
 
             handler.ServerCertificateCustomValidationCallback = (requestMessage, certificate, chain, sslErrors) =>
@@ -375,7 +375,7 @@ namespace WaveTorberiaService
             webRequest.Method = httpMethod;
 
 
-            webRequest.Credentials = CredentialCache.DefaultCredentials;
+            webRequest.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
 
             webRequest.ServerCertificateValidationCallback += (requestMessage, certificate, chain, sslErrors) => 
             {
@@ -540,7 +540,7 @@ namespace WaveTorberiaService
 
             var handler = new HttpClientHandler();
             
-            handler.UseDefaultCredentials = true;
+            handler.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
             
 
             handler.ServerCertificateCustomValidationCallback = (requestMessage, certificate, chain, sslErrors) =>
