@@ -234,6 +234,9 @@ namespace WaveTorberiaService
             LicenseClientCS.LicenseClientHandler.Stop();
             VideoServerStop();
             ServiceControl.FirewallDelete();
+            // Lets the accept loop end once the listener is disposed below; ServiceStartUp makes a
+            // new token source for the next start.
+            cancellationTokenSource.Cancel();
             // t.Result blocks until each task finishes. A task that is still running, or one that
             // faulted (Result then throws AggregateException), stalls or aborts shutdown at this
             // point.
@@ -333,9 +336,18 @@ namespace WaveTorberiaService
         {
             var listener = (HttpListener)result.AsyncState;
 
-            // EndGetContext throws if the listener has been closed, and any exception here is
-            // raised on the callback thread with no handler.
-            HttpListenerContext context = listener.EndGetContext(result);
+            // EndGetContext throws if the listener has been closed; the exception is traced here,
+            // as the callback thread has no handler.
+            HttpListenerContext context;
+            try
+            {
+                context = listener.EndGetContext(result);
+            }
+            catch (Exception e)
+            {
+                Log.TraceLog(e);
+                return;
+            }
 
             // Every accepted request, whether Config or Trigger, is queued to the manage process
             // to be handled.
