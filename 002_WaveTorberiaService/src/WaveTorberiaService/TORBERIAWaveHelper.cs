@@ -122,7 +122,7 @@ namespace WaveTorberiaService
                             torberiaWaveServer.triggerport = (ushort)port;
                             torberiaWaveServer.triggerportSpecified = false;
                         }
-                        else if (res.Error != 0)
+                        else
                         {
                             Log.TraceLog("getReadServerInfo() " + res.ErrorMessage);
                             // A failed server read returns null instead of throwing, unlike the
@@ -411,7 +411,7 @@ namespace WaveTorberiaService
                         torberiaWaveServer.serveraddr = hostname;
                         torberiaWaveServer.triggerportSpecified = false;
                     }
-                    else if (res.Error != 0)
+                    else
                     {
                         Log.TraceLog("getReadServerInfo() " + res.ErrorMessage);
                         return torberiaWaveServer;
