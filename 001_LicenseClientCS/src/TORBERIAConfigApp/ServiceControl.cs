@@ -98,19 +98,21 @@ namespace TORBERIAConfigApp
             bool exists = false; 
             try
             {
-                var s = new ServiceController(serviceName);
-                if (s == null)
+                using (var s = new ServiceController(serviceName))
                 {
-                    Console.WriteLine("No service: " + serviceName);
-                }
-                else
-                {
-                    Console.WriteLine("ServiceName: " + s.ServiceName);
-                    Console.WriteLine("DisplayName: " + s.DisplayName);
-                    Console.WriteLine("ServiceType : " + s.ServiceType.ToString());
-                    Console.WriteLine("StartType : " + s.StartType.ToString());
-                    Console.WriteLine("Status: " + s.Status.ToString());
-                    exists = true; 
+                    if (s == null)
+                    {
+                        Console.WriteLine("No service: " + serviceName);
+                    }
+                    else
+                    {
+                        Console.WriteLine("ServiceName: " + s.ServiceName);
+                        Console.WriteLine("DisplayName: " + s.DisplayName);
+                        Console.WriteLine("ServiceType : " + s.ServiceType.ToString());
+                        Console.WriteLine("StartType : " + s.StartType.ToString());
+                        Console.WriteLine("Status: " + s.Status.ToString());
+                        exists = true; 
+                    }
                 }
             }
             catch (Exception)
@@ -126,32 +128,36 @@ namespace TORBERIAConfigApp
         /// </summary>
         public static void StopService3(string serviceName)
         {
-            ServiceController controller = new ServiceController(serviceName);
-            if (controller != null)
+            using (ServiceController controller = new ServiceController(serviceName))
             {
-                TimeSpan serviceWait = TimeSpan.FromMinutes(1);
-                // Skipping Stop on an already stopped service avoids the exception Stop would
-                // throw.
-                if (controller.Status != ServiceControllerStatus.Stopped)
+                if (controller != null)
                 {
-                    controller.Stop();
-                    controller.WaitForStatus(ServiceControllerStatus.Stopped, serviceWait);
+                    TimeSpan serviceWait = TimeSpan.FromMinutes(1);
+                    // Skipping Stop on an already stopped service avoids the exception Stop would
+                    // throw.
+                    if (controller.Status != ServiceControllerStatus.Stopped)
+                    {
+                        controller.Stop();
+                        controller.WaitForStatus(ServiceControllerStatus.Stopped, serviceWait);
+                    }
                 }
             }
         }
 
         public static void StartService3(string serviceName) 
         {
-            ServiceController controller = new ServiceController(serviceName);
-            if (controller != null)
+            using (ServiceController controller = new ServiceController(serviceName))
             {
-                TimeSpan serviceWait = TimeSpan.FromMinutes(1);
-                // A service in StartPending is not Running, so Start is still called and may
-                // throw.
-                if (controller.Status != ServiceControllerStatus.Running)
+                if (controller != null)
                 {
-                    controller.Start();
-                    controller.WaitForStatus(ServiceControllerStatus.Running, serviceWait);
+                    TimeSpan serviceWait = TimeSpan.FromMinutes(1);
+                    // A service in StartPending is not Running, so Start is still called and may
+                    // throw.
+                    if (controller.Status != ServiceControllerStatus.Running)
+                    {
+                        controller.Start();
+                        controller.WaitForStatus(ServiceControllerStatus.Running, serviceWait);
+                    }
                 }
             }
         }

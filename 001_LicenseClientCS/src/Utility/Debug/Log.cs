@@ -47,9 +47,8 @@ namespace Utility.Debug
             }
             else
             {
-                // In this branch only the first arg fills the prefix; any further args are
-                // ignored.
-                Trace.WriteLine(String.Format("[{0}]{1}: ", DateTime.Now.ToString(timeformat), args) + format);
+                // In this branch the args, joined by ", ", follow the bracketed time.
+                Trace.WriteLine(String.Format("[{0}]{1}: ", DateTime.Now.ToString(timeformat), String.Join(", ", args)) + format);
             }
             Trace.Flush();
         }
