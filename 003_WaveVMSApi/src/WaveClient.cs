@@ -570,7 +570,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 if (authorize)
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var request = new HttpRequestMessage(method, new Uri(new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress)), pathAndQuery));
                 if (body != null)
                     request.Content = new StringContent(Utility.ToJson(body), Encoding.UTF8, "application/json");

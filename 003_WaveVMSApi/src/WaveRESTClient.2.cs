@@ -50,7 +50,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = (await client.GetAsync(fullUri.ToString()))
                     .EnsureSuccessStatusCode();
 
@@ -326,7 +326,7 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Authorization = new
                         AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     client.Timeout =
-                        new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                        TimeSpan.FromMilliseconds(ConnectionTimeout);
                     HttpResponseMessage response = client.GetAsync(fullUri.ToString()).Result
                         .EnsureSuccessStatusCode();
 
@@ -450,7 +450,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = (await client.GetAsync(fullUri.ToString()))
                     .EnsureSuccessStatusCode();
 
@@ -681,7 +681,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = client.GetAsync(fullUri.ToString()).Result
                     .EnsureSuccessStatusCode();
 

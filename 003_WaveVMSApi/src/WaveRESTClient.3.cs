@@ -57,10 +57,8 @@ namespace WaveVMSApi
                 
                     client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // ConnectionTimeout is in milliseconds and is truncated to whole seconds here.
-                    // Example: 2500 gives 2 s, while the HttpWebRequest methods use the full 2500
-                    // ms.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds, as in the HttpWebRequest methods.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                     // When HttpClient.Timeout elapses, this throws TaskCanceledException, which
                     // the second catch maps to Timeout.
                     var task = await client.GetAsync(uriBuilder.ToString());
@@ -160,8 +158,7 @@ namespace WaveVMSApi
             // explicit Authorization header.
             myHttpWebRequest.Credentials = CredentialCache.DefaultCredentials;
             myHttpWebRequest.ServerCertificateValidationCallback += Utility.RemoteCertificateValidationCallback;
-            // All three limits take ConnectionTimeout in milliseconds, unlike the HttpClient
-            // variants, which truncate to seconds.
+            // All three limits take ConnectionTimeout in milliseconds, as the HttpClient variants do.
             myHttpWebRequest.Timeout = ConnectionTimeout;
             myHttpWebRequest.ContinueTimeout = ConnectionTimeout;
             myHttpWebRequest.ReadWriteTimeout = ConnectionTimeout;
@@ -290,9 +287,8 @@ namespace WaveVMSApi
                 
                     client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // The timeout is in whole seconds, the same as in getDeviceRecordAsync.
-                    // Example: 2500 ms becomes 2 s.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds, the same as in getDeviceRecordAsync.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                     var task = client.GetAsync(uriBuilder.ToString());
                     // Task.Result wraps failures in AggregateException. An HTTP error or a timeout
                     // therefore skips the two specific handlers and is reported as Other, with the
@@ -384,10 +380,8 @@ namespace WaveVMSApi
                 {
                     client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // A ConnectionTimeout value under 1000 truncates to a zero TimeSpan, which
-                    // HttpClient does not accept. The resulting exception is reported through the
-                    // general handler as Other.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                     var task = await client.GetAsync(uriBuilder.ToString());
                     var message = task.EnsureSuccessStatusCode();
                     var headers = message.Headers.Server;
@@ -580,7 +574,7 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var task = client.GetAsync(uriBuilder.ToString());
                 // EnsureSuccessStatusCode throws on non-2xx, but the exception is wrapped by
                 // Result, so the HttpRequestException handler below does not receive it from this

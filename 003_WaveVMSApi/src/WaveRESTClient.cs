@@ -181,9 +181,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // HttpClient takes whole seconds here, so the millisecond value is truncated:
-                // 15000 gives 15 s, 2500 gives 2 s.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds, as in the HttpWebRequest variant.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 // EnsureSuccessStatusCode throws HttpRequestException for any non-2xx status, so
                 // the catch blocks below handle server rejections as well as transport faults.
                 var response = client.DeleteAsync(baseUriBuilder.ToString()).Result.EnsureSuccessStatusCode();
@@ -278,8 +277,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Truncated to whole seconds as in the synchronous variant.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // Milliseconds, as in the synchronous variant.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var response = (await client.DeleteAsync(baseUriBuilder.ToString())).EnsureSuccessStatusCode();
 
                 var serverResult = response.Headers.Server;
@@ -497,8 +496,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Milliseconds truncated to whole seconds for HttpClient.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 // Non-2xx responses throw here and are mapped by the HttpRequestException handler.
                 var response = client.GetAsync(baseUriBuilder.ToString()).Result.EnsureSuccessStatusCode();
 
@@ -592,8 +591,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds only, as in the other HttpClient variants.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // Milliseconds, as in the other HttpClient variants.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var response = (await client.GetAsync(baseUriBuilder.ToString())).EnsureSuccessStatusCode();
 
                 var serverResult = response.Headers.Server;

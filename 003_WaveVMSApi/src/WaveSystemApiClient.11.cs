@@ -398,8 +398,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
 
                 var content = new StringContent(strReqData, Encoding.UTF8, "application/json");

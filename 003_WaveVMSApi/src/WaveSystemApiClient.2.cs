@@ -324,9 +324,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // ConnectionTimeout / 1000 keeps whole seconds. Values below 1000 give zero, which
-                // is rejected and reported through the generic catch.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies raise HttpRequestException here and are mapped in that catch.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();
@@ -714,8 +713,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds only. For example, 30000 ms gives 30 s.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies raise HttpRequestException, handled below.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();

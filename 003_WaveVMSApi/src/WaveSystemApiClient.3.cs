@@ -209,9 +209,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Truncates to whole seconds; under 1000 ms gives zero, which is rejected and
-                // reported as UndefinedError.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // GetStringAsync throws HttpRequestException for non-2xx replies, in the same way
                 // EnsureSuccessStatusCode does.

@@ -430,9 +430,8 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType now, so the switched scheme is used on the retry.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // Whole seconds of ConnectionTimeout; under 1000 ms gives zero, which is
-                    // rejected.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                     // Blocking on .Result wraps any failure in AggregateException. Such failures
                     // reach the generic catch as UndefinedError, not the HttpRequestException or
@@ -595,8 +594,8 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType afresh, so a retry uses the switched scheme.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // Whole seconds of ConnectionTimeout.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                     // Non-2xx replies raise HttpRequestException. For example, a message
                     // containing "401" maps Error to 401 below if the enum defines it.

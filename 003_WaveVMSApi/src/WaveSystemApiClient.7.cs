@@ -116,8 +116,8 @@ namespace WaveVMSApi
 
                 // This is where the username and password is used
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", authInfo);
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var response = (await client.GetAsync(uriBuilder.ToString()).ConfigureAwait(false)).EnsureSuccessStatusCode();
                 result.Server = response.Headers.Server?.ToString();
             }

@@ -247,10 +247,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds only. For example, 15000 ms gives 15 s, and 15999 ms also gives 15
-                // s. Under 1000 ms gives zero, which HttpClient rejects, and the generic catch
-                // then reports it as UndefinedError.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // EnsureSuccessStatusCode turns any non-2xx reply into HttpRequestException, so
                 // error replies never reach the parsing below.

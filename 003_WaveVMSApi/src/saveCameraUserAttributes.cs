@@ -497,8 +497,8 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Add("UserAgent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 // GetAuthScheme now returns "Basic" because of the assignment above.
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), await GetAuthorizationParamAsync());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 StringContent content = new StringContent(reqBody, Encoding.UTF8, "application/json");
                 // Non-2xx replies raise HttpRequestException.

@@ -75,5 +75,35 @@ namespace WaveVMSApi.Tests
             Assert.Equal(404, webRequestResult.Error);
             Assert.Equal(404, httpClientResult.Error);
         }
+
+        [Fact]
+        public void A_connection_timeout_below_one_second_still_lets_HttpClient_calls_through()
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:18432/");
+            listener.Start();
+            var server = Task.Run(() =>
+            {
+                var context = listener.GetContext();
+                var body = System.Text.Encoding.UTF8.GetBytes("[]");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            });
+            int connectionTimeout = WaveClient.ConnectionTimeout;
+            WaveClient.ConnectionTimeout = 500;
+            try
+            {
+                var result = new WaveSystemApiClient("127.0.0.1:18432", "u", "p", "Basic", "http").getLicensesAsync().Result;
+
+                Assert.Equal(0, result.Error);
+                Assert.Empty(result.Licenses);
+            }
+            finally
+            {
+                WaveClient.ConnectionTimeout = connectionTimeout;
+                server.Wait(5000);
+                listener.Close();
+            }
+        }
     }
 }
