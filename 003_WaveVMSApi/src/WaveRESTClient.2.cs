@@ -223,6 +223,7 @@ namespace WaveVMSApi
                                     {
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         result.Error = (int)response.StatusCode;
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status != WebExceptionStatus.RequestCanceled)
@@ -599,6 +600,7 @@ namespace WaveVMSApi
                                     {
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         result.Error = (int)response.StatusCode;
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status != WebExceptionStatus.RequestCanceled)

@@ -206,6 +206,7 @@ namespace WaveVMSApi
                                    var response = wex.Response as HttpWebResponse;
                                    HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
+                                   wex.Response.Close();
                                }
                            }
                            else if (wex.Status != WebExceptionStatus.RequestCanceled)
@@ -503,6 +504,7 @@ namespace WaveVMSApi
                                    var response = wex.Response as HttpWebResponse;
                                    HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
+                                   wex.Response.Close();
                                }
                            }
                            else if (wex.Status != WebExceptionStatus.RequestCanceled)

@@ -98,6 +98,7 @@ namespace WaveVMSApi
                             var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
+                            ex.Response.Close();
                         }
                     }
                     else
@@ -414,6 +415,7 @@ namespace WaveVMSApi
                             var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
+                            ex.Response.Close();
                         }
                     }
                     else
@@ -717,6 +719,7 @@ namespace WaveVMSApi
                             var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
+                            ex.Response.Close();
                         }
                     }
                     else

@@ -172,6 +172,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -556,6 +557,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)

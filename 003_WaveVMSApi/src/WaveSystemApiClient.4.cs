@@ -108,6 +108,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)

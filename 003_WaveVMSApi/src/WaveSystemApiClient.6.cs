@@ -116,6 +116,7 @@ namespace WaveVMSApi
 
                                                 result.Error = (int)response.StatusCode;
                                             }
+                                            ex.Response.Close();
                                         }
                                     }
                                     else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -312,6 +313,7 @@ namespace WaveVMSApi
                                 // below.
                                 result.Error = (int)response.StatusCode;
                             }
+                            ex.Response.Close();
                         }
                     }
                     else if (ex.Status == WebExceptionStatus.RequestCanceled)

@@ -67,6 +67,7 @@ namespace WaveVMSApi
             {
                 result.Error = ex.Response is HttpWebResponse response ? (int)response.StatusCode : (int)ex.Status;
                 result.ErrorMessage = ex.Message;
+                ex.Response?.Close();
             }
 
             return result;

@@ -135,6 +135,7 @@ namespace WaveVMSApi
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
+                                                        ex.Response.Close();
                                                     }
                                                 }
                                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)

@@ -131,6 +131,7 @@ namespace WaveVMSApi
                                             // WaveApiResultError.Unauthorized.
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
