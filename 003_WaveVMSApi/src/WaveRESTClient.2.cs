@@ -249,14 +249,14 @@ namespace WaveVMSApi
                         if (timedOut)
                         {
                             HttpWebRequest request = state as HttpWebRequest;
-                            if (request != null)
-                            {
-                                request.Abort();
-                            }
                             //Set the Result error
                             result.Error = (int)WaveApiResultError.Timeout;
                             result.ErrorMessage = WaveApiResultErrorDictionary.
                             GetInstance()[WaveApiResultError.Timeout];
+                            if (request != null)
+                            {
+                                request.Abort();
+                            }
 
                             allDone.Set();
                         }
@@ -626,13 +626,13 @@ namespace WaveVMSApi
                         if (timedOut)
                         {
                             HttpWebRequest request = state as HttpWebRequest;
+                            //Set the Result error
+                            result.Error = (int)WaveApiResultError.Timeout;
+                            result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                             if (request != null)
                             {
                                 request.Abort();
                             }
-                            //Set the Result error
-                            result.Error = (int)WaveApiResultError.Timeout;
-                            result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                             allDone.Set();
                         }
                     }

@@ -232,14 +232,14 @@ namespace WaveVMSApi
                        if (timedOut)
                        {
                            HttpWebRequest request = state as HttpWebRequest;
+                           result.Error = (int)WaveApiResultError.Timeout;
+                           result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                            if (request != null)
                            {
                                // Abort makes the pending EndGetResponse throw, which drives the
                                // response callback into its RequestCanceled branch.
                                request.Abort();
                            }
-                           result.Error = (int)WaveApiResultError.Timeout;
-                           result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                            allDone.Set();
                        }
                    },
@@ -526,12 +526,12 @@ namespace WaveVMSApi
                        if (timedOut)
                        {
                            HttpWebRequest request = state as HttpWebRequest;
+                           result.Error = (int)WaveApiResultError.Timeout;
+                           result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                            if (request != null)
                            {
                                request.Abort();
                            }
-                           result.Error = (int)WaveApiResultError.Timeout;
-                           result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                            allDone.Set();
                        }
                    },

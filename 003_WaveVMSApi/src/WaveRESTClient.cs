@@ -131,14 +131,14 @@ namespace WaveVMSApi
                 if (timedOut)
                 {
                     var timedOutRequest = state as HttpWebRequest;
+                    result.Error = (int)WaveApiResultError.Timeout;
+                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     if (timedOutRequest != null)
                     {
                         // Aborting makes the pending EndGetResponse throw RequestCanceled, which
                         // the completion callback skips.
                         timedOutRequest.Abort();
                     }
-                    result.Error = (int)WaveApiResultError.Timeout;
-                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     allDone.Set();
                 }
             }, request, ConnectionTimeout, true);
@@ -446,12 +446,12 @@ namespace WaveVMSApi
                 if (timedOut)
                 {
                     var timedOutRequest = state as HttpWebRequest;
+                    result.Error = (int)WaveApiResultError.Timeout;
+                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     if (timedOutRequest != null)
                     {
                         timedOutRequest.Abort();
                     }
-                    result.Error = (int)WaveApiResultError.Timeout;
-                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     allDone.Set();
                 }
             }, request, ConnectionTimeout, true);
@@ -748,12 +748,12 @@ namespace WaveVMSApi
                 if (timedOut)
                 {
                     var timedOutRequest = state as HttpWebRequest;
+                    result.Error = (int)WaveApiResultError.Timeout;
+                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     if (timedOutRequest != null)
                     {
                         timedOutRequest.Abort();
                     }
-                    result.Error = (int)WaveApiResultError.Timeout;
-                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                     allDone.Set();
                 }
             }, request, ConnectionTimeout, true);

@@ -204,6 +204,11 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    // A timeout is reported as WaveApiResultError.Timeout, with
+                                    // the message text from the shared error dictionary.
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Aborting completes the pending BeginGetResponse. Its
@@ -211,11 +216,6 @@ namespace WaveVMSApi
                                         // overwriting the timeout error.
                                         my_req.Abort();
                                     }
-
-                                    // A timeout is reported as WaveApiResultError.Timeout, with
-                                    // the message text from the shared error dictionary.
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -589,15 +589,15 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // The response callback then sees RequestCanceled and
                                         // keeps the timeout error set here.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else

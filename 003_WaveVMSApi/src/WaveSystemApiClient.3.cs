@@ -139,16 +139,16 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    // Timeout is reported with the shared error dictionary text.
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // The response callback then sees RequestCanceled and
                                         // keeps the timeout error.
                                         my_req.Abort();
                                     }
-
-                                    // Timeout is reported with the shared error dictionary text.
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else

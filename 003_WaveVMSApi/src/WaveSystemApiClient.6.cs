@@ -147,15 +147,15 @@ namespace WaveVMSApi
                                     {
                                         HttpWebRequest my_req = state as HttpWebRequest;
 
+                                        result.Error = (int)WaveApiResultError.Timeout;
+                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                         if (my_req != null)
                                         {
                                             // The aborted request completes as RequestCanceled and
                                             // keeps the timeout values.
                                             my_req.Abort();
                                         }
-
-                                        result.Error = (int)WaveApiResultError.Timeout;
-                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                         allDone.Set();
                                     }
                                     else

@@ -171,15 +171,15 @@ namespace WaveVMSApi
                                                 {
                                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                                    result.Error = (int)WaveApiResultError.Timeout;
+                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                                     if (my_req != null)
                                                     {
                                                         // The aborted request completes as RequestCanceled,
                                                         // and that branch keeps the timeout values.
                                                         my_req.Abort();
                                                     }
-
-                                                    result.Error = (int)WaveApiResultError.Timeout;
-                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                                     allDone.Set();
                                                 }
                                                 else
@@ -193,6 +193,11 @@ namespace WaveVMSApi
                                         ConnectionTimeout,
                                         true);
                                 }
+                            }
+                            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+                            {
+                                // The request was cancelled by Abort after the timeout
+                                allDone.Set();
                             }
                             catch (Exception ex)
                             {
@@ -213,14 +218,14 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Abort here cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else

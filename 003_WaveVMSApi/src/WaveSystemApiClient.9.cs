@@ -166,15 +166,15 @@ namespace WaveVMSApi
                                             {
                                                 HttpWebRequest my_req = state as HttpWebRequest;
 
+                                                result.Error = (int)WaveApiResultError.Timeout;
+                                                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                                 if (my_req != null)
                                                 {
                                                     // After Abort the reply callback sees
                                                     // RequestCanceled and keeps these timeout values.
                                                     my_req.Abort();
                                                 }
-
-                                                result.Error = (int)WaveApiResultError.Timeout;
-                                                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                             }
                                             else
                                             {
@@ -187,6 +187,11 @@ namespace WaveVMSApi
                                         true);
 
                                 }
+                            }
+                            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+                            {
+                                // The request was cancelled by Abort after the timeout
+                                allDone.Set();
                             }
                             catch (Exception ex)
                             {
@@ -206,14 +211,14 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
