@@ -121,8 +121,8 @@ namespace WaveVMSApi
             var allDone = new ManualResetEvent(false);
 
             // executeOnlyOnce is true, so the watcher fires once after ConnectionTimeout * 2 ms or
-            // when the request completes.
-            ThreadPool.RegisterWaitForSingleObject(
+            // when the request completes, unless it is unregistered first.
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             var r = (HttpWebRequest)asyncResult.AsyncState;
@@ -232,6 +232,7 @@ namespace WaveVMSApi
 
             // No limit of its own; one of the callbacks must set allDone.
             allDone.WaitOne();
+            registeredWait.Unregister(null);
             request = null;
 
             return result;

@@ -62,7 +62,7 @@ namespace WaveVMSApi
 
             // One-shot watcher. After ConnectionTimeout * 2 ms with no response it aborts the
             // request and releases the caller.
-            ThreadPool.RegisterWaitForSingleObject(
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             var r = (HttpWebRequest)asyncResult.AsyncState;
@@ -164,6 +164,7 @@ namespace WaveVMSApi
 
 
             allDone.WaitOne(); // allow infinite waiting - based on https://learn.microsoft.com/ru-ru/dotnet/api/system.threading.waithandle.waitone?view=netframework-4.8, ConnectionTimeout is milliseconds
+            registeredWait.Unregister(null);
             request = null;
 
             return result;

@@ -78,7 +78,7 @@ namespace WaveVMSApi
             // The watcher fires once (last argument true) after ConnectionTimeout * 2 ms. For
             // example, 10000 ms gives a 20000 ms overall limit, on top of the request's own
             // timeouts.
-            ThreadPool.RegisterWaitForSingleObject(
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             // AsyncState is the request passed as the second argument of
@@ -196,6 +196,7 @@ namespace WaveVMSApi
 
             // No limit on this wait. Completion relies on one of the two callbacks calling Set.
             allDone.WaitOne();
+            registeredWait.Unregister(null);
             request = null;
 
             return result;
