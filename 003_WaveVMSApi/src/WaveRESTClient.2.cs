@@ -50,7 +50,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = (await client.GetAsync(fullUri.ToString()))
                     .EnsureSuccessStatusCode();
 
@@ -223,6 +223,7 @@ namespace WaveVMSApi
                                     {
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         result.Error = (int)response.StatusCode;
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status != WebExceptionStatus.RequestCanceled)
@@ -248,14 +249,14 @@ namespace WaveVMSApi
                         if (timedOut)
                         {
                             HttpWebRequest request = state as HttpWebRequest;
-                            if (request != null)
-                            {
-                                request.Abort();
-                            }
                             //Set the Result error
                             result.Error = (int)WaveApiResultError.Timeout;
                             result.ErrorMessage = WaveApiResultErrorDictionary.
                             GetInstance()[WaveApiResultError.Timeout];
+                            if (request != null)
+                            {
+                                request.Abort();
+                            }
 
                             allDone.Set();
                         }
@@ -326,7 +327,7 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Authorization = new
                         AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     client.Timeout =
-                        new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                        TimeSpan.FromMilliseconds(ConnectionTimeout);
                     HttpResponseMessage response = client.GetAsync(fullUri.ToString()).GetAwaiter().GetResult()
                         .EnsureSuccessStatusCode();
 
@@ -450,7 +451,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = (await client.GetAsync(fullUri.ToString()))
                     .EnsureSuccessStatusCode();
 
@@ -599,6 +600,7 @@ namespace WaveVMSApi
                                     {
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         result.Error = (int)response.StatusCode;
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status != WebExceptionStatus.RequestCanceled)
@@ -624,13 +626,13 @@ namespace WaveVMSApi
                         if (timedOut)
                         {
                             HttpWebRequest request = state as HttpWebRequest;
+                            //Set the Result error
+                            result.Error = (int)WaveApiResultError.Timeout;
+                            result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                             if (request != null)
                             {
                                 request.Abort();
                             }
-                            //Set the Result error
-                            result.Error = (int)WaveApiResultError.Timeout;
-                            result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                             allDone.Set();
                         }
                     }
@@ -681,7 +683,7 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
-                    new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    TimeSpan.FromMilliseconds(ConnectionTimeout);
                 HttpResponseMessage response = client.GetAsync(fullUri.ToString()).GetAwaiter().GetResult()
                     .EnsureSuccessStatusCode();
 

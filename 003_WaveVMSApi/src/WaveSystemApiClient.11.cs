@@ -198,6 +198,7 @@ namespace WaveVMSApi
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
+                                                        ex.Response.Close();
                                                     }
                                                 }
                                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -228,15 +229,15 @@ namespace WaveVMSApi
                                                 {
                                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                                    result.Error = (int)WaveApiResultError.Timeout;
+                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                                     if (my_req != null)
                                                     {
                                                         // After Abort the reply callback sees
                                                         // RequestCanceled and keeps these timeout values.
                                                         my_req.Abort();
                                                     }
-
-                                                    result.Error = (int)WaveApiResultError.Timeout;
-                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                                     allDone.Set();
                                                 }
                                                 else
@@ -250,6 +251,11 @@ namespace WaveVMSApi
                                         ConnectionTimeout,
                                         true);
                                 }
+                            }
+                            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+                            {
+                                // The request was cancelled by Abort after the timeout
+                                allDone.Set();
                             }
                             catch (Exception ex)
                             {
@@ -268,14 +274,14 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -398,8 +404,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
 
                 var content = new StringContent(strReqData, Encoding.UTF8, "application/json");

@@ -121,8 +121,8 @@ namespace WaveVMSApi
             var allDone = new ManualResetEvent(false);
 
             // executeOnlyOnce is true, so the watcher fires once after ConnectionTimeout * 2 ms or
-            // when the request completes.
-            ThreadPool.RegisterWaitForSingleObject(
+            // when the request completes, unless it is unregistered first.
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             var r = (HttpWebRequest)asyncResult.AsyncState;
@@ -172,6 +172,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -203,6 +204,11 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    // A timeout is reported as WaveApiResultError.Timeout, with
+                                    // the message text from the shared error dictionary.
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Aborting completes the pending BeginGetResponse. Its
@@ -210,11 +216,6 @@ namespace WaveVMSApi
                                         // overwriting the timeout error.
                                         my_req.Abort();
                                     }
-
-                                    // A timeout is reported as WaveApiResultError.Timeout, with
-                                    // the message text from the shared error dictionary.
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -231,6 +232,7 @@ namespace WaveVMSApi
 
             // No limit of its own; one of the callbacks must set allDone.
             allDone.WaitOne();
+            registeredWait.Unregister(null);
             request = null;
 
             return result;
@@ -324,9 +326,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // ConnectionTimeout / 1000 keeps whole seconds. Values below 1000 give zero, which
-                // is rejected and reported through the generic catch.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies raise HttpRequestException here and are mapped in that catch.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();
@@ -557,6 +558,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -588,15 +590,15 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // The response callback then sees RequestCanceled and
                                         // keeps the timeout error set here.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -714,8 +716,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds only. For example, 30000 ms gives 30 s.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies raise HttpRequestException, handled below.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();

@@ -62,7 +62,7 @@ namespace WaveVMSApi
 
             // One-shot watcher. After ConnectionTimeout * 2 ms with no response it aborts the
             // request and releases the caller.
-            ThreadPool.RegisterWaitForSingleObject(
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             var r = (HttpWebRequest)asyncResult.AsyncState;
@@ -108,6 +108,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -138,16 +139,16 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    // Timeout is reported with the shared error dictionary text.
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // The response callback then sees RequestCanceled and
                                         // keeps the timeout error.
                                         my_req.Abort();
                                     }
-
-                                    // Timeout is reported with the shared error dictionary text.
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -163,6 +164,7 @@ namespace WaveVMSApi
 
 
             allDone.WaitOne(); // allow infinite waiting - based on https://learn.microsoft.com/ru-ru/dotnet/api/system.threading.waithandle.waitone?view=netframework-4.8, ConnectionTimeout is milliseconds
+            registeredWait.Unregister(null);
             request = null;
 
             return result;
@@ -209,9 +211,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Truncates to whole seconds; under 1000 ms gives zero, which is rejected and
-                // reported as UndefinedError.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // GetStringAsync throws HttpRequestException for non-2xx replies, in the same way
                 // EnsureSuccessStatusCode does.

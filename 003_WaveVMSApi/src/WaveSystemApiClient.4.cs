@@ -108,6 +108,7 @@ namespace WaveVMSApi
 
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -138,15 +139,15 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Causes the response callback to take the RequestCanceled
-                                        // path, keeping the timeout values set below.
+                                        // path, keeping the timeout values set above.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -204,8 +205,8 @@ namespace WaveVMSApi
             {
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds of ConnectionTimeout; zero when it is under 1000 ms.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies become HttpRequestException.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();

@@ -143,6 +143,7 @@ namespace WaveVMSApi
 
                                                 result.Error = (int)response.StatusCode;
                                             }
+                                            ex.Response.Close();
                                         }
                                     }
                                     else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -173,15 +174,15 @@ namespace WaveVMSApi
                                     {
                                         HttpWebRequest my_req = state as HttpWebRequest;
 
+                                        result.Error = (int)WaveApiResultError.Timeout;
+                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                         if (my_req != null)
                                         {
                                             // The aborted request completes as RequestCanceled,
                                             // and that branch keeps these timeout values.
                                             my_req.Abort();
                                         }
-
-                                        result.Error = (int)WaveApiResultError.Timeout;
-                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                         allDone.Set();
                                     }
                                     else
@@ -270,8 +271,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // Non-2xx replies raise HttpRequestException.
                 HttpResponseMessage response = (await client.GetAsync(uriBuilder.ToString())).EnsureSuccessStatusCode();

@@ -116,6 +116,7 @@ namespace WaveVMSApi
 
                                                 result.Error = (int)response.StatusCode;
                                             }
+                                            ex.Response.Close();
                                         }
                                     }
                                     else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -146,15 +147,15 @@ namespace WaveVMSApi
                                     {
                                         HttpWebRequest my_req = state as HttpWebRequest;
 
+                                        result.Error = (int)WaveApiResultError.Timeout;
+                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                         if (my_req != null)
                                         {
                                             // The aborted request completes as RequestCanceled and
                                             // keeps the timeout values.
                                             my_req.Abort();
                                         }
-
-                                        result.Error = (int)WaveApiResultError.Timeout;
-                                        result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                         allDone.Set();
                                     }
                                     else
@@ -312,6 +313,7 @@ namespace WaveVMSApi
                                 // below.
                                 result.Error = (int)response.StatusCode;
                             }
+                            ex.Response.Close();
                         }
                     }
                     else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -430,9 +432,8 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType now, so the switched scheme is used on the retry.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // Whole seconds of ConnectionTimeout; under 1000 ms gives zero, which is
-                    // rejected.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                     // GetResult throws a failure unwrapped, so it reaches the HttpRequestException
                     // or TaskCanceledException branch.
@@ -594,8 +595,8 @@ namespace WaveVMSApi
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                     // Reads AuthType afresh, so a retry uses the switched scheme.
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                    // Whole seconds of ConnectionTimeout.
-                    client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                    // ConnectionTimeout in milliseconds.
+                    client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                     // Non-2xx replies raise HttpRequestException. For example, a message
                     // containing "401" maps Error to 401 below if the enum defines it.

@@ -140,6 +140,7 @@ namespace WaveVMSApi
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
+                                                        ex.Response.Close();
                                                     }
                                                 }
                                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -170,15 +171,15 @@ namespace WaveVMSApi
                                                 {
                                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                                    result.Error = (int)WaveApiResultError.Timeout;
+                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                                     if (my_req != null)
                                                     {
                                                         // The aborted request completes as RequestCanceled,
                                                         // and that branch keeps the timeout values.
                                                         my_req.Abort();
                                                     }
-
-                                                    result.Error = (int)WaveApiResultError.Timeout;
-                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                                     allDone.Set();
                                                 }
                                                 else
@@ -192,6 +193,11 @@ namespace WaveVMSApi
                                         ConnectionTimeout,
                                         true);
                                 }
+                            }
+                            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+                            {
+                                // The request was cancelled by Abort after the timeout
+                                allDone.Set();
                             }
                             catch (Exception ex)
                             {
@@ -212,14 +218,14 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Abort here cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -285,8 +291,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 StringContent content = new StringContent(strReqData, Encoding.UTF8, "application/json");
                 // Non-2xx replies raise HttpRequestException.

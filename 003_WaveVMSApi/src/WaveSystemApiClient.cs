@@ -78,7 +78,7 @@ namespace WaveVMSApi
             // The watcher fires once (last argument true) after ConnectionTimeout * 2 ms. For
             // example, 10000 ms gives a 20000 ms overall limit, on top of the request's own
             // timeouts.
-            ThreadPool.RegisterWaitForSingleObject(
+            var registeredWait = ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetResponse(asyncResult =>
                         {
                             // AsyncState is the request passed as the second argument of
@@ -131,6 +131,7 @@ namespace WaveVMSApi
                                             // WaveApiResultError.Unauthorized.
                                             result.Error = (int)response.StatusCode;
                                         }
+                                        ex.Response.Close();
                                     }
                                 }
                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -169,6 +170,9 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Abort makes EndGetResponse throw with RequestCanceled.
@@ -176,9 +180,6 @@ namespace WaveVMSApi
                                         // values set here survive.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -195,6 +196,7 @@ namespace WaveVMSApi
 
             // No limit on this wait. Completion relies on one of the two callbacks calling Set.
             allDone.WaitOne();
+            registeredWait.Unregister(null);
             request = null;
 
             return result;
@@ -247,10 +249,8 @@ namespace WaveVMSApi
 
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
-                // Whole seconds only. For example, 15000 ms gives 15 s, and 15999 ms also gives 15
-                // s. Under 1000 ms gives zero, which HttpClient rejects, and the generic catch
-                // then reports it as UndefinedError.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 // EnsureSuccessStatusCode turns any non-2xx reply into HttpRequestException, so
                 // error replies never reach the parsing below.

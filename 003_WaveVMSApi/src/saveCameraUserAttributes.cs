@@ -260,6 +260,7 @@ namespace WaveVMSApi
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
+                                                        ex.Response.Close();
                                                     }
                                                 }
                                                 else if (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -290,15 +291,15 @@ namespace WaveVMSApi
                                                 {
                                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                                    result.Error = (int)WaveApiResultError.Timeout;
+                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                                     if (my_req != null)
                                                     {
                                                         // After Abort the reply callback sees
                                                         // RequestCanceled and keeps these timeout values.
                                                         my_req.Abort();
                                                     }
-
-                                                    result.Error = (int)WaveApiResultError.Timeout;
-                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                                     allDone.Set();
                                                 }
                                                 else
@@ -313,6 +314,11 @@ namespace WaveVMSApi
                                         true);
 
                                 }
+                            }
+                            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+                            {
+                                // The request was cancelled by Abort after the timeout
+                                allDone.Set();
                             }
                             catch (Exception ex)
                             {
@@ -333,14 +339,14 @@ namespace WaveVMSApi
                                 {
                                     HttpWebRequest my_req = state as HttpWebRequest;
 
+                                    result.Error = (int)WaveApiResultError.Timeout;
+                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
                                     if (my_req != null)
                                     {
                                         // Cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
-
-                                    result.Error = (int)WaveApiResultError.Timeout;
-                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
                                     allDone.Set();
                                 }
                                 else
@@ -497,8 +503,8 @@ namespace WaveVMSApi
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
                 // GetAuthScheme now returns "Basic" because of the assignment above.
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), await GetAuthorizationParamAsync());
-                // Whole seconds of ConnectionTimeout.
-                client.Timeout = new TimeSpan(0, 0, ConnectionTimeout / 1000);
+                // ConnectionTimeout in milliseconds.
+                client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
                 StringContent content = new StringContent(reqBody, Encoding.UTF8, "application/json");
                 // Non-2xx replies raise HttpRequestException.
