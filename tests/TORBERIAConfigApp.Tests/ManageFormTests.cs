@@ -22,23 +22,24 @@ namespace TORBERIAConfigApp.Tests
         }
 
         [Theory]
-        [InlineData("admin", "admin:standin-secret")]
+        [InlineData("admin", "admin:standin:secret")]
         [InlineData("", null)]
         public void Values_saved_in_the_form_come_back_from_the_settings_file(string videoUser, string credential)
         {
             TORBERIAServiceConfig saved;
+            TORBERIAServiceConfigFile read;
             using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, SharedFiles.LicenceServers))
             using (TORBERIAManageForm form = new TORBERIAManageForm())
             {
                 form.Show();
                 form.configUser.Text = "netbox-config";
-                form.configPassword.Text = "config-secret";
+                form.configPassword.Text = "config:secret";
                 form.actionUser.Text = "netbox-action";
-                form.actionPassword.Text = "action-secret";
+                form.actionPassword.Text = "action:secret";
                 form.videoHostname.Text = "127.0.0.1";
                 form.videoPort.Value = 7001;
                 form.videoUser.Text = videoUser;
-                form.videoPassword.Text = "standin-secret";
+                form.videoPassword.Text = "standin:secret";
                 form.netBoxGrid.Rows.Clear();
                 form.netBoxGrid.Rows.Add("127.0.0.1:8088", "127.0.0.2", "127.0.0.3");
                 form.recordOnOff.Checked = false;
@@ -54,41 +55,21 @@ namespace TORBERIAConfigApp.Tests
                 {
                     saved = (TORBERIAServiceConfig)new XmlSerializer(typeof(TORBERIAServiceConfig)).Deserialize(reader);
                 }
+                read = (TORBERIAServiceConfigFile)Activator.CreateInstance(typeof(TORBERIAServiceConfigFile), true);
+                typeof(TORBERIAServiceConfigFile).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(read, null);
             }
 
-            Assert.Equal("netbox-config:config-secret", Decode(saved.ConfigKey));
-            Assert.Equal("netbox-action:action-secret", Decode(saved.ActionKey));
+            Assert.Equal("netbox-config:config:secret", Decode(saved.ConfigKey));
+            Assert.Equal("netbox-action:action:secret", Decode(saved.ActionKey));
+            // A password may hold ':': the tool reads it back whole.
+            Assert.Equal(("config:secret", "action:secret"), (read.ConfigKey.Password, read.ActionKey.Password));
+            Assert.Equal(credential, read.Servers[0].username == null ? null : read.Servers[0].username + ":" + read.Servers[0].password);
             VideoServerConfig server = Assert.Single(saved.Servers);
             Assert.Equal(("127.0.0.1", 7001, credential), (server.hostname, server.port, Decode(server.Credential)));
             NetboxServer netBox = Assert.Single(saved.Netboxs);
             Assert.Equal(("127.0.0.1:8088", "127.0.0.2", "127.0.0.3"), (netBox.EventServiceAddress, netBox.VideoAccessAddress, netBox.RemoteAddress));
             RecordingOption recording = saved.Recording;
             Assert.Equal((false, false, true, "go", "halt", "door ", " opened"), (recording.RecordOnOff, recording.GenericEvent, recording.Bookmark, recording.StartEvent, recording.StopEvent, recording.NamePrefix, recording.NameSuffix));
-        }
-
-        [Fact]
-        public void Passwords_with_a_colon_saved_in_the_form_come_back_when_the_tool_reads_the_file()
-        {
-            using (new SharedFiles(SharedFiles.Settings, SharedFiles.LicenceStore, SharedFiles.LicenceServers))
-            {
-                using (TORBERIAManageForm form = new TORBERIAManageForm())
-                {
-                    form.Show();
-                    form.configUser.Text = "netbox-config";
-                    form.configPassword.Text = "config:secret";
-                    form.actionUser.Text = "netbox-action";
-                    form.actionPassword.Text = "action:secret";
-                    form.videoUser.Text = "admin";
-                    form.videoPassword.Text = "standin:secret";
-                    form.saveButton.PerformClick();
-                }
-
-                var read = (TORBERIAServiceConfigFile)Activator.CreateInstance(typeof(TORBERIAServiceConfigFile), true);
-                typeof(TORBERIAServiceConfigFile).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(read, null);
-                Assert.Equal(("netbox-config", "config:secret"), (read.ConfigKey.Username, read.ConfigKey.Password));
-                Assert.Equal(("netbox-action", "action:secret"), (read.ActionKey.Username, read.ActionKey.Password));
-                Assert.Equal(("admin", "standin:secret"), (read.Servers[0].username, read.Servers[0].password));
-            }
         }
 
         [Fact]
