@@ -35,6 +35,14 @@ namespace WaveTorberiaService
         public string Username { get; set; }
         public string Password { get; set; }
 
+        /// <summary>
+        /// The account the proxy was built with, or the process's own credentials when it has none.
+        /// </summary>
+        ICredentials ReportCredentials
+        {
+            get { return string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password); }
+        }
+
         public s2ncEventProxy(string hostaddr, string username, string password)
         {
             HostAddress = hostaddr;
@@ -97,7 +105,7 @@ namespace WaveTorberiaService
             webRequest.Method = httpMethod;
 
 
-            webRequest.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
+            webRequest.Credentials = ReportCredentials;
 
             webRequest.ServerCertificateValidationCallback += (requestMessage, certificate, chain, sslErrors) =>
             {
@@ -275,7 +283,7 @@ namespace WaveTorberiaService
 
             // The handler is disposed along with the client below, because HttpClient owns a
             // handler passed to this constructor.
-            handler.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
+            handler.Credentials = ReportCredentials;
 
 
             handler.ServerCertificateCustomValidationCallback = (requestMessage, certificate, chain, sslErrors) =>
@@ -375,7 +383,7 @@ namespace WaveTorberiaService
             webRequest.Method = httpMethod;
 
 
-            webRequest.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
+            webRequest.Credentials = ReportCredentials;
 
             webRequest.ServerCertificateValidationCallback += (requestMessage, certificate, chain, sslErrors) => 
             {
@@ -540,7 +548,7 @@ namespace WaveTorberiaService
 
             var handler = new HttpClientHandler();
             
-            handler.Credentials = string.IsNullOrEmpty(Username) ? CredentialCache.DefaultCredentials : new NetworkCredential(Username, Password);
+            handler.Credentials = ReportCredentials;
             
 
             handler.ServerCertificateCustomValidationCallback = (requestMessage, certificate, chain, sslErrors) =>
