@@ -7,14 +7,14 @@ using Timer = System.Timers.Timer;
 namespace TORBERIAConfigApp
 {
     /// <summary>
-    /// Three ways of controlling the service: the numeric suffix picks ServiceController (3),
+    /// Four ways of controlling the service: the numeric suffix picks ServiceController (3),
     /// sc.exe (2), net.exe (1), or installutil (4).
     /// </summary>
     class ServiceControl
     {
         public static string ServiceName = "WaveTorberiaService"; 
         /// <summary>
-        /// Not used by the shown methods; they wait up to one minute instead.
+        /// Not used by the methods below; they wait up to one minute instead.
         /// </summary>
         public const int ServiceTimeout = 10 * 1000; 
 

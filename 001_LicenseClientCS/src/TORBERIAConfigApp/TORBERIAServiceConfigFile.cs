@@ -48,8 +48,8 @@ namespace TORBERIAConfigApp
             //Initial Config
             Servers = new List<VideoServerConfigData>();
             ServicePort = 3010;
-            // Defaults used when the file has no key or its key does not decode as
-            // "user:password".
+            // Defaults used when the file has no key; a key that does not decode as
+            // "user:password" leaves an empty account (see Read).
             ConfigKey = new UserAccount { Username = "s2v1adm", Password = "<config-password>" };
             ActionKey = new UserAccount { Username = "s2v1user", Password = "<action-password>" };
             Recording = new RecordingOption();
