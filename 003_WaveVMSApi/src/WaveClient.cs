@@ -384,25 +384,25 @@ namespace WaveVMSApi
         public string MakeUriPath(string cmd, string path1 = "", string path2 = "", string path3 = "", string path4 = "")
         {
             string uripath = @"/rest/v2";
-            int v = 1;
-            int minor = 5;
+            int minor = 1;
+            int major = 5;
             // int.TryParse sets 0 on failure, so an unparsable second element selects v1 or v3,
             // and an unparsable first element matches neither 5 nor 6.
             if (_Version != null && _Version.Length >= 2)
             {
-                int.TryParse(_Version[0], out minor);
-                int.TryParse(_Version[1], out v);
+                int.TryParse(_Version[0], out major);
+                int.TryParse(_Version[1], out minor);
             }
             // 5.0 maps to rest/v1, 5.1 to rest/v2, 6.0 to rest/v3 and 6.1 to rest/v4. Any other
             // first element takes the defaults, 5.1's rest/v2.
-            if (minor != 5 && minor != 6)
+            if (major != 5 && major != 6)
             {
-                minor = 5;
-                v = 1;
+                major = 5;
+                minor = 1;
             }
-            if (minor == 5)
+            if (major == 5)
             { 
-                if (v == 0)
+                if (minor == 0)
                 {
                     // Segments stop at the first blank one. path1 = "a", path2 = "", path3 = "c"
                     // gives "rest/v1/cmd/a", and "c" is dropped.
@@ -447,9 +447,9 @@ namespace WaveVMSApi
                         uripath = string.Format("rest/v2/{0}/{1}/{2}/{3}/{4}", cmd, path1, path2, path3, path4);
                 }
             }
-            else if (minor == 6)
+            else if (major == 6)
             {
-                if (v == 0)
+                if (minor == 0)
                 {
                     if (string.IsNullOrWhiteSpace(path1))
                     {
@@ -498,16 +498,16 @@ namespace WaveVMSApi
         {
             string uripath = "/rest/v2";
             string srest = "";
-            int v = 1;
-            int minor = 5;
+            int minor = 1;
+            int major = 5;
             if (_Version != null && _Version.Length >= 2)
             {
-                int.TryParse(_Version[0], out minor);
-                int.TryParse(_Version[1], out v);
+                int.TryParse(_Version[0], out major);
+                int.TryParse(_Version[1], out minor);
             }
-            if (minor == 5)
+            if (major == 5)
             { 
-                if (v == 0)
+                if (minor == 0)
                 {
                     uripath = "/rest/v1";
                 }
@@ -516,9 +516,9 @@ namespace WaveVMSApi
                     uripath = "/rest/v2";
                 }
             }
-            else if (minor == 6)
+            else if (major == 6)
             {
-                if (v == 0)
+                if (minor == 0)
                 {
                     uripath = "/rest/v3";
                 }

@@ -37,10 +37,10 @@ namespace WaveVMSApi
             }
             // The absolute base is scheme + "://" + HostAddress. Resolving the relative path
             // against it lets Uri handle the slashes between host and path.
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler clientHandler = new HttpClientHandler();
             
@@ -146,10 +146,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 #pragma warning disable SYSLIB0014
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
 #pragma warning restore SYSLIB0014
@@ -273,10 +273,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler handler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)
@@ -365,10 +365,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
             
             HttpClientHandler clientHandler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)
@@ -451,10 +451,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 #pragma warning disable SYSLIB0014
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
 #pragma warning restore SYSLIB0014
@@ -559,10 +559,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler handler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)

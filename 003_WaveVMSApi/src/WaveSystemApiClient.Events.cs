@@ -137,11 +137,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // If the body deserializes to null, reading .error
                                             // throws and the generic catch reports UndefinedError.
-                                            result.Response = Utility.FromJson<getEventsEC2Response>(sr);
+                                            result.Response = Utility.FromJson<getEventsEC2Response>(json);
                                             // On HTTP success the error fields are copied from the
                                             // body, so a 200 reply can still carry a server-side
                                             // error.
@@ -524,11 +524,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // A null deserialization result makes the next line
                                             // throw; it is caught as UndefinedError.
-                                            result.Response = Utility.FromJson<getEventsEC2Response>(sr);
+                                            result.Response = Utility.FromJson<getEventsEC2Response>(json);
                                             // Error fields come from the body on success, so a 200
                                             // reply can still report a server-side failure.
                                             result.Error = result.Response.error;

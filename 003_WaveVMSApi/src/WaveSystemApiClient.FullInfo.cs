@@ -78,11 +78,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // Any JSON that does not fit getFullInfoResponse
                                             // raises and is reported as UndefinedError.
-                                            result.Response = Utility.FromJson<getFullInfoResponse>(sr);
+                                            result.Response = Utility.FromJson<getFullInfoResponse>(json);
                                         }
                                     }
                                     resp.Close();

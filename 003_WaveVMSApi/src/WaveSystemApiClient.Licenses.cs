@@ -79,10 +79,10 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
                                             // Expects a JSON array; anything else is reported
                                             // through the generic catch as UndefinedError.
-                                            result.Licenses = Utility.FromJson<GetLicensesData[]>(sr);
+                                            result.Licenses = Utility.FromJson<GetLicensesData[]>(json);
                                         }
                                     }
                                     resp.Close();

@@ -109,11 +109,11 @@ namespace WaveVMSApi
                                             using (var reader = new System.IO.StreamReader(stream))
                                             {
 
-                                                string sr = reader.ReadToEnd();
+                                                string json = reader.ReadToEnd();
 
                                             // A null deserialization makes the following line
                                             // throw, which is caught as UndefinedError.
-                                            result.Response = Utility.FromJson<getRecordedTimePeriodsResponse>(sr);
+                                            result.Response = Utility.FromJson<getRecordedTimePeriodsResponse>(json);
                                             // On HTTP success the body's own error fields become
                                             // the result's.
                                             result.Error = result.Response.error;

@@ -110,11 +110,11 @@ namespace WaveVMSApi
                                                         using (var reader = new System.IO.StreamReader(repstream))
                                                         {
 
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
                                                             // The reply is parsed as EventRuleIdParam; a parse
                                                             // failure is reported as UndefinedError.
-                                                            result.Response = Utility.FromJson<EventRuleIdParam>(sr);
+                                                            result.Response = Utility.FromJson<EventRuleIdParam>(json);
                                                         }
                                                     }
                                                     resp.Close();

@@ -107,7 +107,7 @@ namespace WaveVMSApi
 
                                                             // The body is drained and dropped; only the error
                                                             // fields and Server are reported.
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
                                                             // no need response - in this case it id just id
                                                         }

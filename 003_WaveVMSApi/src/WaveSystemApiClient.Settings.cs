@@ -86,11 +86,11 @@ namespace WaveVMSApi
                                             using (var reader = new System.IO.StreamReader(stream))
                                             {
 
-                                                string sr = reader.ReadToEnd();
+                                                string json = reader.ReadToEnd();
 
                                                 // The settings arrive as a JSON array of
                                                 // getSettingDto.
-                                                result.Response = Utility.FromJson<getSettingDto[]>(sr);
+                                                result.Response = Utility.FromJson<getSettingDto[]>(json);
                                             }
                                         }
                                         resp.Close();
@@ -285,10 +285,10 @@ namespace WaveVMSApi
                         using (var reader = new System.IO.StreamReader(stream))
                         {
 
-                            string sr = reader.ReadToEnd();
+                            string json = reader.ReadToEnd();
 
                             // Same JSON array shape as getSettings.
-                            result.Response = Utility.FromJson<getSettingDto[]>(sr);
+                            result.Response = Utility.FromJson<getSettingDto[]>(json);
                         }
                     }
                     resp.Close();

@@ -97,12 +97,12 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // A body that is not a JSON array of rules raises here
                                             // and is reported through the generic catch as
                                             // UndefinedError.
-                                            result.Response = Utility.FromJson<getEventRuleDto[]>(sr);
+                                            result.Response = Utility.FromJson<getEventRuleDto[]>(json);
                                         }
                                     }
                                     resp.Close();

@@ -232,7 +232,7 @@ namespace WaveVMSApi
 
                                                             // The reply carries no data that is used; it is
                                                             // drained so the response can close.
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
                                                             // saveCameraUserAttributes doesn't return any data 
                                                         }
