@@ -158,7 +158,7 @@ namespace WaveVMSApi
                             param = GetSessionTokenClient();
                         }
                     }
-                    else if (sessionResult.Error == 14)
+                    else if (sessionResult.Error == (int)WaveApiResultError.Timeout)
                     {
                         param = token.token;
                     }
@@ -217,7 +217,7 @@ namespace WaveVMSApi
                             param = await GetSessionTokenAsync();
                         }
                     }
-                    else if (sessionResult.Error == 14)
+                    else if (sessionResult.Error == (int)WaveApiResultError.Timeout)
                     {
                         param = session.token;
                     }
@@ -237,7 +237,7 @@ namespace WaveVMSApi
             var getSessionResult = await restClient.postCreateSessionAsync(true);
             // A 401 gets exactly one retry with the second version element flipped between "0" and
             // "1" (5.0 and 5.1, or 6.0 and 6.1). Any other value there gets no retry.
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
@@ -278,7 +278,7 @@ namespace WaveVMSApi
             var restClient = new WaveRESTClient(HostAddress, Username, Password, "Bearer", "https");
             restClient.Version = Version;
             var getSessionResult = restClient.postCreateSession(true);
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
@@ -311,7 +311,7 @@ namespace WaveVMSApi
             var restClient = new WaveRESTClient(HostAddress, Username, Password, "Bearer", "https");
             restClient.Version = Version;
             var getSessionResult = restClient.postCreateSessionClient(true);
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
