@@ -530,7 +530,7 @@ namespace WaveVMSApi
             // Every entry is joined, blank or not: { "a", "" } gives "/a/". A null or empty array
             // adds nothing after cmd.
             if (paths != null && paths.Length > 0)
-                srest = "/" + String.Join("/", paths.Select(x => x).ToArray());
+                srest = "/" + String.Join("/", paths);
             // Versions other than 5 or 6 keep "/rest/v2" and, as in the other overload, end with
             // "/" + cmd.
             return uripath + "/" + cmd + srest;

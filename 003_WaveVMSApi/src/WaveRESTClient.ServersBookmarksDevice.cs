@@ -29,7 +29,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"), UriKind.Absolute);
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}", UriKind.Absolute);
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 
@@ -159,7 +159,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"));
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}");
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 
@@ -306,7 +306,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"), UriKind.Absolute);
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}", UriKind.Absolute);
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 
@@ -430,7 +430,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"), UriKind.Absolute);
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}", UriKind.Absolute);
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 
@@ -533,7 +533,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"));
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}");
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 
@@ -662,7 +662,7 @@ namespace WaveVMSApi
                 partialUriQuery += "?" + String.Join("&",
                     queryParts.Select(x => x.Key + "=" + x.Value));
 
-            Uri baseUri = new Uri(string.Format($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}"), UriKind.Absolute);
+            Uri baseUri = new Uri($"{UriScheme}{Uri.SchemeDelimiter}{HostAddress}", UriKind.Absolute);
             Uri relativeUri = new Uri($"{partialUriPath}{partialUriQuery}", UriKind.Relative);
             UriBuilder fullUri = new UriBuilder(new Uri(baseUri, relativeUri));
 

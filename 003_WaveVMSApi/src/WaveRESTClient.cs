@@ -175,7 +175,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -271,7 +271,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -491,7 +491,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -586,7 +586,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try

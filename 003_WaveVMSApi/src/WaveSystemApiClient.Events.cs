@@ -368,7 +368,7 @@ namespace WaveVMSApi
 
                 // The first enum value in 200..505, in declaration order, whose number occurs in
                 // the message text wins.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
@@ -755,7 +755,7 @@ namespace WaveVMSApi
 
                 // Picks the first enum status between 200 and 505 whose digits appear in the
                 // combined message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

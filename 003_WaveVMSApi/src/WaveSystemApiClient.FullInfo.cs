@@ -241,7 +241,7 @@ namespace WaveVMSApi
 
                 // First enum value from 200 to 505, in declaration order, whose digits appear in
                 // the message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

@@ -475,7 +475,7 @@ namespace WaveVMSApi
 
                     // The first defined status from 200 to 505 whose digits appear in the message
                     // wins.
-                    foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                    foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                     {
                         string strErrCode = ((int)err).ToString();
 
@@ -634,7 +634,7 @@ namespace WaveVMSApi
 
                     // Chooses the first enum status in 200..505 whose number occurs in the
                     // message.
-                    foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                    foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                     {
                         string strErrCode = ((int)err).ToString();
 

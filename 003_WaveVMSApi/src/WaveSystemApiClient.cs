@@ -292,7 +292,7 @@ namespace WaveVMSApi
                 // whose decimal text appears in the message. For example, a message containing
                 // "401" maps to 401 if the enum defines it. Digits from other text in the message
                 // can also match.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
