@@ -74,8 +74,8 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
-                            result.Response = log;
+                            var json = reader.ReadToEnd();
+                            result.Response = json;
                         }
                     }
                     response.Close();
@@ -390,10 +390,10 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
+                            var json = reader.ReadToEnd();
                             // The body is parsed as an array of sessions; a parse failure lands in
                             // the general catch and is reported as Exception.
-                            result.Response = Utility.FromJson<UserSessionDto[]>(log);
+                            result.Response = Utility.FromJson<UserSessionDto[]>(json);
                         }
                     }
                     response.Close();
@@ -696,9 +696,9 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
+                            var json = reader.ReadToEnd();
                             // The body is parsed as a single session object, not an array.
-                            result.Response = Utility.FromJson<UserSessionDto>(log);
+                            result.Response = Utility.FromJson<UserSessionDto>(json);
                         }
                     }
                     response.Close();

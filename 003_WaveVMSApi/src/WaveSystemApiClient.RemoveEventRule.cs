@@ -304,10 +304,10 @@ namespace WaveVMSApi
                     result.Server = server.ToString();
                 }
 
-                var ret = await response.Content.ReadAsStringAsync();
+                var json = await response.Content.ReadAsStringAsync();
 
                 // The reply is parsed as EventRuleIdParam.
-                result.Response = Utility.FromJson<EventRuleIdParam>(ret);
+                result.Response = Utility.FromJson<EventRuleIdParam>(json);
             }
             catch (HttpRequestException ex)
             {
