@@ -204,7 +204,6 @@ namespace WaveVMSApi
                                if (wex.Response != null)
                                {
                                    var response = wex.Response as HttpWebResponse;
-                                   HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
                                    wex.Response.Close();
                                }
@@ -501,7 +500,6 @@ namespace WaveVMSApi
                                if (wex.Response != null)
                                {
                                    var response = wex.Response as HttpWebResponse;
-                                   HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
                                    wex.Response.Close();
                                }

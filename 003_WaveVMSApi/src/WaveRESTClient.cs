@@ -95,7 +95,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();
@@ -412,7 +411,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();
@@ -716,7 +714,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();

@@ -17,8 +17,6 @@ namespace WaveVMSApi
         {
             // Wrapper that sends only cameraId and scheduleEnabled, so every other attribute is
             // left out of the body.
-            WaveResult result = new WaveResult();
-
             saveCameraUserAttributesData bodyParams = new saveCameraUserAttributesData();
             bodyParams.cameraId = deviceId;
             // Sent unquoted by saveCameraUserAttributes, so the server receives a JSON boolean.
@@ -36,8 +34,6 @@ namespace WaveVMSApi
         /// <returns>Execution result with error status</returns>
         public async Task<WaveResult> CameraRecordingEnableAsync(string deviceId, bool enable)
         {
-            WaveResult result = new WaveResult();
-
             saveCameraUserAttributesData bodyParams = new saveCameraUserAttributesData();
             bodyParams.cameraId = deviceId;
             // Becomes the JSON literal true or false in the body.

@@ -168,8 +168,6 @@ namespace WaveVMSApi
                                         if (response != null)
                                         {
 
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
-
                                             result.Error = (int)response.StatusCode;
                                         }
                                         ex.Response.Close();
@@ -553,8 +551,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             result.Error = (int)response.StatusCode;
                                         }

@@ -139,8 +139,6 @@ namespace WaveVMSApi
                                             if (response != null)
                                             {
 
-                                                HttpStatusCode httpStatusCode = response.StatusCode;
-
                                                 result.Error = (int)response.StatusCode;
                                             }
                                             ex.Response.Close();

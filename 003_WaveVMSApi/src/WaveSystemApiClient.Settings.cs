@@ -112,8 +112,6 @@ namespace WaveVMSApi
                                             if (response != null)
                                             {
 
-                                                HttpStatusCode httpStatusCode = response.StatusCode;
-
                                                 result.Error = (int)response.StatusCode;
                                             }
                                             ex.Response.Close();
@@ -306,8 +304,6 @@ namespace WaveVMSApi
                             HttpWebResponse response = ex.Response as HttpWebResponse;
                             if (response != null)
                             {
-
-                                HttpStatusCode httpStatusCode = response.StatusCode;
 
                                 // A 401 reply sets Error to 401, which triggers the scheme switch
                                 // below.

@@ -124,8 +124,6 @@ namespace WaveVMSApi
                                         if (response != null)
                                         {
 
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
-
                                             // For example, a 401 reply stores 401, which the
                                             // settings calls compare with
                                             // WaveApiResultError.Unauthorized.
