@@ -158,7 +158,7 @@ namespace WaveVMSApi
                             param = GetSessionTokenClient();
                         }
                     }
-                    else if (sessionResult.Error == 14)
+                    else if (sessionResult.Error == (int)WaveApiResultError.Timeout)
                     {
                         param = token.token;
                     }
@@ -217,7 +217,7 @@ namespace WaveVMSApi
                             param = await GetSessionTokenAsync();
                         }
                     }
-                    else if (sessionResult.Error == 14)
+                    else if (sessionResult.Error == (int)WaveApiResultError.Timeout)
                     {
                         param = session.token;
                     }
@@ -237,7 +237,7 @@ namespace WaveVMSApi
             var getSessionResult = await restClient.postCreateSessionAsync(true);
             // A 401 gets exactly one retry with the second version element flipped between "0" and
             // "1" (5.0 and 5.1, or 6.0 and 6.1). Any other value there gets no retry.
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
@@ -278,7 +278,7 @@ namespace WaveVMSApi
             var restClient = new WaveRESTClient(HostAddress, Username, Password, "Bearer", "https");
             restClient.Version = Version;
             var getSessionResult = restClient.postCreateSession(true);
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
@@ -311,7 +311,7 @@ namespace WaveVMSApi
             var restClient = new WaveRESTClient(HostAddress, Username, Password, "Bearer", "https");
             restClient.Version = Version;
             var getSessionResult = restClient.postCreateSessionClient(true);
-            if (getSessionResult.Error == 401)
+            if (getSessionResult.Error == (int)WaveApiResultError.Unauthorized)
             {
                 if (restClient.Version[1] == "0")
                 {
@@ -384,25 +384,25 @@ namespace WaveVMSApi
         public string MakeUriPath(string cmd, string path1 = "", string path2 = "", string path3 = "", string path4 = "")
         {
             string uripath = @"/rest/v2";
-            int v = 1;
-            int minor = 5;
+            int minor = 1;
+            int major = 5;
             // int.TryParse sets 0 on failure, so an unparsable second element selects v1 or v3,
             // and an unparsable first element matches neither 5 nor 6.
             if (_Version != null && _Version.Length >= 2)
             {
-                int.TryParse(_Version[0], out minor);
-                int.TryParse(_Version[1], out v);
+                int.TryParse(_Version[0], out major);
+                int.TryParse(_Version[1], out minor);
             }
             // 5.0 maps to rest/v1, 5.1 to rest/v2, 6.0 to rest/v3 and 6.1 to rest/v4. Any other
             // first element takes the defaults, 5.1's rest/v2.
-            if (minor != 5 && minor != 6)
+            if (major != 5 && major != 6)
             {
-                minor = 5;
-                v = 1;
+                major = 5;
+                minor = 1;
             }
-            if (minor == 5)
+            if (major == 5)
             { 
-                if (v == 0)
+                if (minor == 0)
                 {
                     // Segments stop at the first blank one. path1 = "a", path2 = "", path3 = "c"
                     // gives "rest/v1/cmd/a", and "c" is dropped.
@@ -447,9 +447,9 @@ namespace WaveVMSApi
                         uripath = string.Format("rest/v2/{0}/{1}/{2}/{3}/{4}", cmd, path1, path2, path3, path4);
                 }
             }
-            else if (minor == 6)
+            else if (major == 6)
             {
-                if (v == 0)
+                if (minor == 0)
                 {
                     if (string.IsNullOrWhiteSpace(path1))
                     {
@@ -498,16 +498,16 @@ namespace WaveVMSApi
         {
             string uripath = "/rest/v2";
             string srest = "";
-            int v = 1;
-            int minor = 5;
+            int minor = 1;
+            int major = 5;
             if (_Version != null && _Version.Length >= 2)
             {
-                int.TryParse(_Version[0], out minor);
-                int.TryParse(_Version[1], out v);
+                int.TryParse(_Version[0], out major);
+                int.TryParse(_Version[1], out minor);
             }
-            if (minor == 5)
+            if (major == 5)
             { 
-                if (v == 0)
+                if (minor == 0)
                 {
                     uripath = "/rest/v1";
                 }
@@ -516,9 +516,9 @@ namespace WaveVMSApi
                     uripath = "/rest/v2";
                 }
             }
-            else if (minor == 6)
+            else if (major == 6)
             {
-                if (v == 0)
+                if (minor == 0)
                 {
                     uripath = "/rest/v3";
                 }
@@ -530,7 +530,7 @@ namespace WaveVMSApi
             // Every entry is joined, blank or not: { "a", "" } gives "/a/". A null or empty array
             // adds nothing after cmd.
             if (paths != null && paths.Length > 0)
-                srest = "/" + String.Join("/", paths.Select(x => x).ToArray());
+                srest = "/" + String.Join("/", paths);
             // Versions other than 5 or 6 keep "/rest/v2" and, as in the other overload, end with
             // "/" + cmd.
             return uripath + "/" + cmd + srest;

@@ -74,8 +74,8 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
-                            result.Response = log;
+                            var json = reader.ReadToEnd();
+                            result.Response = json;
                         }
                     }
                     response.Close();
@@ -95,7 +95,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();
@@ -175,7 +174,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -271,7 +270,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -390,10 +389,10 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
+                            var json = reader.ReadToEnd();
                             // The body is parsed as an array of sessions; a parse failure lands in
                             // the general catch and is reported as Exception.
-                            result.Response = Utility.FromJson<UserSessionDto[]>(log);
+                            result.Response = Utility.FromJson<UserSessionDto[]>(json);
                         }
                     }
                     response.Close();
@@ -412,7 +411,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();
@@ -491,7 +489,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -586,7 +584,7 @@ namespace WaveVMSApi
 
             var httpClientHandler = new HttpClientHandler();
             httpClientHandler.UseDefaultCredentials = true;
-            httpClientHandler.ServerCertificateCustomValidationCallback = new Func<HttpRequestMessage, X509Certificate2, X509Chain, System.Net.Security.SslPolicyErrors, bool>(Utility.ServerCertificateCustomValidation);
+            httpClientHandler.ServerCertificateCustomValidationCallback = Utility.ServerCertificateCustomValidation;
             var client = new HttpClient(httpClientHandler);
 
             try
@@ -696,9 +694,9 @@ namespace WaveVMSApi
                         result.Server = response.Headers["Server"];
                         using (StreamReader reader = new StreamReader(stream))
                         {
-                            var log = reader.ReadToEnd();
+                            var json = reader.ReadToEnd();
                             // The body is parsed as a single session object, not an array.
-                            result.Response = Utility.FromJson<UserSessionDto>(log);
+                            result.Response = Utility.FromJson<UserSessionDto>(json);
                         }
                     }
                     response.Close();
@@ -716,7 +714,6 @@ namespace WaveVMSApi
                         if (ex.Response != null)
                         {
                             var response = ex.Response as HttpWebResponse;
-                            var statusCode = response.StatusCode;
 
                             result.Error = (int)response.StatusCode;
                             ex.Response.Close();

@@ -97,12 +97,12 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // A body that is not a JSON array of rules raises here
                                             // and is reported through the generic catch as
                                             // UndefinedError.
-                                            result.Response = Utility.FromJson<getEventRuleDto[]>(sr);
+                                            result.Response = Utility.FromJson<getEventRuleDto[]>(json);
                                         }
                                     }
                                     resp.Close();
@@ -123,8 +123,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             // For example, a 401 reply stores 401, which the
                                             // settings calls compare with
@@ -292,7 +290,7 @@ namespace WaveVMSApi
                 // whose decimal text appears in the message. For example, a message containing
                 // "401" maps to 401 if the enum defines it. Digits from other text in the message
                 // can also match.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

@@ -232,7 +232,7 @@ namespace WaveVMSApi
 
                                                             // The reply carries no data that is used; it is
                                                             // drained so the response can close.
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
                                                             // saveCameraUserAttributes doesn't return any data 
                                                         }
@@ -255,8 +255,6 @@ namespace WaveVMSApi
                                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                                         if (response != null)
                                                         {
-
-                                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
@@ -539,7 +537,7 @@ namespace WaveVMSApi
 
                 // The first enum status from 200 to 505 whose digits appear in the message
                 // replaces the HResult.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

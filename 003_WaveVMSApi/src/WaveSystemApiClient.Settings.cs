@@ -86,11 +86,11 @@ namespace WaveVMSApi
                                             using (var reader = new System.IO.StreamReader(stream))
                                             {
 
-                                                string sr = reader.ReadToEnd();
+                                                string json = reader.ReadToEnd();
 
                                                 // The settings arrive as a JSON array of
                                                 // getSettingDto.
-                                                result.Response = Utility.FromJson<getSettingDto[]>(sr);
+                                                result.Response = Utility.FromJson<getSettingDto[]>(json);
                                             }
                                         }
                                         resp.Close();
@@ -111,8 +111,6 @@ namespace WaveVMSApi
                                             HttpWebResponse response = ex.Response as HttpWebResponse;
                                             if (response != null)
                                             {
-
-                                                HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                 result.Error = (int)response.StatusCode;
                                             }
@@ -285,10 +283,10 @@ namespace WaveVMSApi
                         using (var reader = new System.IO.StreamReader(stream))
                         {
 
-                            string sr = reader.ReadToEnd();
+                            string json = reader.ReadToEnd();
 
                             // Same JSON array shape as getSettings.
-                            result.Response = Utility.FromJson<getSettingDto[]>(sr);
+                            result.Response = Utility.FromJson<getSettingDto[]>(json);
                         }
                     }
                     resp.Close();
@@ -306,8 +304,6 @@ namespace WaveVMSApi
                             HttpWebResponse response = ex.Response as HttpWebResponse;
                             if (response != null)
                             {
-
-                                HttpStatusCode httpStatusCode = response.StatusCode;
 
                                 // A 401 reply sets Error to 401, which triggers the scheme switch
                                 // below.
@@ -475,7 +471,7 @@ namespace WaveVMSApi
 
                     // The first defined status from 200 to 505 whose digits appear in the message
                     // wins.
-                    foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                    foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                     {
                         string strErrCode = ((int)err).ToString();
 
@@ -634,7 +630,7 @@ namespace WaveVMSApi
 
                     // Chooses the first enum status in 200..505 whose number occurs in the
                     // message.
-                    foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                    foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                     {
                         string strErrCode = ((int)err).ToString();
 

@@ -169,10 +169,10 @@ namespace WaveVMSApi
                                                         using (var reader = new System.IO.StreamReader(repstream))
                                                         {
 
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
                                                             // The reply is parsed as EventRuleIdParam.
-                                                            result.Response = Utility.FromJson<EventRuleIdParam>(sr);
+                                                            result.Response = Utility.FromJson<EventRuleIdParam>(json);
                                                         }
                                                     }
                                                     resp.Close();
@@ -193,8 +193,6 @@ namespace WaveVMSApi
                                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                                         if (response != null)
                                                         {
-
-                                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
@@ -418,10 +416,10 @@ namespace WaveVMSApi
                     result.Server = server.ToString();
                 }
 
-                var ret = await response.Content.ReadAsStringAsync();
+                var json = await response.Content.ReadAsStringAsync();
 
                 // The reply is parsed as EventRuleIdParam.
-                result.Response = Utility.FromJson<EventRuleIdParam>(ret);
+                result.Response = Utility.FromJson<EventRuleIdParam>(json);
             }
             catch (HttpRequestException ex)
             {
@@ -443,7 +441,7 @@ namespace WaveVMSApi
 
                 // The first enum status in 200..505 whose digits appear in the message replaces
                 // the HResult.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

@@ -15,22 +15,22 @@ namespace WaveVMSApi
     public partial class WaveSystemApiClient
     {
         /// <summary>
-        /// Remove the specified Event Rule
+        /// The method allows to remove server from the Servers list. server_id can be obtained by using gets/EC2/getFullInfo
+        /// Remove the specified Resource
         /// </summary>
-        /// <param name="resourceId">Unique identifier of Event Rule to remove - event_rule_id</param>
+        /// <param name="resourceId">Unique identifier of Resource to remove - resource_id</param>
         /// <returns>Execution result with error status</returns>
-        public EventRulesResult removeEventRule(string resourceId)
+        public WaveResult removeResource(string resourceId)
         {
-            // Blocking removal by POST with a JSON body {"id": ...}. The two steps, writing the
-            // body and reading the reply, each have their own watcher.
-            EventRulesResult result = new EventRulesResult();
+            // Blocking removal of any resource by id, via POST with {"id": ...}. The reply body is
+            // read and ignored.
+            WaveResult result = new WaveResult();
 
             string method = "POST";
-            string uriPath = "ec2/removeEventRule";
+            string uriPath = "ec2/removeResource";
             string queryParams = "";
 
             var dicQuery = new System.Collections.Generic.Dictionary<string, string>();
-
             if (dicQuery.Count() > 0)
             {
                 queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
@@ -41,15 +41,15 @@ namespace WaveVMSApi
 
             reqBody = "";
 
-            // JsonConvert.ToString quotes and escapes the id. A null id becomes the JSON literal
-            // null, giving {"id":null}.
-            reqBody += string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
+            // The id is quoted and escaped by JsonConvert.ToString; null becomes null.
+            reqBody = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
 
             // reqBody contains params to {}
             reqBody = "{" + reqBody + "}";
 
             // form URL
             Uri uriBase = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
+
             // The relative path replaces the last segment of HostAddress unless it ends with '/'.
             Uri uriAPI = new Uri(uriPath + queryParams, UriKind.Relative);
             Uri uri = new Uri(uriBase, uriAPI);
@@ -58,37 +58,32 @@ namespace WaveVMSApi
             var request = (HttpWebRequest)WebRequest.Create(new UriBuilder(uri).ToString());
             request.Method = method;
             request.Credentials = CredentialCache.DefaultCredentials;
+
             request.ServerCertificateValidationCallback += Utility.RemoteCertificateValidationCallback;
-            // Milliseconds, for connect and for each read or write.
             request.Timeout = ConnectionTimeout;
             request.ContinueTimeout = ConnectionTimeout;
             request.ReadWriteTimeout = ConnectionTimeout;
             request.ContentType = "application/json";
             request.UserAgent = "Mozilla/5.0 (Windows NT 10.0; Win64; x64)";
-            // GetAuthScheme reads the current AuthType, which other calls may have changed.
             request.Headers.Add("Authorization", GetAuthScheme() + " " + GetAuthorizationParam());
             request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 
-            // Set by the response callback, by a failure while writing, or by either watcher.
+            // Released by the reply callback, by a write failure, or by the first watcher.
             var allDone = new ManualResetEvent(false);
 
-
-            // The first watcher covers getting the request stream and fires once after
-            // ConnectionTimeout ms.
+            // The first watcher covers obtaining the request stream within ConnectionTimeout ms.
             ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetRequestStream((asyncResult1) =>
                         {
                             var r = (HttpWebRequest)asyncResult1.AsyncState;
                             try
                             {
-                                // The body must be fully written and the stream closed before
-                                // BeginGetResponse, or the request is not sent.
+                                // The body must be written and the stream closed before the reply
+                                // is requested.
                                 using (var stream = r.EndGetRequestStream(asyncResult1))
                                 {
                                     // Write request body to request stream
                                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reqBody);
-                                    // The body is UTF-8, matching the application/json content
-                                    // type.
                                     stream.Write(bytes, 0, bytes.Length);
                                     stream.Close();
 
@@ -110,11 +105,11 @@ namespace WaveVMSApi
                                                         using (var reader = new System.IO.StreamReader(repstream))
                                                         {
 
-                                                            string sr = reader.ReadToEnd();
+                                                            // The body is drained and dropped; only the error
+                                                            // fields and Server are reported.
+                                                            string json = reader.ReadToEnd();
 
-                                                            // The reply is parsed as EventRuleIdParam; a parse
-                                                            // failure is reported as UndefinedError.
-                                                            result.Response = Utility.FromJson<EventRuleIdParam>(sr);
+                                                            // no need response - in this case it id just id
                                                         }
                                                     }
                                                     resp.Close();
@@ -135,8 +130,6 @@ namespace WaveVMSApi
                                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                                         if (response != null)
                                                         {
-
-                                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
@@ -161,37 +154,36 @@ namespace WaveVMSApi
                                                 result.ErrorMessage = ex.Message;
                                             }
 
-                                            // Releases the caller after every reply outcome.
+                                            // Releases the caller after the reply callback on
+                                            // every outcome.
                                             allDone.Set();
                                         }, r).AsyncWaitHandle,
                                         (object state, bool timedOut) =>
                                         {
+                                            if (timedOut)
                                             {
-                                                if (timedOut)
-                                                {
-                                                    HttpWebRequest my_req = state as HttpWebRequest;
+                                                HttpWebRequest my_req = state as HttpWebRequest;
 
-                                                    result.Error = (int)WaveApiResultError.Timeout;
-                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+                                                result.Error = (int)WaveApiResultError.Timeout;
+                                                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
 
-                                                    if (my_req != null)
-                                                    {
-                                                        // The aborted request completes as RequestCanceled,
-                                                        // and that branch keeps the timeout values.
-                                                        my_req.Abort();
-                                                    }
-                                                    allDone.Set();
-                                                }
-                                                else
+                                                if (my_req != null)
                                                 {
-                                                    // Do nothing!
-                                                    // Operation successful and we do not need to repeat this call
+                                                    // After Abort the reply callback sees
+                                                    // RequestCanceled and keeps these timeout values.
+                                                    my_req.Abort();
                                                 }
+                                            }
+                                            else
+                                            {
+                                                // Do nothing!
+                                                // Opration successful and we do not need to repeat this call
                                             }
                                         },
                                         r,
                                         ConnectionTimeout,
                                         true);
+
                                 }
                             }
                             catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -201,8 +193,7 @@ namespace WaveVMSApi
                             }
                             catch (Exception ex)
                             {
-                                // Failures while writing the body also release the caller here,
-                                // since no reply callback will run.
+                                // A failure while writing the body releases the caller here.
                                 System.Diagnostics.Trace.WriteLine(ex);
 
                                 result.Error = (int)WaveApiResultError.UndefinedError;
@@ -223,7 +214,7 @@ namespace WaveVMSApi
 
                                     if (my_req != null)
                                     {
-                                        // Abort here cancels the pending request-stream step.
+                                        // Cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
                                     allDone.Set();
@@ -239,7 +230,8 @@ namespace WaveVMSApi
                         ConnectionTimeout,
                         true);
 
-            // Waits until one of the four paths sets allDone.
+
+            // Waits until allDone is set.
             allDone.WaitOne();
             request = null;
 
@@ -247,31 +239,36 @@ namespace WaveVMSApi
         }
 
         /// <summary>
-        /// Remove the specified Event Rule Asynchronously
+        /// Remove the specified Resource Asynchronously
         /// </summary>
-        /// <param name="resourceId">Unique identifier of Event Rule to remove - event_rule_id</param>
+        /// <param name="resourceId">Unique identifier of Resource to remove - resource_id</param>
         /// <returns>Execution result with error status</returns>
-        public async Task<EventRulesResult> removeEventRuleAsync(string resourceId)
+        public async Task<WaveResult> removeResourceAsync(string resourceId)
         {
-            // Async removal: POST of {"id": ...} through HttpClient.
-            EventRulesResult result = new EventRulesResult();
+            // Async removal of a resource by id; the reply body is read and ignored.
+            WaveResult result = new WaveResult();
 
-            string uriPath = "ec2/removeEventRule";
+            string uriPath = "ec2/removeResource";
             string queryParams = "";
 
             var dicQuery = new System.Collections.Generic.Dictionary<string, string>();
-
             if (dicQuery.Count() > 0)
             {
                 queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
             }
 
             // the object  for request body
-            string strReqData = "";
-            strReqData = "";
-            // JsonConvert.ToString quotes and escapes the id; null gives null.
-            strReqData = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
-            strReqData = "{" + strReqData + "}";
+            string reqBody = string.Empty;
+
+            reqBody = "";
+
+            reqBody = "";
+
+            // Null becomes the JSON literal null, giving {"id":null}.
+            reqBody = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
+
+            // reqBody contains params to {}
+            reqBody = "{" + reqBody + "}";
 
             // form URL
             Uri uriBase = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
@@ -294,7 +291,7 @@ namespace WaveVMSApi
                 // ConnectionTimeout in milliseconds.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
-                StringContent content = new StringContent(strReqData, Encoding.UTF8, "application/json");
+                StringContent content = new StringContent(reqBody, Encoding.UTF8, "application/json");
                 // Non-2xx replies raise HttpRequestException.
                 HttpResponseMessage response = (await client.PostAsync(uriBuilder.ToString(), content)).EnsureSuccessStatusCode();
 
@@ -304,10 +301,8 @@ namespace WaveVMSApi
                     result.Server = server.ToString();
                 }
 
-                var ret = await response.Content.ReadAsStringAsync();
-
-                // The reply is parsed as EventRuleIdParam.
-                result.Response = Utility.FromJson<EventRuleIdParam>(ret);
+                // Reads the reply to completion; its text is not used.
+                await response.Content.ReadAsStringAsync();
             }
             catch (HttpRequestException ex)
             {
@@ -319,7 +314,7 @@ namespace WaveVMSApi
                 {
                     result.ErrorMessage = result.ErrorMessage + Environment.NewLine + ex.InnerException.Message;
 
-                    // This inner HResult maps to Timeout.
+                    // This inner HResult is treated as a timeout.
                     if (ex.InnerException.HResult == -2146233029)
                     {
                         result.Error = (int)WaveApiResultError.Timeout;
@@ -327,9 +322,9 @@ namespace WaveVMSApi
                     // all other result.Error stay what they were - exception's code
                 }
 
-                // The first enum status from 200 to 505 whose digits are in the message replaces
-                // the HResult.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                // First enum value from 200 to 505, in declaration order, whose digits appear in
+                // the message.
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
@@ -348,12 +343,12 @@ namespace WaveVMSApi
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex);
+                System.Diagnostics.Trace.WriteLine(ex.ToString());
                 result.Error = (int)WaveApiResultError.UndefinedError;
                 result.ErrorMessage = ex.Message;
             }
 
-            // Disposes the client and its handler.
+            // Disposes the client and handler.
             client.Dispose();
             return result;
         }

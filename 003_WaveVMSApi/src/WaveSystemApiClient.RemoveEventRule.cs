@@ -15,22 +15,22 @@ namespace WaveVMSApi
     public partial class WaveSystemApiClient
     {
         /// <summary>
-        /// The method allows to remove server from the Servers list. server_id can be obtained by using gets/EC2/getFullInfo
-        /// Remove the specified Resource
+        /// Remove the specified Event Rule
         /// </summary>
-        /// <param name="resourceId">Unique identifier of Resource to remove - resource_id</param>
+        /// <param name="resourceId">Unique identifier of Event Rule to remove - event_rule_id</param>
         /// <returns>Execution result with error status</returns>
-        public WaveResult removeResource(string resourceId)
+        public EventRulesResult removeEventRule(string resourceId)
         {
-            // Blocking removal of any resource by id, via POST with {"id": ...}. The reply body is
-            // read and ignored.
-            WaveResult result = new WaveResult();
+            // Blocking removal by POST with a JSON body {"id": ...}. The two steps, writing the
+            // body and reading the reply, each have their own watcher.
+            EventRulesResult result = new EventRulesResult();
 
             string method = "POST";
-            string uriPath = "ec2/removeResource";
+            string uriPath = "ec2/removeEventRule";
             string queryParams = "";
 
             var dicQuery = new System.Collections.Generic.Dictionary<string, string>();
+
             if (dicQuery.Count() > 0)
             {
                 queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
@@ -41,15 +41,15 @@ namespace WaveVMSApi
 
             reqBody = "";
 
-            // The id is quoted and escaped by JsonConvert.ToString; null becomes null.
-            reqBody = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
+            // JsonConvert.ToString quotes and escapes the id. A null id becomes the JSON literal
+            // null, giving {"id":null}.
+            reqBody += string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
 
             // reqBody contains params to {}
             reqBody = "{" + reqBody + "}";
 
             // form URL
             Uri uriBase = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-
             // The relative path replaces the last segment of HostAddress unless it ends with '/'.
             Uri uriAPI = new Uri(uriPath + queryParams, UriKind.Relative);
             Uri uri = new Uri(uriBase, uriAPI);
@@ -58,32 +58,37 @@ namespace WaveVMSApi
             var request = (HttpWebRequest)WebRequest.Create(new UriBuilder(uri).ToString());
             request.Method = method;
             request.Credentials = CredentialCache.DefaultCredentials;
-
             request.ServerCertificateValidationCallback += Utility.RemoteCertificateValidationCallback;
+            // Milliseconds, for connect and for each read or write.
             request.Timeout = ConnectionTimeout;
             request.ContinueTimeout = ConnectionTimeout;
             request.ReadWriteTimeout = ConnectionTimeout;
             request.ContentType = "application/json";
             request.UserAgent = "Mozilla/5.0 (Windows NT 10.0; Win64; x64)";
+            // GetAuthScheme reads the current AuthType, which other calls may have changed.
             request.Headers.Add("Authorization", GetAuthScheme() + " " + GetAuthorizationParam());
             request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 
-            // Released by the reply callback, by a write failure, or by the first watcher.
+            // Set by the response callback, by a failure while writing, or by either watcher.
             var allDone = new ManualResetEvent(false);
 
-            // The first watcher covers obtaining the request stream within ConnectionTimeout ms.
+
+            // The first watcher covers getting the request stream and fires once after
+            // ConnectionTimeout ms.
             ThreadPool.RegisterWaitForSingleObject(
                         request.BeginGetRequestStream((asyncResult1) =>
                         {
                             var r = (HttpWebRequest)asyncResult1.AsyncState;
                             try
                             {
-                                // The body must be written and the stream closed before the reply
-                                // is requested.
+                                // The body must be fully written and the stream closed before
+                                // BeginGetResponse, or the request is not sent.
                                 using (var stream = r.EndGetRequestStream(asyncResult1))
                                 {
                                     // Write request body to request stream
                                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reqBody);
+                                    // The body is UTF-8, matching the application/json content
+                                    // type.
                                     stream.Write(bytes, 0, bytes.Length);
                                     stream.Close();
 
@@ -105,11 +110,11 @@ namespace WaveVMSApi
                                                         using (var reader = new System.IO.StreamReader(repstream))
                                                         {
 
-                                                            // The body is drained and dropped; only the error
-                                                            // fields and Server are reported.
-                                                            string sr = reader.ReadToEnd();
+                                                            string json = reader.ReadToEnd();
 
-                                                            // no need response - in this case it id just id
+                                                            // The reply is parsed as EventRuleIdParam; a parse
+                                                            // failure is reported as UndefinedError.
+                                                            result.Response = Utility.FromJson<EventRuleIdParam>(json);
                                                         }
                                                     }
                                                     resp.Close();
@@ -130,8 +135,6 @@ namespace WaveVMSApi
                                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                                         if (response != null)
                                                         {
-
-                                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                             result.Error = (int)response.StatusCode;
                                                         }
@@ -156,36 +159,37 @@ namespace WaveVMSApi
                                                 result.ErrorMessage = ex.Message;
                                             }
 
-                                            // Releases the caller after the reply callback on
-                                            // every outcome.
+                                            // Releases the caller after every reply outcome.
                                             allDone.Set();
                                         }, r).AsyncWaitHandle,
                                         (object state, bool timedOut) =>
                                         {
-                                            if (timedOut)
                                             {
-                                                HttpWebRequest my_req = state as HttpWebRequest;
-
-                                                result.Error = (int)WaveApiResultError.Timeout;
-                                                result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
-
-                                                if (my_req != null)
+                                                if (timedOut)
                                                 {
-                                                    // After Abort the reply callback sees
-                                                    // RequestCanceled and keeps these timeout values.
-                                                    my_req.Abort();
+                                                    HttpWebRequest my_req = state as HttpWebRequest;
+
+                                                    result.Error = (int)WaveApiResultError.Timeout;
+                                                    result.ErrorMessage = WaveApiResultErrorDictionary.GetInstance()[WaveApiResultError.Timeout];
+
+                                                    if (my_req != null)
+                                                    {
+                                                        // The aborted request completes as RequestCanceled,
+                                                        // and that branch keeps the timeout values.
+                                                        my_req.Abort();
+                                                    }
+                                                    allDone.Set();
                                                 }
-                                            }
-                                            else
-                                            {
-                                                // Do nothing!
-                                                // Opration successful and we do not need to repeat this call
+                                                else
+                                                {
+                                                    // Do nothing!
+                                                    // Operation successful and we do not need to repeat this call
+                                                }
                                             }
                                         },
                                         r,
                                         ConnectionTimeout,
                                         true);
-
                                 }
                             }
                             catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
@@ -195,7 +199,8 @@ namespace WaveVMSApi
                             }
                             catch (Exception ex)
                             {
-                                // A failure while writing the body releases the caller here.
+                                // Failures while writing the body also release the caller here,
+                                // since no reply callback will run.
                                 System.Diagnostics.Trace.WriteLine(ex);
 
                                 result.Error = (int)WaveApiResultError.UndefinedError;
@@ -216,7 +221,7 @@ namespace WaveVMSApi
 
                                     if (my_req != null)
                                     {
-                                        // Cancels the pending request-stream step.
+                                        // Abort here cancels the pending request-stream step.
                                         my_req.Abort();
                                     }
                                     allDone.Set();
@@ -232,8 +237,7 @@ namespace WaveVMSApi
                         ConnectionTimeout,
                         true);
 
-
-            // Waits until allDone is set.
+            // Waits until one of the four paths sets allDone.
             allDone.WaitOne();
             request = null;
 
@@ -241,36 +245,31 @@ namespace WaveVMSApi
         }
 
         /// <summary>
-        /// Remove the specified Resource Asynchronously
+        /// Remove the specified Event Rule Asynchronously
         /// </summary>
-        /// <param name="resourceId">Unique identifier of Resource to remove - resource_id</param>
+        /// <param name="resourceId">Unique identifier of Event Rule to remove - event_rule_id</param>
         /// <returns>Execution result with error status</returns>
-        public async Task<WaveResult> removeResourceAsync(string resourceId)
+        public async Task<EventRulesResult> removeEventRuleAsync(string resourceId)
         {
-            // Async removal of a resource by id; the reply body is read and ignored.
-            WaveResult result = new WaveResult();
+            // Async removal: POST of {"id": ...} through HttpClient.
+            EventRulesResult result = new EventRulesResult();
 
-            string uriPath = "ec2/removeResource";
+            string uriPath = "ec2/removeEventRule";
             string queryParams = "";
 
             var dicQuery = new System.Collections.Generic.Dictionary<string, string>();
+
             if (dicQuery.Count() > 0)
             {
                 queryParams += "?" + string.Join("&", dicQuery.Select(x => { return (x.Key + "=" + x.Value); }));
             }
 
             // the object  for request body
-            string reqBody = string.Empty;
-
-            reqBody = "";
-
-            reqBody = "";
-
-            // Null becomes the JSON literal null, giving {"id":null}.
-            reqBody = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
-
-            // reqBody contains params to {}
-            reqBody = "{" + reqBody + "}";
+            string strReqData = "";
+            strReqData = "";
+            // JsonConvert.ToString quotes and escapes the id; null gives null.
+            strReqData = string.Format("\"id\":{0}", JsonConvert.ToString(resourceId));
+            strReqData = "{" + strReqData + "}";
 
             // form URL
             Uri uriBase = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
@@ -293,7 +292,7 @@ namespace WaveVMSApi
                 // ConnectionTimeout in milliseconds.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
 
-                StringContent content = new StringContent(reqBody, Encoding.UTF8, "application/json");
+                StringContent content = new StringContent(strReqData, Encoding.UTF8, "application/json");
                 // Non-2xx replies raise HttpRequestException.
                 HttpResponseMessage response = (await client.PostAsync(uriBuilder.ToString(), content)).EnsureSuccessStatusCode();
 
@@ -303,8 +302,10 @@ namespace WaveVMSApi
                     result.Server = server.ToString();
                 }
 
-                // Reads the reply to completion; its text is not used.
-                await response.Content.ReadAsStringAsync();
+                var json = await response.Content.ReadAsStringAsync();
+
+                // The reply is parsed as EventRuleIdParam.
+                result.Response = Utility.FromJson<EventRuleIdParam>(json);
             }
             catch (HttpRequestException ex)
             {
@@ -316,7 +317,7 @@ namespace WaveVMSApi
                 {
                     result.ErrorMessage = result.ErrorMessage + Environment.NewLine + ex.InnerException.Message;
 
-                    // This inner HResult is treated as a timeout.
+                    // This inner HResult maps to Timeout.
                     if (ex.InnerException.HResult == -2146233029)
                     {
                         result.Error = (int)WaveApiResultError.Timeout;
@@ -324,9 +325,9 @@ namespace WaveVMSApi
                     // all other result.Error stay what they were - exception's code
                 }
 
-                // First enum value from 200 to 505, in declaration order, whose digits appear in
-                // the message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                // The first enum status from 200 to 505 whose digits are in the message replaces
+                // the HResult.
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
@@ -345,12 +346,12 @@ namespace WaveVMSApi
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Trace.WriteLine(ex.ToString());
+                Trace.WriteLine(ex);
                 result.Error = (int)WaveApiResultError.UndefinedError;
                 result.ErrorMessage = ex.Message;
             }
 
-            // Disposes the client and handler.
+            // Disposes the client and its handler.
             client.Dispose();
             return result;
         }

@@ -79,10 +79,10 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
                                             // Expects a JSON array; anything else is reported
                                             // through the generic catch as UndefinedError.
-                                            result.Licenses = Utility.FromJson<GetLicensesData[]>(sr);
+                                            result.Licenses = Utility.FromJson<GetLicensesData[]>(json);
                                         }
                                     }
                                     resp.Close();
@@ -103,8 +103,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             result.Error = (int)response.StatusCode;
                                         }
@@ -243,7 +241,7 @@ namespace WaveVMSApi
 
                 // The first defined status in 200..505 whose number appears in the message
                 // replaces the HResult.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

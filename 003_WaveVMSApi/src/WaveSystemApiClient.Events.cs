@@ -137,11 +137,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // If the body deserializes to null, reading .error
                                             // throws and the generic catch reports UndefinedError.
-                                            result.Response = Utility.FromJson<getEventsEC2Response>(sr);
+                                            result.Response = Utility.FromJson<getEventsEC2Response>(json);
                                             // On HTTP success the error fields are copied from the
                                             // body, so a 200 reply can still carry a server-side
                                             // error.
@@ -167,8 +167,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             result.Error = (int)response.StatusCode;
                                         }
@@ -368,7 +366,7 @@ namespace WaveVMSApi
 
                 // The first enum value in 200..505, in declaration order, whose number occurs in
                 // the message text wins.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
@@ -524,11 +522,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // A null deserialization result makes the next line
                                             // throw; it is caught as UndefinedError.
-                                            result.Response = Utility.FromJson<getEventsEC2Response>(sr);
+                                            result.Response = Utility.FromJson<getEventsEC2Response>(json);
                                             // Error fields come from the body on success, so a 200
                                             // reply can still report a server-side failure.
                                             result.Error = result.Response.error;
@@ -553,8 +551,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             result.Error = (int)response.StatusCode;
                                         }
@@ -755,7 +751,7 @@ namespace WaveVMSApi
 
                 // Picks the first enum status between 200 and 505 whose digits appear in the
                 // combined message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

@@ -78,11 +78,11 @@ namespace WaveVMSApi
                                         using (var reader = new System.IO.StreamReader(stream))
                                         {
 
-                                            string sr = reader.ReadToEnd();
+                                            string json = reader.ReadToEnd();
 
                                             // Any JSON that does not fit getFullInfoResponse
                                             // raises and is reported as UndefinedError.
-                                            result.Response = Utility.FromJson<getFullInfoResponse>(sr);
+                                            result.Response = Utility.FromJson<getFullInfoResponse>(json);
                                         }
                                     }
                                     resp.Close();
@@ -103,8 +103,6 @@ namespace WaveVMSApi
                                         HttpWebResponse response = ex.Response as HttpWebResponse;
                                         if (response != null)
                                         {
-
-                                            HttpStatusCode httpStatusCode = response.StatusCode;
 
                                             result.Error = (int)response.StatusCode;
                                         }
@@ -241,7 +239,7 @@ namespace WaveVMSApi
 
                 // First enum value from 200 to 505, in declaration order, whose digits appear in
                 // the message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 

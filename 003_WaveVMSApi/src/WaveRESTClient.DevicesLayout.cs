@@ -37,10 +37,10 @@ namespace WaveVMSApi
             }
             // The absolute base is scheme + "://" + HostAddress. Resolving the relative path
             // against it lets Uri handle the slashes between host and path.
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler clientHandler = new HttpClientHandler();
             
@@ -146,10 +146,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 #pragma warning disable SYSLIB0014
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
 #pragma warning restore SYSLIB0014
@@ -204,7 +204,6 @@ namespace WaveVMSApi
                                if (wex.Response != null)
                                {
                                    var response = wex.Response as HttpWebResponse;
-                                   HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
                                    wex.Response.Close();
                                }
@@ -273,10 +272,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler handler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)
@@ -365,10 +364,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
             
             HttpClientHandler clientHandler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)
@@ -451,10 +450,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress));
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 #pragma warning disable SYSLIB0014
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(uriBuilder.ToString());
 #pragma warning restore SYSLIB0014
@@ -501,7 +500,6 @@ namespace WaveVMSApi
                                if (wex.Response != null)
                                {
                                    var response = wex.Response as HttpWebResponse;
-                                   HttpStatusCode statusCode = response.StatusCode;
                                    result.Error = (int)response.StatusCode;
                                    wex.Response.Close();
                                }
@@ -559,10 +557,10 @@ namespace WaveVMSApi
             {
                 queryString += "?" + String.Join("&", param.Select(x => x.Key + "=" + x.Value));
             }
-            Uri p = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
-            Uri s = new Uri(path + queryString, UriKind.Relative);
-            Uri u = new Uri(p, s);
-            UriBuilder uriBuilder = new UriBuilder(u);
+            Uri baseUri = new Uri(string.Format("{0}{1}{2}", UriScheme, Uri.SchemeDelimiter, HostAddress), UriKind.Absolute);
+            Uri relativeUri = new Uri(path + queryString, UriKind.Relative);
+            Uri uri = new Uri(baseUri, relativeUri);
+            UriBuilder uriBuilder = new UriBuilder(uri);
 
             HttpClientHandler handler = new HttpClientHandler();
             // Pass the handler to httpclient(from you are calling api)

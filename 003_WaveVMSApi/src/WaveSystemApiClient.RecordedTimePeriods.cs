@@ -109,11 +109,11 @@ namespace WaveVMSApi
                                             using (var reader = new System.IO.StreamReader(stream))
                                             {
 
-                                                string sr = reader.ReadToEnd();
+                                                string json = reader.ReadToEnd();
 
                                             // A null deserialization makes the following line
                                             // throw, which is caught as UndefinedError.
-                                            result.Response = Utility.FromJson<getRecordedTimePeriodsResponse>(sr);
+                                            result.Response = Utility.FromJson<getRecordedTimePeriodsResponse>(json);
                                             // On HTTP success the body's own error fields become
                                             // the result's.
                                             result.Error = result.Response.error;
@@ -138,8 +138,6 @@ namespace WaveVMSApi
                                             HttpWebResponse response = ex.Response as HttpWebResponse;
                                             if (response != null)
                                             {
-
-                                                HttpStatusCode httpStatusCode = response.StatusCode;
 
                                                 result.Error = (int)response.StatusCode;
                                             }
@@ -310,7 +308,7 @@ namespace WaveVMSApi
                 }
 
                 // Picks the first enum value from 200 to 505 whose digits occur in the message.
-                foreach (var err in ((WaveApiResultError[])Enum.GetValues(typeof(WaveApiResultError))).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
+                foreach (var err in Enum.GetValues(typeof(WaveApiResultError)).Cast<WaveApiResultError>().Where(x => ((int)x >= 200 && ((int)x <= 505))).ToList())
                 {
                     string strErrCode = ((int)err).ToString();
 
