@@ -34,7 +34,7 @@ namespace WaveTorberiaService
         CancellationTokenSource stop;
         Task worker;
 
-        public static TORBERIAManageProcess Instnace()
+        public static TORBERIAManageProcess Instance()
         {
             return instance;
         }

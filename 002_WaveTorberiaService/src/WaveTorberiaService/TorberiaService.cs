@@ -351,7 +351,7 @@ namespace WaveTorberiaService
 
             // Every accepted request, whether Config or Trigger, is queued to the manage process
             // to be handled.
-            TORBERIAManageProcess.Instnace().Add(context);
+            TORBERIAManageProcess.Instance().Add(context);
         }
 
 
