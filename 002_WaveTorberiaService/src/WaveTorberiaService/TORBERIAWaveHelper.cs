@@ -66,8 +66,8 @@ namespace WaveTorberiaService
                 {
                     if (authType == "Basic")
                     {
-                        var torberiaWavaClient = new WaveSystemApiClient(host, username, password, authType);
-                        var res = torberiaWavaClient.getFullInfo();
+                        var torberiaWaveClient = new WaveSystemApiClient(host, username, password, authType);
+                        var res = torberiaWaveClient.getFullInfo();
                         if (res.Error == 0 && res.Response != null)
                         {
                             // Converts the full-info reply. This is the only path where preroll
@@ -101,14 +101,14 @@ namespace WaveTorberiaService
                     }
                     else
                     {
-                        var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer")
+                        var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer")
                         {
                             AuthType = authType,
                             Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion)
                         };
                         // "this" asks the server to describe itself. Only id, name and version are
                         // requested.
-                        var res = torberiaWavaClient.getReadServerInfo("this", "id,name,version");
+                        var res = torberiaWaveClient.getReadServerInfo("this", "id,name,version");
                         if (res.Error == 0 && res.Response != null)
                         {
                             torberiaWaveServer = new schema.selbevia.com._2008.TORBERIASchema.tVideoServer();
@@ -133,7 +133,7 @@ namespace WaveTorberiaService
                         // This field list decides which device properties are filled in. A field
                         // dropped from it would leave status, license, PTZ or schedule data at
                         // their defaults.
-                        var devicesRes = torberiaWavaClient.getDeviceRecords("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
+                        var devicesRes = torberiaWaveClient.getDeviceRecords("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
                         if (devicesRes.Error == 0 && devicesRes.Devices != null)
                         {
                             torberiaWaveServer.cameras = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc[devicesRes.Devices.Length];
@@ -275,7 +275,7 @@ namespace WaveTorberiaService
                                         // GetVersionFromVersionString. Major 5 reads presets
                                         // through the server API client, and any other non-4 major
                                         // version uses the REST client's PTZ call.
-                                        if (torberiaWavaClient.Version[0] == "5")
+                                        if (torberiaWaveClient.Version[0] == "5")
                                         {
                                             var restClient = new WaveServerAPIClient(host, username, password, "Bearer")
                                             {
@@ -304,7 +304,7 @@ namespace WaveTorberiaService
                                         }
                                         else
                                         {
-                                            var wave5PresetsRes = torberiaWavaClient.PTZGetPresets(device.id.TrimBrackets());
+                                            var wave5PresetsRes = torberiaWaveClient.PTZGetPresets(device.id.TrimBrackets());
                                             if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
                                             {
                                                 torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
@@ -370,8 +370,8 @@ namespace WaveTorberiaService
             {
                 if (authType == "Basic")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, username, password, authType);
-                    var res = await torberiaWavaClient.getFullInfoAsync();
+                    var torberiaWaveClient = new WaveSystemApiClient(host, username, password, authType);
+                    var res = await torberiaWaveClient.getFullInfoAsync();
                     if (res.Error == 0 && res.Response != null)
                     {
                         torberiaWaveServer = res.Response.ToVideoServer();
@@ -396,10 +396,10 @@ namespace WaveTorberiaService
                 {
                     // The probe client is reused and changed in place, so the Bearer/version
                     // settings it carries now apply to the server and device reads that follow.
-                    var torberiaWavaClient = tmpClient;
-                    torberiaWavaClient.AuthType = authType;
-                    torberiaWavaClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
-                    var res = await torberiaWavaClient.getReadServerInfoAsync("this", "id,name,version");
+                    var torberiaWaveClient = tmpClient;
+                    torberiaWaveClient.AuthType = authType;
+                    torberiaWaveClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
+                    var res = await torberiaWaveClient.getReadServerInfoAsync("this", "id,name,version");
                     if (res.Error == 0 && res.Response != null)
                     {
                         torberiaWaveServer = new schema.selbevia.com._2008.TORBERIASchema.tVideoServer();
@@ -417,7 +417,7 @@ namespace WaveTorberiaService
                         return torberiaWaveServer;
                     }
 
-                    var devicesRes = await torberiaWavaClient.getDeviceRecordsAsync("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
+                    var devicesRes = await torberiaWaveClient.getDeviceRecordsAsync("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
                     // Unlike the sync path, an empty device list is treated like a failure here:
                     // cameras stays null and nothing is thrown.
                     if (devicesRes.Error == 0 && devicesRes.Devices != null && devicesRes.Devices.Length > 0)
@@ -534,7 +534,7 @@ namespace WaveTorberiaService
                                     // Same preset routing as the sync path: major 5 uses the
                                     // server API client, and any other non-4 major version uses
                                     // the REST client.
-                                    if (torberiaWavaClient.Version[0] == "5")
+                                    if (torberiaWaveClient.Version[0] == "5")
                                     {
                                         var restClient = new WaveServerAPIClient(host, username, password, "Bearer");
                                         restClient.AuthType = authType;
@@ -555,7 +555,7 @@ namespace WaveTorberiaService
                                     }
                                     else
                                     {
-                                        var wave5PresetsRes = await torberiaWavaClient.PTZGetPresetsAsync(device.id.TrimBrackets());
+                                        var wave5PresetsRes = await torberiaWaveClient.PTZGetPresetsAsync(device.id.TrimBrackets());
                                         if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
                                         {
                                             torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
@@ -756,13 +756,13 @@ namespace WaveTorberiaService
             // version uses the REST client.
             if (session == null || session.Version[0] == "4" || session.Version[0] == "5")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                torberiaWavaClient.CreatePresetPtz(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                torberiaWaveClient.CreatePresetPtz(cameraId, presetId, presetName);
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                torberiaWavaClient.PTZPresetCreateClient(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                torberiaWaveClient.PTZPresetCreateClient(cameraId, presetId, presetName);
             }
         }
 
@@ -777,13 +777,13 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null || session.Version[0] == "4" || session.Version[0] == "5")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                await torberiaWavaClient.CreatePresetPtzAsync(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                await torberiaWaveClient.CreatePresetPtzAsync(cameraId, presetId, presetName);
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                await torberiaWavaClient.PTZPresetCreateAsync(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                await torberiaWaveClient.PTZPresetCreateAsync(cameraId, presetId, presetName);
             }
         }
 
@@ -815,13 +815,13 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "5")
             {
@@ -829,21 +829,21 @@ namespace WaveTorberiaService
                 // and later use the post call.
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
                 }
             }
             else
             {
                 // Majors other than 4 and 5 ignore the authType argument and always use Bearer.
                 // The version argument is never used in this method.
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                torberiaWavaClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
             }
         }
         /// <summary>
@@ -869,31 +869,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                await torberiaWavaClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
             }
         }
         /// <summary>
@@ -918,31 +918,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
             }
         }
         /// <summary>
@@ -968,31 +968,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
             }
         }
         #endregion
@@ -1009,20 +1009,20 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)//v5
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
             }
             else
             {
                 if (session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                    var torberiaWaveClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                    var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
                 }
             }
         }
@@ -1036,20 +1036,20 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)//v5
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
             }
             else
             {
                 if (session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                    var torberiaWaveClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                    var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
                 }
             }
         }
@@ -1089,8 +1089,8 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.postCreateEvent(request);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.postCreateEvent(request);
             }
             else
             {
@@ -1098,13 +1098,13 @@ namespace WaveTorberiaService
                 // session, so only the major-4 test decides.
                 if (session == null || session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.getCreateEvent(request);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.getCreateEvent(request);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.postCreateEvent(request);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.postCreateEvent(request);
                 }
             }
         }
@@ -1132,8 +1132,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.getCreateEvent(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.getCreateEvent(request);
         }
 
         /// <summary>
@@ -1159,8 +1159,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.getCreateEventAsync(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.getCreateEventAsync(request);
         }
 
         /// <summary>
@@ -1186,8 +1186,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, "Bearer");
-            torberiaWavaClient.postCreateEvent(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, "Bearer");
+            torberiaWaveClient.postCreateEvent(request);
         }
 
         /// <summary>
@@ -1214,8 +1214,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.postCreateEventAsync(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.postCreateEventAsync(request);
         }
         #endregion
 
@@ -1227,8 +1227,8 @@ namespace WaveTorberiaService
         public static void CreateBookmark(this VideoServerAccess server, string cameraId, CreateBookmarkDto taskItem)
         {
             string host = server.hostname + ":" + server.port.ToString();
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         /// <summary>
@@ -1237,8 +1237,8 @@ namespace WaveTorberiaService
         public static async void CreateBookmarkAsync(this VideoServerAccess server, string cameraId, CreateBookmarkDto taskItem)
         {
             string host = server.hostname + ":" + server.port.ToString();
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         /// <summary>
@@ -1257,8 +1257,8 @@ namespace WaveTorberiaService
             // An empty tag array is sent rather than null.
             taskItem.tags = new string[] { };
 
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         public static async void CreateBookmarkAsync(this VideoServerAccess server, string cameraId, string caption, string description, DateTime dtStart, int durationMS)
@@ -1272,8 +1272,8 @@ namespace WaveTorberiaService
             taskItem.durationMs = durationMS;
             taskItem.tags = new string[] { };
 
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         #endregion

@@ -621,15 +621,15 @@ namespace WaveTorberiaService
             envelopeElement.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
             envelopeElement.Add(new XAttribute(XNamespace.Xmlns + "torberia", torberia));
 
-            XElement headerElemnet = new XElement(soap + "Header");
-            headerElemnet.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
-            headerElemnet.Add(new XElement(wsa + "Action", action));
-            headerElemnet.Add(new XElement(wsa + "ReplyTo", replyTo));
-            XElement toElemnet = new XElement(wsa + "To");
-            toElemnet.Add(new XElement(wsa+ "Address", to));
-            headerElemnet.Add(toElemnet);
+            XElement headerElement = new XElement(soap + "Header");
+            headerElement.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
+            headerElement.Add(new XElement(wsa + "Action", action));
+            headerElement.Add(new XElement(wsa + "ReplyTo", replyTo));
+            XElement toElement = new XElement(wsa + "To");
+            toElement.Add(new XElement(wsa+ "Address", to));
+            headerElement.Add(toElement);
 
-            envelopeElement.Add(headerElemnet);
+            envelopeElement.Add(headerElement);
 
             // The serialized request root becomes the only child of Body.
             XElement envbody = new XElement(soap + "Body", body.Root);
