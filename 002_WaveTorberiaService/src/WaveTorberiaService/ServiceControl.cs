@@ -20,15 +20,15 @@ namespace WaveTorberiaService
 
         private static void Netsh(string arguments)
         {
-            using (Process scProcess = new Process())
+            using (Process netshProcess = new Process())
             {
-                scProcess.StartInfo.UseShellExecute = true;
-                scProcess.StartInfo.FileName = "netsh";
-                scProcess.StartInfo.Arguments = arguments;
-                scProcess.StartInfo.CreateNoWindow = true;
-                scProcess.StartInfo.Verb = "RunAs";
-                scProcess.Start();
-                scProcess.WaitForExit();
+                netshProcess.StartInfo.UseShellExecute = true;
+                netshProcess.StartInfo.FileName = "netsh";
+                netshProcess.StartInfo.Arguments = arguments;
+                netshProcess.StartInfo.CreateNoWindow = true;
+                netshProcess.StartInfo.Verb = "RunAs";
+                netshProcess.Start();
+                netshProcess.WaitForExit();
             }
         }
     }

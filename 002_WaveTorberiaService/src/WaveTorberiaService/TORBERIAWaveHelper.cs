@@ -34,8 +34,8 @@ namespace WaveTorberiaService
             {
                 // This probe uses Bearer only to fetch the Server header. The real auth type is
                 // not known until the version has been parsed.
-                WaveRESTClient tmpClient = new WaveRESTClient(host, username, password, "Bearer");
-                var serverRes = tmpClient.getWebHome();
+                WaveRESTClient probeClient = new WaveRESTClient(host, username, password, "Bearer");
+                var serverRes = probeClient.getWebHome();
                 if (serverRes.Error == 0)
                 {
                     Log.TraceLog("getSettings: " + serverRes.Server);
@@ -277,14 +277,14 @@ namespace WaveTorberiaService
                                         // version uses the REST client's PTZ call.
                                         if (torberiaWaveClient.Version[0] == "5")
                                         {
-                                            var restClient = new WaveServerAPIClient(host, username, password, "Bearer")
+                                            var serverApiClient = new WaveServerAPIClient(host, username, password, "Bearer")
                                             {
                                                 AuthType = authType,
                                                 Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion)
                                             };
                                             // One HTTP call per PTZ camera, so discovery time
                                             // grows with the number of PTZ cameras.
-                                            var wave5PresetsRes = restClient.GetPresetsPtz(device.id.TrimBrackets());
+                                            var wave5PresetsRes = serverApiClient.GetPresetsPtz(device.id.TrimBrackets());
                                             // Presets stay null when the reply is null or empty.
                                             // If Response is present but reply is null, Length
                                             // throws, and the outer catch turns that into an
@@ -304,12 +304,12 @@ namespace WaveTorberiaService
                                         }
                                         else
                                         {
-                                            var wave5PresetsRes = torberiaWaveClient.PTZGetPresets(device.id.TrimBrackets());
-                                            if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
+                                            var presetsRes = torberiaWaveClient.PTZGetPresets(device.id.TrimBrackets());
+                                            if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                             {
-                                                torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
+                                                torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
                                                 int ii = 0;
-                                                foreach (PtzPresetInfo preset in wave5PresetsRes.Response)
+                                                foreach (PtzPresetInfo preset in presetsRes.Response)
                                                 {
                                                     torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
                                                     torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
@@ -353,10 +353,10 @@ namespace WaveTorberiaService
             string authType = "Bearer";
             string serverVersion = "";
             string host = hostname + ":" + port.ToString();
-            WaveRESTClient tmpClient = new WaveRESTClient(host, username, password, "Bearer");
+            WaveRESTClient probeClient = new WaveRESTClient(host, username, password, "Bearer");
             // This probe is synchronous even inside the async method, so the caller's thread
             // blocks until the server answers.
-            var serverRes = tmpClient.getWebHome();
+            var serverRes = probeClient.getWebHome();
             if (serverRes.Error == 0)
             {
                 serverVersion = WaveVMSApi.Utility.GetVersionFromHeaderServer(serverRes.Server);
@@ -396,7 +396,7 @@ namespace WaveTorberiaService
                 {
                     // The probe client is reused and changed in place, so the Bearer/version
                     // settings it carries now apply to the server and device reads that follow.
-                    var torberiaWaveClient = tmpClient;
+                    var torberiaWaveClient = probeClient;
                     torberiaWaveClient.AuthType = authType;
                     torberiaWaveClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
                     var res = await torberiaWaveClient.getReadServerInfoAsync("this", "id,name,version");
@@ -536,10 +536,10 @@ namespace WaveTorberiaService
                                     // the REST client.
                                     if (torberiaWaveClient.Version[0] == "5")
                                     {
-                                        var restClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                                        restClient.AuthType = authType;
-                                        restClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
-                                        var wave5PresetsRes = await restClient.GetPresetsPtzAsync(device.id.TrimBrackets());
+                                        var serverApiClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                                        serverApiClient.AuthType = authType;
+                                        serverApiClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
+                                        var wave5PresetsRes = await serverApiClient.GetPresetsPtzAsync(device.id.TrimBrackets());
                                         if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.reply.Length > 0)
                                         {
                                             torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.reply.Length];
@@ -555,12 +555,12 @@ namespace WaveTorberiaService
                                     }
                                     else
                                     {
-                                        var wave5PresetsRes = await torberiaWaveClient.PTZGetPresetsAsync(device.id.TrimBrackets());
-                                        if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
+                                        var presetsRes = await torberiaWaveClient.PTZGetPresetsAsync(device.id.TrimBrackets());
+                                        if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                         {
-                                            torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
+                                            torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
                                             int ii = 0;
-                                            foreach (PtzPresetInfo preset in wave5PresetsRes.Response)
+                                            foreach (PtzPresetInfo preset in presetsRes.Response)
                                             {
                                                 torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
                                                 torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
@@ -725,10 +725,10 @@ namespace WaveTorberiaService
                             Dictionary<string, object> presetDict = WaveVMSApi.Utility.FromJson(presetMap.value.ToString()) as Dictionary<string, object>;
                             ret.cameras[ii].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetDict.Count];
                             int iii = 0;
-                            foreach (var key in presetDict)
+                            foreach (var entry in presetDict)
                             {
                                 ret.cameras[ii].presets[iii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                Dictionary<string, object> presetItem = key.Value as Dictionary<string, object>;
+                                Dictionary<string, object> presetItem = entry.Value as Dictionary<string, object>;
                                 ret.cameras[ii].presets[iii].presetid = presetItem["id"].ToString();
                                 ret.cameras[ii].presets[iii].presetname = presetItem["name"].ToString();
                                 iii++;

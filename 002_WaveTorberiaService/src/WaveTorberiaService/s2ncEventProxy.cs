@@ -254,9 +254,9 @@ namespace WaveTorberiaService
         public async System.Threading.Tasks.Task<ReportEventResponse> ReportEventAsync(ReportEventRequest request)
         {
             ReportEventResponse response = null;
-            // httpMethod holds the request path here, not the verb. PostAsync supplies POST.
-            string httpMethod = "/Logger";
-            string reqUrlPath = "";
+            // PostAsync supplies the verb, POST.
+            string reqUrlPath = "/Logger";
+            string reqUrlQuery = "";
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReportEventRequest));
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
@@ -273,7 +273,7 @@ namespace WaveTorberiaService
             string reqBody = CreateRequestXMLString(action, replyTo, to, doc);
 
             Uri HostUri = new Uri($"{Uri.UriSchemeHttp}{Uri.SchemeDelimiter}{this.HostAddress}", UriKind.Absolute);
-            Uri path = new Uri(($"{httpMethod}{ reqUrlPath}"), UriKind.Relative);
+            Uri path = new Uri(($"{reqUrlPath}{ reqUrlQuery}"), UriKind.Relative);
             UriBuilder uriBuilder = new UriBuilder(new Uri(HostUri, path));
             Utility.Debug.Log.TraceLog(uriBuilder.ToString());
 
@@ -521,9 +521,8 @@ namespace WaveTorberiaService
         public async System.Threading.Tasks.Task<ReportMotionEventResponse> ReportMotionEventAsync(ReportMotionEventRequest request)
         {
             ReportMotionEventResponse response = null;
-            // httpMethod holds the path, not the verb.
-            string httpMethod = "/Logger";
-            string reqUrlPath = "";
+            string reqUrlPath = "/Logger";
+            string reqUrlQuery = "";
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReportMotionEventRequest));
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
@@ -540,7 +539,7 @@ namespace WaveTorberiaService
             string reqBody = CreateRequestXMLString(action, replyTo, to, doc);
 
             Uri HostUri = new Uri($"{Uri.UriSchemeHttp}{Uri.SchemeDelimiter}{this.HostAddress}", UriKind.Absolute);
-            Uri path = new Uri(($"{httpMethod}{reqUrlPath}"), UriKind.Relative);
+            Uri path = new Uri(($"{reqUrlPath}{reqUrlQuery}"), UriKind.Relative);
             UriBuilder uriBuilder = new UriBuilder(new Uri(HostUri, path));
             Utility.Debug.Log.TraceLog(uriBuilder.ToString());
 
