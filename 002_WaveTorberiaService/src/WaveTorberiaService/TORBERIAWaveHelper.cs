@@ -292,13 +292,13 @@ namespace WaveTorberiaService
                                             if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.reply.Length > 0)
                                             {
                                                 torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.reply.Length];
-                                                int ii = 0;
+                                                int presetIndex = 0;
                                                 foreach (PtzPresetInfo preset in wave5PresetsRes.Response.reply)
                                                 {
-                                                    torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                    ii++;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                    presetIndex++;
                                                 }
                                             }
                                         }
@@ -308,13 +308,13 @@ namespace WaveTorberiaService
                                             if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                             {
                                                 torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
-                                                int ii = 0;
+                                                int presetIndex = 0;
                                                 foreach (PtzPresetInfo preset in presetsRes.Response)
                                                 {
-                                                    torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                    ii++;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                    presetIndex++;
                                                 }
                                             }
                                         }
@@ -543,13 +543,13 @@ namespace WaveTorberiaService
                                         if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.reply.Length > 0)
                                         {
                                             torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.reply.Length];
-                                            int ii = 0;
+                                            int presetIndex = 0;
                                             foreach (PtzPresetInfo preset in wave5PresetsRes.Response.reply)
                                             {
-                                                torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                ii++;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                presetIndex++;
                                             }
                                         }
                                     }
@@ -559,13 +559,13 @@ namespace WaveTorberiaService
                                         if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                         {
                                             torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
-                                            int ii = 0;
+                                            int presetIndex = 0;
                                             foreach (PtzPresetInfo preset in presetsRes.Response)
                                             {
-                                                torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                ii++;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                presetIndex++;
                                             }
                                         }
                                     }
@@ -606,15 +606,15 @@ namespace WaveTorberiaService
             if (source.cameraUserAttributesList != null && source.cameraUserAttributesList.Length > 0)
             {
                 ret.cameras = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc[source.cameraUserAttributesList.Length];
-                int ii = 0;
+                int cameraIndex = 0;
                 foreach (getFullInfoCamerauserattributeslist cam in source.cameraUserAttributesList)
                 {
-                    ret.cameras[ii] = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc();
-                    ret.cameras[ii].cameraid = cam.cameraId.TrimBrackets();
-                    ret.cameras[ii].cameraname = cam.cameraName;
-                    ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Disabled;
-                    ret.cameras[ii].record = new schema.selbevia.com._2008.TORBERIASchema.cameraDescRecord();
-                    ret.cameras[ii].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex] = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc();
+                    ret.cameras[cameraIndex].cameraid = cam.cameraId.TrimBrackets();
+                    ret.cameras[cameraIndex].cameraname = cam.cameraName;
+                    ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Disabled;
+                    ret.cameras[cameraIndex].record = new schema.selbevia.com._2008.TORBERIASchema.cameraDescRecord();
+                    ret.cameras[cameraIndex].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
                     if (cam.licenseUsed) //카메라 상태는 이 값이 true 일때만 구함
                     {
                         if (source.resStatusList != null && source.resStatusList.Length > 0)
@@ -628,40 +628,40 @@ namespace WaveTorberiaService
                                 {
                                     if (camStat.status.ToLower() == "online" || camStat.status.ToLower() == "recording")
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Online;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Online;
                                         if (camStat.status.ToLower() == "recording")
                                         {
-                                            ret.cameras[ii].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                                            ret.cameras[cameraIndex].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                                         }
                                     }
                                     else if (camStat.status.ToLower() == "offline")
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Enabled;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Enabled;
                                     }
                                     else
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Failed;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Failed;
                                     }
                                 }
                                 else // no status
                                 {
-                                    ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.NotConnected;
+                                    ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.NotConnected;
                                 }
                             }
                         }
                     } // license not used
                     // Preroll is the camera's pre-motion recording time in seconds, as text. For
                     // example, 5 becomes "5".
-                    ret.cameras[ii].preroll = cam.recordBeforeMotionSec.ToString();
+                    ret.cameras[cameraIndex].preroll = cam.recordBeforeMotionSec.ToString();
 
-                    ret.cameras[ii].ptz = new schema.selbevia.com._2008.TORBERIASchema.ptzCapDesc();
-                    ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none;
-                    ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
-                    ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
-                    ret.cameras[ii].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzrectangle = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzjoystick = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz = new schema.selbevia.com._2008.TORBERIASchema.ptzCapDesc();
+                    ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none;
+                    ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
+                    ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
+                    ret.cameras[cameraIndex].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzrectangle = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzjoystick = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
                     // allProperties is not null-checked, so a reply without it throws here for the
                     // first camera.
                     getFullInfoAllproperty ptzCapabilities = source.allProperties.FirstOrDefault(x => x.name == "ptzCapabilities"
@@ -677,43 +677,43 @@ namespace WaveTorberiaService
                         // PTZ is not considered.
                         if ((flags & PTZCapability.ptzContinuousPanCapability) == PTZCapability.ptzContinuousPanCapability || (flags & PTZCapability.ptzContinuousFocusCapability) == PTZCapability.ptzContinuousFocusCapability)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsolutePanCapability) == PTZCapability.ptzAbsolutePanCapability)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
                         if ((flags & PTZCapability.ptzContinuousTiltCapability) == PTZCapability.ptzContinuousTiltCapability || (flags & PTZCapability.ptzContinuousIrisCapability) == PTZCapability.ptzContinuousIrisCapability)
                         {
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsoluteTiltCapability) == PTZCapability.ptzAbsoluteTiltCapability)
                         {
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
                         if ((flags & PTZCapability.ptzContinuousZoomCapability) == PTZCapability.ptzContinuousZoomCapability || (flags & PTZCapability.ptzContinuousBrightnessCapability) == PTZCapability.ptzContinuousBrightnessCapability)
                         {
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsoluteZoomCapability) == PTZCapability.ptzAbsoluteZoomCapability)
                         {
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
 
                         if ((flags & PTZCapability.ptzGotoPresetCapability) == PTZCapability.ptzGotoPresetCapability)
                         {
-                            ret.cameras[ii].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                            ret.cameras[cameraIndex].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                         }
                         // Relative move overrides the per-axis results and enables scale zoom.
                         if ((flags & PTZCapability.ptzRelativeMoveCapabilities) == PTZCapability.ptzRelativeMoveCapabilities)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                         }
 
-                        ret.cameras[ii].presets = null;
+                        ret.cameras[cameraIndex].presets = null;
                         // Presets come from a JSON object in the "presetMapping" property. Each
                         // value must be an object with "id" and "name" keys, or the indexer
                         // throws.
@@ -723,20 +723,20 @@ namespace WaveTorberiaService
                         {
                             // If the JSON is not an object, the cast yields null and Count throws.
                             Dictionary<string, object> presetDict = WaveVMSApi.Utility.FromJson(presetMap.value.ToString()) as Dictionary<string, object>;
-                            ret.cameras[ii].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetDict.Count];
-                            int iii = 0;
+                            ret.cameras[cameraIndex].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetDict.Count];
+                            int presetIndex = 0;
                             foreach (var entry in presetDict)
                             {
-                                ret.cameras[ii].presets[iii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                ret.cameras[cameraIndex].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
                                 Dictionary<string, object> presetItem = entry.Value as Dictionary<string, object>;
-                                ret.cameras[ii].presets[iii].presetid = presetItem["id"].ToString();
-                                ret.cameras[ii].presets[iii].presetname = presetItem["name"].ToString();
-                                iii++;
+                                ret.cameras[cameraIndex].presets[presetIndex].presetid = presetItem["id"].ToString();
+                                ret.cameras[cameraIndex].presets[presetIndex].presetname = presetItem["name"].ToString();
+                                presetIndex++;
                             }
                         }
                     }
 
-                    ii++;
+                    cameraIndex++;
                 } // for each camera
             } // camera list not null
             return ret;
