@@ -42,7 +42,7 @@ namespace WaveTorberiaService
 
             foreach (var arg in args)
             {
-                Utility.Debug.Log.TraceLog(arg.ToString());
+                Utility.Debug.Log.TraceLog(arg);
                 if (arg.ToLower() == "console")
                     isConsole = true;
                 else if (arg.ToLower() == "startservice" || arg.ToLower() == "/startservice")

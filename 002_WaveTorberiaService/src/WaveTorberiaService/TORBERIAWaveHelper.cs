@@ -816,12 +816,12 @@ namespace WaveTorberiaService
             if (session == null)
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
@@ -830,12 +830,12 @@ namespace WaveTorberiaService
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
                 }
                 else
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
                 }
             }
             else
@@ -843,7 +843,7 @@ namespace WaveTorberiaService
                 // Majors other than 4 and 5 ignore the authType argument and always use Bearer.
                 // The version argument is never used in this method.
                 var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
-                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -870,30 +870,30 @@ namespace WaveTorberiaService
             if (session == null)
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
                 else
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
             }
             else
             {
                 var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
-                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -919,30 +919,30 @@ namespace WaveTorberiaService
             if (session == null)
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
                 }
                 else
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
                 }
             }
             else
             {
                 var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -969,30 +969,30 @@ namespace WaveTorberiaService
             if (session == null)
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
                 var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
                 else
                 {
                     var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
             }
             else
             {
                 var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, speed);
             }
         }
         #endregion
