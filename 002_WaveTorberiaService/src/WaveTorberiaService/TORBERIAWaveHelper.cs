@@ -668,10 +668,9 @@ namespace WaveTorberiaService
                                                                                                      && x.resourceId == cam.cameraId);
                     if (ptzCapabilities != null)
                     {
-                        PTZCapability flags = (PTZCapability)0;
                         // The property value goes through ToString and long.Parse, so a value that
                         // is not an integer throws and stops the whole conversion.
-                        flags = (PTZCapability)long.Parse(ptzCapabilities.value.ToString());
+                        PTZCapability flags = (PTZCapability)long.Parse(ptzCapabilities.value.ToString());
                         // As on the REST path, the axis's continuous flag or the second flag the REST
                         // path checks gives relative, else the absolute flag gives absolute; virtual
                         // PTZ is not considered.

@@ -118,8 +118,7 @@ namespace WaveTorberiaService
             cancellationTokenSource = new CancellationTokenSource();
             cancellationToken = cancellationTokenSource.Token;
 
-            var veh = VideoServerEventHandler.Instance();
-            taskList.Add(veh.Start());
+            taskList.Add(VideoServerEventHandler.Instance().Start());
 
             taskList.Add(TORBERIAManageProcess.Start());
 
@@ -323,13 +322,10 @@ namespace WaveTorberiaService
 
             // Hands back the listener itself as the disposable for ServiceStop, and only once it
             // has started. The result is null if the start failed.
-            Task<IDisposable> taskDispose = Task.Run<IDisposable>(() =>
+            return Task.Run<IDisposable>(() =>
             {
                 return taskListener.Result;
             });
-
-
-            return taskDispose;
         }
 
         private static void ServiceListenerCallback(IAsyncResult result)

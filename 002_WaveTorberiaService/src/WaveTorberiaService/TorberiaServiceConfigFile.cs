@@ -315,15 +315,13 @@ namespace WaveTorberiaService
                 if (!string.IsNullOrWhiteSpace(ConfigKey.Username))
                 {
                     var key = ConfigKey.Username + ":" + ConfigKey.Password;
-                    var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
-                    store.ConfigKey = value;
+                    store.ConfigKey = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
 
                 }
                 if (!string.IsNullOrWhiteSpace(ActionKey.Username))
                 {
                     var key = ActionKey.Username + ":" + ActionKey.Password;
-                    var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
-                    store.ActionKey = value;
+                    store.ActionKey = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
                 }
 
                 foreach (VideoServerAccess videoServer in this.VideoAccessTokens)
@@ -336,8 +334,7 @@ namespace WaveTorberiaService
                         if (!string.IsNullOrWhiteSpace(videoServer.username))
                         {
                             var key = videoServer.username + ":" + videoServer.password;
-                            var value = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
-                            vs.Credential = value;
+                            vs.Credential = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(key));
                         }
                         vs.port = videoServer.port;
                         store.Servers.Add(vs);

@@ -638,14 +638,6 @@ namespace WaveTorberiaService
 
 
             string retVal = "";
-            doc.Declaration = declaration;
-            retVal = doc.ToString();
-
-            StringBuilder sb = new StringBuilder();
-            XmlWriterSettings settings = new XmlWriterSettings();
-            settings.OmitXmlDeclaration = true;
-            settings.Indent = true;
-            settings.Encoding = Encoding.UTF8;
             using (var stringWriter = new Utility.Utf8StringWriter())
             {
 
