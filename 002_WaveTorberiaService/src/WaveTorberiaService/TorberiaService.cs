@@ -257,13 +257,13 @@ namespace WaveTorberiaService
             // name. On failure the task returns null instead of throwing.
             Task<HttpListener> taskListener = Task<HttpListener>.Run(() =>
             {
-                string address = string.Format("http://+:{0}/Config/", TORBERIAServiceConfigFile.Instance().ServicePort);
-                string triggerurl = string.Format("http://+:{0}/Trigger/", TORBERIAServiceConfigFile.Instance().ServicePort);
+                string configUrl = string.Format("http://+:{0}/Config/", TORBERIAServiceConfigFile.Instance().ServicePort);
+                string triggerUrl = string.Format("http://+:{0}/Trigger/", TORBERIAServiceConfigFile.Instance().ServicePort);
                 HttpListener listener = new HttpListener();
                 try
                 {
-                    listener.Prefixes.Add(address);
-                    listener.Prefixes.Add(triggerurl);
+                    listener.Prefixes.Add(configUrl);
+                    listener.Prefixes.Add(triggerUrl);
 
                     listener.Start();
                 }

@@ -235,24 +235,24 @@ namespace WaveTorberiaService
                             // Invalid Base64 throws FormatException. The catch below then stops
                             // the rest of the load, so the servers, Netboxs and Recording keep
                             // their earlier values.
-                            byte[] b = System.Convert.FromBase64String(store.ConfigKey);
-                            string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
-                            if (strs.Length == 2)
+                            byte[] decoded = System.Convert.FromBase64String(store.ConfigKey);
+                            string[] parts = Encoding.UTF8.GetString(decoded).Split(new[] { ':' }, 2);
+                            if (parts.Length == 2)
                             {
-                                ConfigKey.Username = strs[0];
-                                ConfigKey.Password = strs[1];
+                                ConfigKey.Username = parts[0];
+                                ConfigKey.Password = parts[1];
                             }
                         }
                         if (!string.IsNullOrWhiteSpace(store.ActionKey))
                         {
                             ActionKey.Username = "";
                             ActionKey.Password = "";
-                            byte[] b = System.Convert.FromBase64String(store.ActionKey);
-                            string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
-                            if (strs.Length == 2)
+                            byte[] decoded = System.Convert.FromBase64String(store.ActionKey);
+                            string[] parts = Encoding.UTF8.GetString(decoded).Split(new[] { ':' }, 2);
+                            if (parts.Length == 2)
                             {
-                                ActionKey.Username = strs[0];
-                                ActionKey.Password = strs[1];
+                                ActionKey.Username = parts[0];
+                                ActionKey.Password = parts[1];
                             }
                         }
 
@@ -263,22 +263,22 @@ namespace WaveTorberiaService
                         foreach (VideoServerConfig vs in store.Servers)
                         {
                             //CommunicationController 로 전달하여 TokenInfo 에 기재
-                            var atoken = new VideoServerAccess();
-                            atoken.hostname = vs.hostname;
+                            var accessToken = new VideoServerAccess();
+                            accessToken.hostname = vs.hostname;
                             if (!string.IsNullOrWhiteSpace(vs.Credential))
                             {
-                                byte[] b = System.Convert.FromBase64String(vs.Credential);
-                                string[] strs = Encoding.UTF8.GetString(b).Split(new[] { ':' }, 2);
-                                if (strs.Length == 2)
+                                byte[] decoded = System.Convert.FromBase64String(vs.Credential);
+                                string[] parts = Encoding.UTF8.GetString(decoded).Split(new[] { ':' }, 2);
+                                if (parts.Length == 2)
                                 {
-                                    atoken.username = strs[0];
-                                    atoken.password = strs[1];
+                                    accessToken.username = parts[0];
+                                    accessToken.password = parts[1];
                                 }
                             }
-                            atoken.port = vs.port;
+                            accessToken.port = vs.port;
 
-                            VideoAccessTokens.Add(atoken);
-                            Log.TraceLog(string.Format("Video Recorder={0}:{1}", atoken.hostname, atoken.port));
+                            VideoAccessTokens.Add(accessToken);
+                            Log.TraceLog(string.Format("Video Recorder={0}:{1}", accessToken.hostname, accessToken.port));
                         }
 
                         NetBoxs.Clear();
