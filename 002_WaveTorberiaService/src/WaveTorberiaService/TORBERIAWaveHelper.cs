@@ -34,8 +34,8 @@ namespace WaveTorberiaService
             {
                 // This probe uses Bearer only to fetch the Server header. The real auth type is
                 // not known until the version has been parsed.
-                WaveRESTClient tmpClient = new WaveRESTClient(host, username, password, "Bearer");
-                var serverRes = tmpClient.getWebHome();
+                WaveRESTClient probeClient = new WaveRESTClient(host, username, password, "Bearer");
+                var serverRes = probeClient.getWebHome();
                 if (serverRes.Error == 0)
                 {
                     Log.TraceLog("getSettings: " + serverRes.Server);
@@ -66,8 +66,8 @@ namespace WaveTorberiaService
                 {
                     if (authType == "Basic")
                     {
-                        var torberiaWavaClient = new WaveSystemApiClient(host, username, password, authType);
-                        var res = torberiaWavaClient.getFullInfo();
+                        var torberiaWaveClient = new WaveSystemApiClient(host, username, password, authType);
+                        var res = torberiaWaveClient.getFullInfo();
                         if (res.Error == 0 && res.Response != null)
                         {
                             // Converts the full-info reply. This is the only path where preroll
@@ -101,14 +101,14 @@ namespace WaveTorberiaService
                     }
                     else
                     {
-                        var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer")
+                        var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer")
                         {
                             AuthType = authType,
                             Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion)
                         };
                         // "this" asks the server to describe itself. Only id, name and version are
                         // requested.
-                        var res = torberiaWavaClient.getReadServerInfo("this", "id,name,version");
+                        var res = torberiaWaveClient.getReadServerInfo("this", "id,name,version");
                         if (res.Error == 0 && res.Response != null)
                         {
                             torberiaWaveServer = new schema.selbevia.com._2008.TORBERIASchema.tVideoServer();
@@ -133,7 +133,7 @@ namespace WaveTorberiaService
                         // This field list decides which device properties are filled in. A field
                         // dropped from it would leave status, license, PTZ or schedule data at
                         // their defaults.
-                        var devicesRes = torberiaWavaClient.getDeviceRecords("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
+                        var devicesRes = torberiaWaveClient.getDeviceRecords("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
                         if (devicesRes.Error == 0 && devicesRes.Devices != null)
                         {
                             torberiaWaveServer.cameras = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc[devicesRes.Devices.Length];
@@ -275,16 +275,16 @@ namespace WaveTorberiaService
                                         // GetVersionFromVersionString. Major 5 reads presets
                                         // through the server API client, and any other non-4 major
                                         // version uses the REST client's PTZ call.
-                                        if (torberiaWavaClient.Version[0] == "5")
+                                        if (torberiaWaveClient.Version[0] == "5")
                                         {
-                                            var restClient = new WaveServerAPIClient(host, username, password, "Bearer")
+                                            var serverApiClient = new WaveServerAPIClient(host, username, password, "Bearer")
                                             {
                                                 AuthType = authType,
                                                 Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion)
                                             };
                                             // One HTTP call per PTZ camera, so discovery time
                                             // grows with the number of PTZ cameras.
-                                            var wave5PresetsRes = restClient.GetPresetsPtz(device.id.TrimBrackets());
+                                            var wave5PresetsRes = serverApiClient.GetPresetsPtz(device.id.TrimBrackets());
                                             // Presets stay null when the reply is null or empty.
                                             // If Response is present but reply is null, Length
                                             // throws, and the outer catch turns that into an
@@ -292,29 +292,29 @@ namespace WaveTorberiaService
                                             if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.reply.Length > 0)
                                             {
                                                 torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.reply.Length];
-                                                int ii = 0;
+                                                int presetIndex = 0;
                                                 foreach (PtzPresetInfo preset in wave5PresetsRes.Response.reply)
                                                 {
-                                                    torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                    ii++;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                    presetIndex++;
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            var wave5PresetsRes = torberiaWavaClient.PTZGetPresets(device.id.TrimBrackets());
-                                            if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
+                                            var presetsRes = torberiaWaveClient.PTZGetPresets(device.id.TrimBrackets());
+                                            if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                             {
-                                                torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
-                                                int ii = 0;
-                                                foreach (PtzPresetInfo preset in wave5PresetsRes.Response)
+                                                torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
+                                                int presetIndex = 0;
+                                                foreach (PtzPresetInfo preset in presetsRes.Response)
                                                 {
-                                                    torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                    torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                    ii++;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                    torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                    presetIndex++;
                                                 }
                                             }
                                         }
@@ -353,10 +353,10 @@ namespace WaveTorberiaService
             string authType = "Bearer";
             string serverVersion = "";
             string host = hostname + ":" + port.ToString();
-            WaveRESTClient tmpClient = new WaveRESTClient(host, username, password, "Bearer");
+            WaveRESTClient probeClient = new WaveRESTClient(host, username, password, "Bearer");
             // This probe is synchronous even inside the async method, so the caller's thread
             // blocks until the server answers.
-            var serverRes = tmpClient.getWebHome();
+            var serverRes = probeClient.getWebHome();
             if (serverRes.Error == 0)
             {
                 serverVersion = WaveVMSApi.Utility.GetVersionFromHeaderServer(serverRes.Server);
@@ -370,8 +370,8 @@ namespace WaveTorberiaService
             {
                 if (authType == "Basic")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, username, password, authType);
-                    var res = await torberiaWavaClient.getFullInfoAsync();
+                    var torberiaWaveClient = new WaveSystemApiClient(host, username, password, authType);
+                    var res = await torberiaWaveClient.getFullInfoAsync();
                     if (res.Error == 0 && res.Response != null)
                     {
                         torberiaWaveServer = res.Response.ToVideoServer();
@@ -396,10 +396,10 @@ namespace WaveTorberiaService
                 {
                     // The probe client is reused and changed in place, so the Bearer/version
                     // settings it carries now apply to the server and device reads that follow.
-                    var torberiaWavaClient = tmpClient;
-                    torberiaWavaClient.AuthType = authType;
-                    torberiaWavaClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
-                    var res = await torberiaWavaClient.getReadServerInfoAsync("this", "id,name,version");
+                    var torberiaWaveClient = probeClient;
+                    torberiaWaveClient.AuthType = authType;
+                    torberiaWaveClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
+                    var res = await torberiaWaveClient.getReadServerInfoAsync("this", "id,name,version");
                     if (res.Error == 0 && res.Response != null)
                     {
                         torberiaWaveServer = new schema.selbevia.com._2008.TORBERIASchema.tVideoServer();
@@ -417,7 +417,7 @@ namespace WaveTorberiaService
                         return torberiaWaveServer;
                     }
 
-                    var devicesRes = await torberiaWavaClient.getDeviceRecordsAsync("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
+                    var devicesRes = await torberiaWaveClient.getDeviceRecordsAsync("id,name,logicalId,isLicenseUsed,status,options.isAudioEnabled,parameters.ptzCapabilities,parameters.ptzActiveObject,schedule.isEnabled");
                     // Unlike the sync path, an empty device list is treated like a failure here:
                     // cameras stays null and nothing is thrown.
                     if (devicesRes.Error == 0 && devicesRes.Devices != null && devicesRes.Devices.Length > 0)
@@ -534,38 +534,38 @@ namespace WaveTorberiaService
                                     // Same preset routing as the sync path: major 5 uses the
                                     // server API client, and any other non-4 major version uses
                                     // the REST client.
-                                    if (torberiaWavaClient.Version[0] == "5")
+                                    if (torberiaWaveClient.Version[0] == "5")
                                     {
-                                        var restClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                                        restClient.AuthType = authType;
-                                        restClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
-                                        var wave5PresetsRes = await restClient.GetPresetsPtzAsync(device.id.TrimBrackets());
+                                        var serverApiClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                                        serverApiClient.AuthType = authType;
+                                        serverApiClient.Version = WaveVMSApi.Utility.GetVersionFromVersionString(serverVersion);
+                                        var wave5PresetsRes = await serverApiClient.GetPresetsPtzAsync(device.id.TrimBrackets());
                                         if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.reply.Length > 0)
                                         {
                                             torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.reply.Length];
-                                            int ii = 0;
+                                            int presetIndex = 0;
                                             foreach (PtzPresetInfo preset in wave5PresetsRes.Response.reply)
                                             {
-                                                torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                ii++;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                presetIndex++;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        var wave5PresetsRes = await torberiaWavaClient.PTZGetPresetsAsync(device.id.TrimBrackets());
-                                        if (wave5PresetsRes.Response != null && wave5PresetsRes.Response.Length > 0)
+                                        var presetsRes = await torberiaWaveClient.PTZGetPresetsAsync(device.id.TrimBrackets());
+                                        if (presetsRes.Response != null && presetsRes.Response.Length > 0)
                                         {
-                                            torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[wave5PresetsRes.Response.Length];
-                                            int ii = 0;
-                                            foreach (PtzPresetInfo preset in wave5PresetsRes.Response)
+                                            torberiaWaveServer.cameras[i].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetsRes.Response.Length];
+                                            int presetIndex = 0;
+                                            foreach (PtzPresetInfo preset in presetsRes.Response)
                                             {
-                                                torberiaWaveServer.cameras[i].presets[ii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                                torberiaWaveServer.cameras[i].presets[ii].presetid = preset.id;
-                                                torberiaWaveServer.cameras[i].presets[ii].presetname = preset.name;
-                                                ii++;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetid = preset.id;
+                                                torberiaWaveServer.cameras[i].presets[presetIndex].presetname = preset.name;
+                                                presetIndex++;
                                             }
                                         }
                                     }
@@ -606,15 +606,15 @@ namespace WaveTorberiaService
             if (source.cameraUserAttributesList != null && source.cameraUserAttributesList.Length > 0)
             {
                 ret.cameras = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc[source.cameraUserAttributesList.Length];
-                int ii = 0;
+                int cameraIndex = 0;
                 foreach (getFullInfoCamerauserattributeslist cam in source.cameraUserAttributesList)
                 {
-                    ret.cameras[ii] = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc();
-                    ret.cameras[ii].cameraid = cam.cameraId.TrimBrackets();
-                    ret.cameras[ii].cameraname = cam.cameraName;
-                    ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Disabled;
-                    ret.cameras[ii].record = new schema.selbevia.com._2008.TORBERIASchema.cameraDescRecord();
-                    ret.cameras[ii].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex] = new schema.selbevia.com._2008.TORBERIASchema.cameraDesc();
+                    ret.cameras[cameraIndex].cameraid = cam.cameraId.TrimBrackets();
+                    ret.cameras[cameraIndex].cameraname = cam.cameraName;
+                    ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Disabled;
+                    ret.cameras[cameraIndex].record = new schema.selbevia.com._2008.TORBERIASchema.cameraDescRecord();
+                    ret.cameras[cameraIndex].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
                     if (cam.licenseUsed) //카메라 상태는 이 값이 true 일때만 구함
                     {
                         if (source.resStatusList != null && source.resStatusList.Length > 0)
@@ -628,92 +628,91 @@ namespace WaveTorberiaService
                                 {
                                     if (camStat.status.ToLower() == "online" || camStat.status.ToLower() == "recording")
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Online;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Online;
                                         if (camStat.status.ToLower() == "recording")
                                         {
-                                            ret.cameras[ii].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                                            ret.cameras[cameraIndex].record.startstop = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                                         }
                                     }
                                     else if (camStat.status.ToLower() == "offline")
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Enabled;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Enabled;
                                     }
                                     else
                                     {
-                                        ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Failed;
+                                        ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.Failed;
                                     }
                                 }
                                 else // no status
                                 {
-                                    ret.cameras[ii].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.NotConnected;
+                                    ret.cameras[cameraIndex].state = schema.selbevia.com._2008.TORBERIASchema.CameraState.NotConnected;
                                 }
                             }
                         }
                     } // license not used
                     // Preroll is the camera's pre-motion recording time in seconds, as text. For
                     // example, 5 becomes "5".
-                    ret.cameras[ii].preroll = cam.recordBeforeMotionSec.ToString();
+                    ret.cameras[cameraIndex].preroll = cam.recordBeforeMotionSec.ToString();
 
-                    ret.cameras[ii].ptz = new schema.selbevia.com._2008.TORBERIASchema.ptzCapDesc();
-                    ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none;
-                    ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
-                    ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
-                    ret.cameras[ii].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzrectangle = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
-                    ret.cameras[ii].ptz.ptzjoystick = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz = new schema.selbevia.com._2008.TORBERIASchema.ptzCapDesc();
+                    ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none;
+                    ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
+                    ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.none; ;
+                    ret.cameras[cameraIndex].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzrectangle = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
+                    ret.cameras[cameraIndex].ptz.ptzjoystick = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.no;
                     // allProperties is not null-checked, so a reply without it throws here for the
                     // first camera.
                     getFullInfoAllproperty ptzCapabilities = source.allProperties.FirstOrDefault(x => x.name == "ptzCapabilities"
                                                                                                      && x.resourceId == cam.cameraId);
                     if (ptzCapabilities != null)
                     {
-                        PTZCapability flags = (PTZCapability)0;
                         // The property value goes through ToString and long.Parse, so a value that
                         // is not an integer throws and stops the whole conversion.
-                        flags = (PTZCapability)long.Parse(ptzCapabilities.value.ToString());
+                        PTZCapability flags = (PTZCapability)long.Parse(ptzCapabilities.value.ToString());
                         // As on the REST path, the axis's continuous flag or the second flag the REST
                         // path checks gives relative, else the absolute flag gives absolute; virtual
                         // PTZ is not considered.
                         if ((flags & PTZCapability.ptzContinuousPanCapability) == PTZCapability.ptzContinuousPanCapability || (flags & PTZCapability.ptzContinuousFocusCapability) == PTZCapability.ptzContinuousFocusCapability)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsolutePanCapability) == PTZCapability.ptzAbsolutePanCapability)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
                         if ((flags & PTZCapability.ptzContinuousTiltCapability) == PTZCapability.ptzContinuousTiltCapability || (flags & PTZCapability.ptzContinuousIrisCapability) == PTZCapability.ptzContinuousIrisCapability)
                         {
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsoluteTiltCapability) == PTZCapability.ptzAbsoluteTiltCapability)
                         {
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
                         if ((flags & PTZCapability.ptzContinuousZoomCapability) == PTZCapability.ptzContinuousZoomCapability || (flags & PTZCapability.ptzContinuousBrightnessCapability) == PTZCapability.ptzContinuousBrightnessCapability)
                         {
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
                         }
                         else if ((flags & PTZCapability.ptzAbsoluteZoomCapability) == PTZCapability.ptzAbsoluteZoomCapability)
                         {
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.absolute;
                         }
 
                         if ((flags & PTZCapability.ptzGotoPresetCapability) == PTZCapability.ptzGotoPresetCapability)
                         {
-                            ret.cameras[ii].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                            ret.cameras[cameraIndex].ptz.ptzcenter = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                         }
                         // Relative move overrides the per-axis results and enables scale zoom.
                         if ((flags & PTZCapability.ptzRelativeMoveCapabilities) == PTZCapability.ptzRelativeMoveCapabilities)
                         {
-                            ret.cameras[ii].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
-                            ret.cameras[ii].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
+                            ret.cameras[cameraIndex].ptz.pan = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.tilt = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.zoom = schema.selbevia.com._2008.TORBERIASchema.PTZRepositionTypeCode.relative;
+                            ret.cameras[cameraIndex].ptz.ptzscalezoom = schema.selbevia.com._2008.TORBERIASchema.YesNoOrBool.yes;
                         }
 
-                        ret.cameras[ii].presets = null;
+                        ret.cameras[cameraIndex].presets = null;
                         // Presets come from a JSON object in the "presetMapping" property. Each
                         // value must be an object with "id" and "name" keys, or the indexer
                         // throws.
@@ -723,20 +722,20 @@ namespace WaveTorberiaService
                         {
                             // If the JSON is not an object, the cast yields null and Count throws.
                             Dictionary<string, object> presetDict = WaveVMSApi.Utility.FromJson(presetMap.value.ToString()) as Dictionary<string, object>;
-                            ret.cameras[ii].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetDict.Count];
-                            int iii = 0;
-                            foreach (var key in presetDict)
+                            ret.cameras[cameraIndex].presets = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag[presetDict.Count];
+                            int presetIndex = 0;
+                            foreach (var entry in presetDict)
                             {
-                                ret.cameras[ii].presets[iii] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
-                                Dictionary<string, object> presetItem = key.Value as Dictionary<string, object>;
-                                ret.cameras[ii].presets[iii].presetid = presetItem["id"].ToString();
-                                ret.cameras[ii].presets[iii].presetname = presetItem["name"].ToString();
-                                iii++;
+                                ret.cameras[cameraIndex].presets[presetIndex] = new schema.selbevia.com._2008.TORBERIASchema.CameraPresetTag();
+                                Dictionary<string, object> presetItem = entry.Value as Dictionary<string, object>;
+                                ret.cameras[cameraIndex].presets[presetIndex].presetid = presetItem["id"].ToString();
+                                ret.cameras[cameraIndex].presets[presetIndex].presetname = presetItem["name"].ToString();
+                                presetIndex++;
                             }
                         }
                     }
 
-                    ii++;
+                    cameraIndex++;
                 } // for each camera
             } // camera list not null
             return ret;
@@ -756,13 +755,13 @@ namespace WaveTorberiaService
             // version uses the REST client.
             if (session == null || session.Version[0] == "4" || session.Version[0] == "5")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                torberiaWavaClient.CreatePresetPtz(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                torberiaWaveClient.CreatePresetPtz(cameraId, presetId, presetName);
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                torberiaWavaClient.PTZPresetCreateClient(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                torberiaWaveClient.PTZPresetCreateClient(cameraId, presetId, presetName);
             }
         }
 
@@ -777,13 +776,13 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null || session.Version[0] == "4" || session.Version[0] == "5")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, "Bearer");
-                await torberiaWavaClient.CreatePresetPtzAsync(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, "Bearer");
+                await torberiaWaveClient.CreatePresetPtzAsync(cameraId, presetId, presetName);
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                await torberiaWavaClient.PTZPresetCreateAsync(cameraId, presetId, presetName);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                await torberiaWaveClient.PTZPresetCreateAsync(cameraId, presetId, presetName);
             }
         }
 
@@ -815,13 +814,13 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
@@ -829,21 +828,21 @@ namespace WaveTorberiaService
                 // and later use the post call.
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
                 }
             }
             else
             {
                 // Majors other than 4 and 5 ignore the authType argument and always use Bearer.
                 // The version argument is never used in this method.
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                torberiaWavaClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -869,31 +868,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, username, password, authType);
-                    await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, username, password, authType);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, username, password, "Bearer");
-                await torberiaWavaClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, username, password, "Bearer");
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -918,31 +917,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0") // Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.ActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.ActivatePresetPtz(cameraId, presetId, speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.postActivatePresetPtz(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.postActivatePresetPtz(cameraId, presetId, speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.PTZPresetActivateClient(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.PTZPresetActivateClient(cameraId, presetId, speed);
             }
         }
         /// <summary>
@@ -968,31 +967,31 @@ namespace WaveTorberiaService
             }
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "4")
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
             }
             else if (session.Version[0] == "5")
             {
                 if (session.Version[1] == "0")// Wave 5.0 추가 2022.01.12
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.ActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.ActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.postActivatePresetPtzAsync(cameraId, presetId, (double)speed);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.postActivatePresetPtzAsync(cameraId, presetId, speed);
                 }
             }
             else
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.PTZPresetActivateAsync(cameraId, presetId, (float)speed);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.PTZPresetActivateAsync(cameraId, presetId, speed);
             }
         }
         #endregion
@@ -1009,20 +1008,20 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)//v5
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
             }
             else
             {
                 if (session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                    var torberiaWaveClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.CameraRecordingEnable(deviceId, enable);
+                    var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.CameraRecordingEnable(deviceId, enable);
                 }
             }
         }
@@ -1036,20 +1035,20 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)//v5
             {
-                var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
             }
             else
             {
                 if (session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                    var torberiaWaveClient = new WaveSystemApiClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-                    await torberiaWavaClient.CameraRecordingEnableAsync(deviceId, enable);
+                    var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+                    await torberiaWaveClient.CameraRecordingEnableAsync(deviceId, enable);
                 }
             }
         }
@@ -1089,8 +1088,8 @@ namespace WaveTorberiaService
             WaveConnectionRespository.Instance().Connections.TryGetValue(host, out session);
             if (session == null)
             {
-                var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                torberiaWavaClient.postCreateEvent(request);
+                var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                torberiaWaveClient.postCreateEvent(request);
             }
             else
             {
@@ -1098,13 +1097,13 @@ namespace WaveTorberiaService
                 // session, so only the major-4 test decides.
                 if (session == null || session.Version[0] == "4")
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.getCreateEvent(request);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.getCreateEvent(request);
                 }
                 else
                 {
-                    var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-                    torberiaWavaClient.postCreateEvent(request);
+                    var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+                    torberiaWaveClient.postCreateEvent(request);
                 }
             }
         }
@@ -1132,8 +1131,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.getCreateEvent(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.getCreateEvent(request);
         }
 
         /// <summary>
@@ -1159,8 +1158,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.getCreateEventAsync(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.getCreateEventAsync(request);
         }
 
         /// <summary>
@@ -1186,8 +1185,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, "Bearer");
-            torberiaWavaClient.postCreateEvent(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, "Bearer");
+            torberiaWaveClient.postCreateEvent(request);
         }
 
         /// <summary>
@@ -1214,8 +1213,8 @@ namespace WaveTorberiaService
             }
             request.state = state; //GenericEvent
 
-            var torberiaWavaClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.postCreateEventAsync(request);
+            var torberiaWaveClient = new WaveServerAPIClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.postCreateEventAsync(request);
         }
         #endregion
 
@@ -1227,8 +1226,8 @@ namespace WaveTorberiaService
         public static void CreateBookmark(this VideoServerAccess server, string cameraId, CreateBookmarkDto taskItem)
         {
             string host = server.hostname + ":" + server.port.ToString();
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         /// <summary>
@@ -1237,8 +1236,8 @@ namespace WaveTorberiaService
         public static async void CreateBookmarkAsync(this VideoServerAccess server, string cameraId, CreateBookmarkDto taskItem)
         {
             string host = server.hostname + ":" + server.port.ToString();
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         /// <summary>
@@ -1257,8 +1256,8 @@ namespace WaveTorberiaService
             // An empty tag array is sent rather than null.
             taskItem.tags = new string[] { };
 
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            torberiaWavaClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            torberiaWaveClient.CreateBookmarkRecord(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         public static async void CreateBookmarkAsync(this VideoServerAccess server, string cameraId, string caption, string description, DateTime dtStart, int durationMS)
@@ -1272,8 +1271,8 @@ namespace WaveTorberiaService
             taskItem.durationMs = durationMS;
             taskItem.tags = new string[] { };
 
-            var torberiaWavaClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
-            await torberiaWavaClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
+            var torberiaWaveClient = new WaveRESTClient(host, server.username, server.password, server.AuthType);
+            await torberiaWaveClient.CreateBookmarkRecordAsync(cameraId.TrimBrackets().TrimBrackets(), taskItem);
         }
 
         #endregion

@@ -118,8 +118,7 @@ namespace WaveTorberiaService
             cancellationTokenSource = new CancellationTokenSource();
             cancellationToken = cancellationTokenSource.Token;
 
-            var veh = VideoServerEventHandler.Instance();
-            taskList.Add(veh.Start());
+            taskList.Add(VideoServerEventHandler.Instance().Start());
 
             taskList.Add(TORBERIAManageProcess.Start());
 
@@ -258,13 +257,13 @@ namespace WaveTorberiaService
             // name. On failure the task returns null instead of throwing.
             Task<HttpListener> taskListener = Task<HttpListener>.Run(() =>
             {
-                string address = string.Format("http://+:{0}/Config/", TORBERIAServiceConfigFile.Instance().ServicePort);
-                string triggerurl = string.Format("http://+:{0}/Trigger/", TORBERIAServiceConfigFile.Instance().ServicePort);
+                string configUrl = string.Format("http://+:{0}/Config/", TORBERIAServiceConfigFile.Instance().ServicePort);
+                string triggerUrl = string.Format("http://+:{0}/Trigger/", TORBERIAServiceConfigFile.Instance().ServicePort);
                 HttpListener listener = new HttpListener();
                 try
                 {
-                    listener.Prefixes.Add(address);
-                    listener.Prefixes.Add(triggerurl);
+                    listener.Prefixes.Add(configUrl);
+                    listener.Prefixes.Add(triggerUrl);
 
                     listener.Start();
                 }
@@ -323,13 +322,10 @@ namespace WaveTorberiaService
 
             // Hands back the listener itself as the disposable for ServiceStop, and only once it
             // has started. The result is null if the start failed.
-            Task<IDisposable> taskDispose = Task.Run<IDisposable>(() =>
+            return Task.Run<IDisposable>(() =>
             {
                 return taskListener.Result;
             });
-
-
-            return taskDispose;
         }
 
         private static void ServiceListenerCallback(IAsyncResult result)
@@ -351,7 +347,7 @@ namespace WaveTorberiaService
 
             // Every accepted request, whether Config or Trigger, is queued to the manage process
             // to be handled.
-            TORBERIAManageProcess.Instnace().Add(context);
+            TORBERIAManageProcess.Instance().Add(context);
         }
 
 

@@ -254,9 +254,9 @@ namespace WaveTorberiaService
         public async System.Threading.Tasks.Task<ReportEventResponse> ReportEventAsync(ReportEventRequest request)
         {
             ReportEventResponse response = null;
-            // httpMethod holds the request path here, not the verb. PostAsync supplies POST.
-            string httpMethod = "/Logger";
-            string reqUrlPath = "";
+            // PostAsync supplies the verb, POST.
+            string reqUrlPath = "/Logger";
+            string reqUrlQuery = "";
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReportEventRequest));
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
@@ -273,7 +273,7 @@ namespace WaveTorberiaService
             string reqBody = CreateRequestXMLString(action, replyTo, to, doc);
 
             Uri HostUri = new Uri($"{Uri.UriSchemeHttp}{Uri.SchemeDelimiter}{this.HostAddress}", UriKind.Absolute);
-            Uri path = new Uri(($"{httpMethod}{ reqUrlPath}"), UriKind.Relative);
+            Uri path = new Uri(($"{reqUrlPath}{ reqUrlQuery}"), UriKind.Relative);
             UriBuilder uriBuilder = new UriBuilder(new Uri(HostUri, path));
             Utility.Debug.Log.TraceLog(uriBuilder.ToString());
 
@@ -521,9 +521,8 @@ namespace WaveTorberiaService
         public async System.Threading.Tasks.Task<ReportMotionEventResponse> ReportMotionEventAsync(ReportMotionEventRequest request)
         {
             ReportMotionEventResponse response = null;
-            // httpMethod holds the path, not the verb.
-            string httpMethod = "/Logger";
-            string reqUrlPath = "";
+            string reqUrlPath = "/Logger";
+            string reqUrlQuery = "";
 
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(ReportMotionEventRequest));
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
@@ -540,7 +539,7 @@ namespace WaveTorberiaService
             string reqBody = CreateRequestXMLString(action, replyTo, to, doc);
 
             Uri HostUri = new Uri($"{Uri.UriSchemeHttp}{Uri.SchemeDelimiter}{this.HostAddress}", UriKind.Absolute);
-            Uri path = new Uri(($"{httpMethod}{reqUrlPath}"), UriKind.Relative);
+            Uri path = new Uri(($"{reqUrlPath}{reqUrlQuery}"), UriKind.Relative);
             UriBuilder uriBuilder = new UriBuilder(new Uri(HostUri, path));
             Utility.Debug.Log.TraceLog(uriBuilder.ToString());
 
@@ -621,15 +620,15 @@ namespace WaveTorberiaService
             envelopeElement.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
             envelopeElement.Add(new XAttribute(XNamespace.Xmlns + "torberia", torberia));
 
-            XElement headerElemnet = new XElement(soap + "Header");
-            headerElemnet.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
-            headerElemnet.Add(new XElement(wsa + "Action", action));
-            headerElemnet.Add(new XElement(wsa + "ReplyTo", replyTo));
-            XElement toElemnet = new XElement(wsa + "To");
-            toElemnet.Add(new XElement(wsa+ "Address", to));
-            headerElemnet.Add(toElemnet);
+            XElement headerElement = new XElement(soap + "Header");
+            headerElement.Add(new XAttribute(XNamespace.Xmlns + "wsa", wsa));
+            headerElement.Add(new XElement(wsa + "Action", action));
+            headerElement.Add(new XElement(wsa + "ReplyTo", replyTo));
+            XElement toElement = new XElement(wsa + "To");
+            toElement.Add(new XElement(wsa+ "Address", to));
+            headerElement.Add(toElement);
 
-            envelopeElement.Add(headerElemnet);
+            envelopeElement.Add(headerElement);
 
             // The serialized request root becomes the only child of Body.
             XElement envbody = new XElement(soap + "Body", body.Root);
@@ -639,14 +638,6 @@ namespace WaveTorberiaService
 
 
             string retVal = "";
-            doc.Declaration = declaration;
-            retVal = doc.ToString();
-
-            StringBuilder sb = new StringBuilder();
-            XmlWriterSettings settings = new XmlWriterSettings();
-            settings.OmitXmlDeclaration = true;
-            settings.Indent = true;
-            settings.Encoding = Encoding.UTF8;
             using (var stringWriter = new Utility.Utf8StringWriter())
             {
 
