@@ -55,7 +55,7 @@ namespace WaveVMSApi
             try
             {
                 
-                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // ConnectionTimeout in milliseconds, as in the HttpWebRequest methods.
                     client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -285,7 +285,7 @@ namespace WaveVMSApi
             try
             {
                 
-                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // ConnectionTimeout in milliseconds, the same as in getDeviceRecordAsync.
                     client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -377,7 +377,7 @@ namespace WaveVMSApi
             
                 try
                 {
-                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     // ConnectionTimeout in milliseconds.
                     client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -570,7 +570,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
                 var task = client.GetAsync(uriBuilder.ToString());

@@ -45,8 +45,8 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("User-Agent",
-                    "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent,
+                    RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
@@ -322,8 +322,8 @@ namespace WaveVMSApi
                 try
                 {
                     //make a http call
-                    client.DefaultRequestHeaders.Add("User-Agent",
-                        "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                    client.DefaultRequestHeaders.Add(RequestConstants.UserAgent,
+                        RequestConstants.UserAgentValue);
                     client.DefaultRequestHeaders.Authorization = new
                         AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                     client.Timeout =
@@ -446,8 +446,8 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("User-Agent",
-                    "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent,
+                    RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =
@@ -678,8 +678,8 @@ namespace WaveVMSApi
             try
             {
                 //make a http call
-                client.DefaultRequestHeaders.Add("User-Agent",
-                    "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent,
+                    RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new
                     AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 client.Timeout =

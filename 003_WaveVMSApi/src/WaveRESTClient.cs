@@ -179,7 +179,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // ConnectionTimeout in milliseconds, as in the HttpWebRequest variant.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -275,7 +275,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Milliseconds, as in the synchronous variant.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -494,7 +494,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // ConnectionTimeout in milliseconds.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);
@@ -589,7 +589,7 @@ namespace WaveVMSApi
 
             try
             {
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // Milliseconds, as in the other HttpClient variants.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);

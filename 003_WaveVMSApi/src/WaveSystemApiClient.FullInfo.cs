@@ -207,7 +207,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // ConnectionTimeout in milliseconds.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);

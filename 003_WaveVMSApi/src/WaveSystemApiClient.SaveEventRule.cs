@@ -400,7 +400,7 @@ namespace WaveVMSApi
             var client = new HttpClient(httpClientHandler);
             try
             {
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(GetAuthScheme(), GetAuthorizationParam());
                 // ConnectionTimeout in milliseconds.
                 client.Timeout = TimeSpan.FromMilliseconds(ConnectionTimeout);

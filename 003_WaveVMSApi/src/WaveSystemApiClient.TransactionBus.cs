@@ -110,7 +110,7 @@ namespace WaveVMSApi
             try
             {
 
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+                client.DefaultRequestHeaders.Add(RequestConstants.UserAgent, RequestConstants.UserAgentValue);
 
                 // Encode the authorization credentials.
                 string authInfo = Convert.ToBase64String(Encoding.ASCII.GetBytes(Username + ":" + Password));
